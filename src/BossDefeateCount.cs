@@ -1,0 +1,11 @@
+using UnityEngine;
+using WsWebService;
+
+/// <summary>
+/// Holds a defeated-boss count for one theme.
+/// </summary>
+public class BossDefeateCount
+{
+	public int mThemeID;
+	public int mCount;
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Selecting a child control selects the row that holds it.
+/// </summary>
+public class UiAchievementBoardMenu : UiScrollMenu
+{
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    public override void ProcessSelected(UiItem item, int idx)
+    {
+        base.ProcessSelected(item, idx);
+        SetSelectedItem(item.GetParentItem());
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UiDashboardMenu : UiMenu
+{
+    public UiDashboardMenu()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+//----------------------------------------------------------------------
+// UiLevelEnd interface
+
+public class UiLevelEnd : UiInterface
+{
+}

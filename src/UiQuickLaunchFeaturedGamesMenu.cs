@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker type used to find the featured-games menu component.
+/// </summary>
+public class UiQuickLaunchFeaturedGamesMenu : UiMenu
+{
+}

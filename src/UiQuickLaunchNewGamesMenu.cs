@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker type used to find the new-games menu component.
+/// </summary>
+public class UiQuickLaunchNewGamesMenu : UiMenu
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker type used to find the top-games menu component.
+/// </summary>
+public class UiQuickLaunchTopGamesMenu : UiMenu
+{
+}

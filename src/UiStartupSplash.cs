@@ -1,0 +1,8 @@
+using UnityEngine;
+
+//----------------------------------------------------------------------
+// Ui interface class
+
+public class UiStartupSplash : UiInterface
+{
+}
