@@ -1,5 +1,5 @@
 using UnityEngine;
-using WsWebService;
+using static WsWebService;
 
 /// <summary>
 /// Holds a defeated-boss count for one theme.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using WsWebService;
+using static WsWebService;
 
 public class InvetoryItemOffline
 {

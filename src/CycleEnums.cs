@@ -62,5 +62,6 @@ public enum CycleMonsterArmState
 public enum CycleObstacleType
 {
 	OBSTACLE,
-	POWERUP
+	POWERUP,
+	ENEMY
 }

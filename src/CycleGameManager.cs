@@ -821,7 +821,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
         {
             foreach (CycleThemeData themeData in _TrackPieceData)
             {
-                if (themeData._Theme == CycleTheme.GALAXY)
+                if (themeData._Theme == CycleThemes.GALAXY)
                 {
                     mCanStartTutorial = true;
                     LoadTrack(themeData, null);

@@ -371,7 +371,7 @@ public class CycleMonster : SplineControl
 			case CycleMonsterState.GET_DAMAGE:
 				foreach (CycleMonsterArm arm in _Arms)
 				{
-					if (arm._State == CycleMonsterArm.ArmState.ARM)
+					if (arm._State == CycleMonsterArmState.IDLE)
 					{
 						arm.BlowOff();
 					}
@@ -648,7 +648,7 @@ public class CycleMonster : SplineControl
 		{
 			foreach (CycleMonsterArm arm in _Arms)
 			{
-				if (hit.collider == arm._Collider && arm._State == CycleMonsterArm.ArmState.ARM)
+				if (hit.collider == arm._Collider && arm._State == CycleMonsterArmState.IDLE)
 				{
 					arm.BlowOff();
 					// An arm with no RK counts as a decoy: it only explodes and is not returned as

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 [System.Serializable]
@@ -44,3 +45,17 @@ public class CycleThemeData {
         RsResourceManager.Unload(lURLInfo[0] + "/" + lURLInfo[1]);
     }
 }
+
+/// <summary>
+/// Marked serializable so Unity can store the chosen theme; reordering members shifts saved values.
+/// </summary>
+[Serializable]
+public enum CycleThemes
+{
+	SPACE,
+	ICE,
+	LAVA,
+	JUNGLE,
+	GALAXY
+}
+public delegate void CycleTrackLoadEventHandler(CycleThemeData themeData);

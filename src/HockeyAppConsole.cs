@@ -6,14 +6,14 @@ public class HockeyAppConsole : MonoBehaviour
 {
 	private void Start ()
 	{
-		KAConsole.AddCommand( new HockeyAppCommands() );
+		UiConsole.AddCommand( new HockeyAppCommands() );
 	}
 
 	/// <summary>
 	/// Console command "HA". Only "HA LogEx" does anything, matched case-insensitively; it logs a
 	/// test exception rather than throwing it.
 	/// </summary>
-	private class HockeyAppCommands : KAConsole.Command
+	private class HockeyAppCommands : UiConsole.Command
 	{	
 		public HockeyAppCommands() : base( "HA" )
 		{

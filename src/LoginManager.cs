@@ -921,7 +921,7 @@ public class LoginManager : MonoBehaviour
 		}
 	}
 	
-	public static void DestroyGenericDB(UiInterface exclusiveInterface)
+	public static void DestroyGenericDB(UiInterface exclusiveInterface = null)
 	{
 		GameObject.Destroy(mGenericDB);
 

@@ -2,19 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 	
-public enum MVInteractiveTutActions
-{
-	NONE,
-	DISABLE,
-	ENABLE,
-	INVISIBLE,
-	VISIBLE,
-	INTERACTIVE,
-	NOT_INTERACTIVE,
-	FLASH, 
-	SHOW,
-}
-
 [Serializable]
 public class MVInteractiveTutItem
 {

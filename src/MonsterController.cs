@@ -12,5 +12,6 @@ public enum MonsterAnimType
     IDLE = 0,
     HIT,
     THROW,
-    DEFEAT
+    DEFEAT,
+    NONE
 }

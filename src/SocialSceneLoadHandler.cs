@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using KA.Framework;
 
 /// <summary>
 /// Screen host for the social scene. The static fields below are set before this scene loads and

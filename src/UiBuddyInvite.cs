@@ -1,5 +1,4 @@
 using UnityEngine;
-using KA.Framework;
 
 public class UiBuddyInvite : UiInterface
 {

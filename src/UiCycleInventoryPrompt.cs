@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnipayV3;
 
 /// <summary>
 /// Purchase prompt for a theme, lesson pack or item paid for in gems. The caller's menu object gets

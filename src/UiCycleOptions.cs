@@ -1,6 +1,5 @@
 using UnityEngine;
-using RsoAuth;
-using WsWebService;
+using static WsWebService;
 
 /// <summary>
 /// Options panel for sound toggles, credit syncing, restoring purchases and the privacy policy.

@@ -162,14 +162,14 @@ public class UiGenericDB : UiInterface
     /// <summary>
     /// Unlike SetTitle, this assumes TxtDialog exists, and a missing item throws here.
     /// </summary>
-    public void SetText( string inText, bool interactive )
+    public void SetText( string inText, bool interactive = false )
     {
         UiText text = (UiText)FindItem("TxtDialog");
         text.SetText(inText);
         text.SetInteractive(interactive);
     }
 
-    public void SetTextByID( int inTextID, string defaultText, bool interactive )
+    public void SetTextByID( int inTextID, string defaultText, bool interactive = false )
     {
         UiText text = (UiText)FindItem("TxtDialog");
         text.SetTextByID(inTextID, defaultText);

@@ -477,7 +477,7 @@ public class UiIAP : UiInterface
             {
                 // Textures are reloaded by index for every tab. After any sort, this has to run
                 // again so that each icon matches its item.
-                mItemTextures[tabIndex][i] = RsResourceManager.LoadAssetFromBundle(_IconsBundleName + "/" + mTabsList[tabIndex][i].iconName);
+                mItemTextures[tabIndex][i] = (Texture)RsResourceManager.LoadAssetFromBundle(_IconsBundleName + "/" + mTabsList[tabIndex][i].iconName);
 
                 // Only the visible tab has widgets in mAddedItems. For that tab, the widget count
                 // equals the tab length, because the list was built from the same array.

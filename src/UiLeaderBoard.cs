@@ -1,5 +1,4 @@
 using UnityEngine;
-using CountlyWP81;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

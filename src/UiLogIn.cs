@@ -24,6 +24,13 @@ public class UiLogIn : UiInterface
     public const string _LoggedInBefore = "LOGGED_IN_BEFORE";
     public const string _PlayedAsGuest = "PLAYED_AS_GUEST";
 
+    public enum PlayAsGuestType
+    {
+        TYPE_I = 1,
+        TYPE_II,
+        TYPE_III
+    }
+
     public static string pParentAPIKey;
     public static ChildData pCurrentChildData;
 

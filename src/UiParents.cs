@@ -209,7 +209,7 @@ public class UiParents : UiInterface
 		else if (item == mBtnLogin)
 		{
 			Show(t: false);
-			_UiTitle.PromptRegistration(prompt: true, visibility: false);
+			_UiTitle.PromptRegistration(show: true, showRegisterPage: false);
 			ObjRefManager.pInstance._UiRegister.SetMasterDB(this);
 		}
 		else if (item == mBtnLogout)
@@ -223,7 +223,7 @@ public class UiParents : UiInterface
 		else if (item == mBtnRegistration)
 		{
 			Show(t: false);
-			_UiTitle.PromptRegistration(prompt: true, visibility: true);
+			_UiTitle.PromptRegistration(show: true, showRegisterPage: true);
 			ObjRefManager.pInstance._UiRegister.SetMasterDB(this);
 		}
 		else if (item.GetName() == "MathBlasterTitle" && _MathBlasterLink != string.Empty)
@@ -300,7 +300,7 @@ public class UiParents : UiInterface
 	public UiInterface RegisterUI(UiInterface master)
 	{
 		Show(t: false);
-		_UiLogin.ShowRegisterUI(register: true);
+		_UiLogin.ShowRegisterUI(true, showRegister: true);
 		if (ObjRefManager.pInstance._UiRegister != null)
 		{
 			ObjRefManager.pInstance._UiRegister.SetMasterDB(master);

@@ -1,11 +1,6 @@
 using System;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using System.Collections.Generic;
-
-public delegate void OnFriendsSelectionDone(List<string> selectedFriends);
-
-public delegate void OnFriendsSelectionClose();
 
 /// <summary>
 /// Friend picker: lists accepted buddies, lets the player tick one or many, and reports the choice

@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Melrero;
-using com.dranolia.Stores;
-using SelderaSharedAPI;
 
 
 /// <summary>

@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// The announcements of a world.
+/// </summary>
+[Serializable]
+public class AnnouncementList
+{
+	public Announcement[] Announcements;
+}

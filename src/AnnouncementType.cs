@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of an announcement.
+/// </summary>
+public enum AnnouncementType
+{
+	Message,
+	Video,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The answer to WsWebService.IsValidApiToken_V2.
+/// </summary>
+public enum ApiTokenStatus
+{
+	VALID
+}

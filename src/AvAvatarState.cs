@@ -1,0 +1,7 @@
+public enum AvAvatarState
+{
+	NONE,
+	IDLE,
+	PAUSED,
+	WAIT
+}

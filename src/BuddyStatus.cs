@@ -1,0 +1,14 @@
+/// <summary>
+/// Relation of a buddy to the player (and online state as the profile reads it).
+/// </summary>
+public enum BuddyStatus
+{
+	UNKNOWN,
+	ACCEPTED,
+	APPROVING,
+	Active,
+	BlockedByUser,
+	IGNORED,
+	ONLINE,
+	RequestRejected,
+}

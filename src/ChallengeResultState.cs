@@ -1,0 +1,8 @@
+/// <summary>
+/// Outcome of a played challenge.
+/// </summary>
+public enum ChallengeResultState
+{
+	FAIL,
+	WIN,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// State of a challenge for the player who received it.
+/// </summary>
+public enum ChallengeState
+{
+	INVITED,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What a challenge compares.
+/// </summary>
+public enum ChallengeType
+{
+	TROOPS_POINTS,
+}

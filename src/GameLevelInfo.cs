@@ -1,0 +1,7 @@
+/// <summary>
+/// Inspector data of one level of a game (GameInfo._GameLevels).
+/// </summary>
+[System.Serializable]
+public class GameLevelInfo
+{
+}

@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Scrolls the texture of its object's material.
+/// </summary>
+public class GrScrollUV : MonoBehaviour
+{
+	public Material pMaterial
+	{
+		get { throw new NotImplementedException(); }
+	}
+}

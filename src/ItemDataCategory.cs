@@ -1,0 +1,6 @@
+/// <summary>
+/// A category an item belongs to.
+/// </summary>
+public class ItemDataCategory
+{
+}

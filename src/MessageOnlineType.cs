@@ -1,0 +1,8 @@
+/// <summary>
+/// MessageInfo.MessageTypeID values of buddy messages.
+/// </summary>
+public enum MessageOnlineType
+{
+	eBuddiesRequestedMe = 5,
+	eBuddiesApprovedMeBack,
+}

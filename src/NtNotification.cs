@@ -1,0 +1,7 @@
+/// <summary>
+/// A push notification received by the app.
+/// </summary>
+public class NtNotification
+{
+	public string mAlertText;
+}

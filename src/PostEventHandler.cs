@@ -1,0 +1,4 @@
+/// <summary>
+/// Called with the result of a message post.
+/// </summary>
+public delegate void PostEventHandler(MessageBoardPostResult result);

@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// One possible answer of a profile question.
+/// </summary>
+[Serializable]
+public class ProfileAnswer
+{
+	public int ID;
+}

@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// The avatar part of a user profile.
+/// </summary>
+[Serializable]
+public class ProfileAvatarInfo
+{
+	public UserAchievementInfo AchievementInfo;
+}

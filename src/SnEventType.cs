@@ -1,0 +1,5 @@
+public enum SnEventType
+{
+	COMPLETE,
+	STOP
+}

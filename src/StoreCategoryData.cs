@@ -1,0 +1,7 @@
+/// <summary>
+/// A category of a store and its items.
+/// </summary>
+public class StoreCategoryData
+{
+	public ItemData[] mItems;
+}

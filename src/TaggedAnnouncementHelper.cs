@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Splits an announcement's tagged text into its parts by tag.
+/// </summary>
+public class TaggedAnnouncementHelper
+{
+	public Dictionary<string, string> Announcement;
+
+	public TaggedAnnouncementHelper(string announcementText)
+	{
+		throw new NotImplementedException();
+	}
+}

@@ -1,0 +1,457 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// One item of an interface (button, text, image, edit box ...): a plain object, not a component.
+/// How a scene builder declares items: it does not create UiItems; it fills the interface's
+/// (or menu's) inspector array `_ItemInfo` with UiItemInfo entries (_Name, _Type = UiItemType kind,
+/// _Text/_TextID, _Bitmap, _Visible, _Disabled, _Interactive, _IsUp, _MaxNumCharacters, _Children).
+/// The interface builds one UiItem of the matching class per entry in Awake; mItemInfo points to
+/// that entry.
+/// </summary>
+public class UiItem
+{
+	public UiItemInfo		mItemInfo;
+	public bool				mForceUpdate		= false;
+
+	protected string		mName;
+	protected string		mText;
+	protected Texture		mTexture;
+	protected bool			mVisible;
+	protected bool			mDisabled;
+	protected bool			mInteractive;
+	protected Vector2		mPosition;
+	protected Vector2		mScale				= Vector2.one;
+	protected Vector2		mScaleInPixels;
+	protected int			mPriority;
+	protected bool			mCenterReg;
+	protected string		mToolTipText;
+	protected UiItemState	mState				= UiItemState.NORMAL;
+	protected UiItemUserData mUserData;
+	protected int			mUserDataInt;
+	protected List<UiItem>	mChildren			= new List<UiItem>();
+	protected UiItem		mParent;
+	protected UiInterface	mInterface;
+
+	// Input bookkeeping of the interface that draws this item.
+	internal bool			mPressed;
+	internal int			mDrawnPass			= -1;
+
+	public UiItem(UiItemInfo info)
+	{
+		mItemInfo		= info;
+		mName			= info._Name;
+		mText			= info._Text;
+		if(info._TextID != 0)
+			SetTextByID(info._TextID, info._Text);
+		mTexture		= info._Bitmap;
+		mVisible		= info._Visible;
+		mDisabled		= info._Disabled;
+		mInteractive	= info._Interactive;
+		mPosition		= info._Position;
+		mPriority		= info._Priority;
+		if(info._Children != null)
+		{
+			foreach(UiItemInfo childInfo in info._Children)
+			{
+				if(childInfo != null)
+					AddChildItem(Create(childInfo));
+			}
+		}
+	}
+
+	public UiItem()
+		: this(new UiItemInfo())
+	{
+	}
+
+	public UiItem(Texture texture, float x, float y, int priority)
+		: this(new UiItemInfo())
+	{
+		mItemInfo._Bitmap	= texture;
+		mItemInfo._Position	= new Vector2(x, y);
+		mItemInfo._Priority	= priority;
+		mTexture			= texture;
+		mPosition			= mItemInfo._Position;
+		mPriority			= priority;
+	}
+
+	public UiItem(Texture texture, float x, float y)
+		: this(texture, x, y, 0)
+	{
+	}
+
+	/// <summary>
+	/// Builds the item of the class that the declared kind names, with its children.
+	/// </summary>
+	public static UiItem Create(UiItemInfo info)
+	{
+		switch(info._Type)
+		{
+		case UiItemType.BUTTON:			return new UiButton(info);
+		case UiItemType.TOGGLEBUTTON:	return new UiToggleButton(info);
+		case UiItemType.TEXT:			return new UiText(info);
+		case UiItemType.EDITBOX:		return new UiEditBox(info);
+		case UiItemType.PASSWORDBOX:	return new UiPasswordBox(info);
+		case UiItemType.SLIDERBAR:		return new UiSliderBar(info);
+		case UiItemType.ANIM2D:			return new UiAnim2D(info);
+		default:						return new UiItem(info);
+		}
+	}
+
+	/// <summary>
+	/// Deep copy of this item and its children (same class, same name, no owner yet).
+	/// </summary>
+	public virtual UiItem Duplicate()
+	{
+		UiItem copy		= (UiItem)MemberwiseClone();
+		copy.mItemInfo	= mItemInfo.Clone();
+		copy.mParent	= null;
+		copy.mInterface	= null;
+		copy.mPressed	= false;
+		copy.mDrawnPass	= -1;
+		copy.mChildren	= new List<UiItem>();
+		foreach(UiItem child in mChildren)
+			copy.AddChildItem(child.Duplicate());
+		return copy;
+	}
+
+	#region Tree
+
+	public UiInterface pInterface
+	{
+		get
+		{
+			if(mParent != null)
+				return mParent.pInterface;
+			return mInterface;
+		}
+	}
+
+	internal void SetOwner(UiInterface ui)
+	{
+		mInterface = ui;
+	}
+
+	/// <summary>
+	/// Takes the item out of the interface list or parent item it is in.
+	/// </summary>
+	internal void Detach()
+	{
+		if(mParent != null)
+		{
+			mParent.mChildren.Remove(this);
+			mParent = null;
+		}
+		if(mInterface != null)
+		{
+			mInterface.DetachItem(this);
+			mInterface = null;
+		}
+	}
+
+	public void AddChildItem(UiItem item)
+	{
+		item.Detach();
+		item.mParent = this;
+		mChildren.Add(item);
+	}
+
+	public UiItem GetParentItem()
+	{
+		return mParent;
+	}
+
+	public int GetNumChildren()
+	{
+		return mChildren.Count;
+	}
+
+	public UiItem FindChildItemAt(int index)
+	{
+		if(index < 0 || index >= mChildren.Count)
+			return null;
+		return mChildren[index];
+	}
+
+	public int FindChildItemIndex(UiItem item)
+	{
+		return mChildren.IndexOf(item);
+	}
+
+	/// <summary>
+	/// Searches the children, then their children, for the first item of that name.
+	/// </summary>
+	public UiItem FindChildItem(string name)
+	{
+		foreach(UiItem child in mChildren)
+		{
+			if(child.mName == name)
+				return child;
+		}
+		foreach(UiItem child in mChildren)
+		{
+			UiItem found = child.FindChildItem(name);
+			if(found != null)
+				return found;
+		}
+		return null;
+	}
+
+	internal bool pIsDisabled
+	{
+		get { return mDisabled; }
+	}
+
+	internal List<UiItem> pChildren
+	{
+		get { return mChildren; }
+	}
+
+	#endregion
+
+	#region State
+
+	public string GetName()
+	{
+		return mName;
+	}
+
+	public void SetName(string name)
+	{
+		mName = name;
+	}
+
+	public virtual string GetText()
+	{
+		return mText;
+	}
+
+	public virtual void SetText(string text)
+	{
+		mText = text;
+	}
+
+	/// <summary>
+	/// Text from the string table by ID, defaultText where the table has none.
+	/// </summary>
+	public void SetTextByID(int id, string defaultText)
+	{
+		LocaleString str = new LocaleString(defaultText);
+		str._ID = id;
+		SetText(str.GetLocalizedString());
+	}
+
+	public Texture GetTexture()
+	{
+		return mTexture;
+	}
+
+	public void SetTexture(Texture texture)
+	{
+		mTexture = texture;
+		mItemInfo._Bitmap = texture;
+	}
+
+	public void SetTextureFromURL(string url)
+	{
+		throw new NotImplementedException();
+	}
+
+	public bool IsVisible()
+	{
+		return mVisible;
+	}
+
+	public virtual void SetVisibility(bool isVisible)
+	{
+		mVisible = isVisible;
+	}
+
+	public void SetDisabled(bool isDisabled)
+	{
+		mDisabled = isDisabled;
+	}
+
+	public void Disable()
+	{
+		SetDisabled(true);
+	}
+
+	public void Enable()
+	{
+		SetDisabled(false);
+	}
+
+	public bool IsInteractive()
+	{
+		return mInteractive;
+	}
+
+	public void SetInteractive(bool t)
+	{
+		mInteractive = t;
+	}
+
+	public void SetState(UiItemState state, bool t)
+	{
+		mState = t ? state : UiItemState.NORMAL;
+	}
+
+	public UiItemUserData GetUserData()
+	{
+		return mUserData;
+	}
+
+	public void SetUserData(UiItemUserData userData)
+	{
+		mUserData = userData;
+		if(userData != null)
+			userData._Item = this;
+	}
+
+	public int GetUserDataInt()
+	{
+		return mUserDataInt;
+	}
+
+	public void SetUserDataInt(int data)
+	{
+		mUserDataInt = data;
+	}
+
+	public void SetToolTipText(string text)
+	{
+		mToolTipText = text;
+	}
+
+	/// <summary>
+	/// Tool tip text of the item (skin and offset are drawing details the host does not use).
+	/// </summary>
+	public void SetToolTip(string text, GUISkin skin, int offsetX, int offsetY)
+	{
+		mToolTipText = text;
+	}
+
+	public void SetCenterReg(bool t)
+	{
+		mCenterReg = t;
+	}
+
+	public bool IsMobilePlatform()
+	{
+		return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
+	}
+
+	#endregion
+
+	#region Placement
+
+	public Vector2 GetPosition()
+	{
+		return mPosition;
+	}
+
+	public void SetPosition(float x, float y)
+	{
+		mPosition = new Vector2(x, y);
+	}
+
+	public int GetPriority()
+	{
+		return mPriority;
+	}
+
+	public Vector2 GetScale()
+	{
+		return mScale;
+	}
+
+	public void SetScale(float x, float y)
+	{
+		mScale = new Vector2(x, y);
+	}
+
+	/// <summary>
+	/// Size of the item in pixels (the host draws rows of a fixed size, so it is only kept).
+	/// </summary>
+	public void SetScaleInPixels(float width, float height)
+	{
+		mScaleInPixels = new Vector2(width, height);
+	}
+
+	public Vector2 GetAnchorOffset()
+	{
+		throw new NotImplementedException();
+	}
+
+	public Vector2 GetScreenPosition()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void MoveTo(Vector2 pos, float time)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void MoveTo(Vector2 from, Vector2 to, float time)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void StopMoveTo()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void ScaleTo(Vector2 from, Vector2 to, float time)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void ColorBlendTo(Color from, Color to, int frames)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void AttachToCursor(float offsetX, float offsetY)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void DetachFromCursor()
+	{
+		throw new NotImplementedException();
+	}
+
+	#endregion
+
+	#region Drawing (called from UiInterface.OnGUI)
+
+	/// <summary>
+	/// Per-frame work of the item kind (animations); the interface calls it from Update.
+	/// </summary>
+	public virtual void UpdateItem()
+	{
+		foreach(UiItem child in mChildren)
+			child.UpdateItem();
+	}
+
+	/// <summary>
+	/// Draws the item as one GUI control named after it: RepeatButton when interactive (the
+	/// interface turns pressed/released into its Process* calls), Label otherwise.
+	/// </summary>
+	public virtual void DrawItem(UiInterface ui, Rect rect, bool inputEnabled)
+	{
+		GUI.enabled = inputEnabled && !mDisabled;
+		GUI.SetNextControlName(mName);
+		if(mInteractive)
+			ui.OnItemInput(this, GUI.RepeatButton(rect, mText ?? string.Empty));
+		else
+			GUI.Label(rect, mText ?? string.Empty);
+	}
+
+	#endregion
+}

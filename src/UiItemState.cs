@@ -1,0 +1,8 @@
+/// <summary>
+/// Drawing state of an item (SetState).
+/// </summary>
+public enum UiItemState
+{
+	NORMAL,
+	SELECTED
+}

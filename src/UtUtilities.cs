@@ -1,0 +1,82 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public static class UtUtilities
+{
+	private const string UNIQUE_ID_KEY = "UT_UNIQUE_DEVICE_ID";
+	private const string DEFAULT_LOCALE = "en-US";
+
+	public static bool IsConnectedToWWW()
+	{
+		return Application.internetReachability != NetworkReachability.NotReachable;
+	}
+
+	/// <summary>
+	/// The device language as a culture code such as "en-US"; "en-US" when the device names none.
+	/// </summary>
+	public static string GetLocaleLanguageV2()
+	{
+		string name = CultureInfo.CurrentUICulture.Name;
+		return string.IsNullOrEmpty(name) ? DEFAULT_LOCALE : name;
+	}
+
+	/// <summary>
+	/// An id for this device, made once and kept in PlayerPrefs.
+	/// </summary>
+	public static string GetUniqueID()
+	{
+		string id = PlayerPrefs.GetString(UNIQUE_ID_KEY, string.Empty);
+		if (string.IsNullOrEmpty(id))
+		{
+			id = Guid.NewGuid().ToString("N");
+			PlayerPrefs.SetString(UNIQUE_ID_KEY, id);
+			PlayerPrefs.Save();
+		}
+		return id;
+	}
+
+	public static bool IsValidEmail(string inEmail)
+	{
+		if (string.IsNullOrEmpty(inEmail))
+		{
+			return false;
+		}
+		return Regex.IsMatch(inEmail, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+	}
+
+	/// <summary>
+	/// Shuffles the array in place (Fisher-Yates).
+	/// </summary>
+	public static void Shuffle<T>(T[] inArray)
+	{
+		for (int i = inArray.Length - 1; i > 0; i--)
+		{
+			int j = UnityEngine.Random.Range(0, i + 1);
+			T temp = inArray[i];
+			inArray[i] = inArray[j];
+			inArray[j] = temp;
+		}
+	}
+
+	public static string GetTimerString(int inSeconds)
+	{
+		throw new NotImplementedException("UtUtilities.GetTimerString: challenge messages (later job)");
+	}
+
+	public static void DisableAllScripts(bool inDisable)
+	{
+		throw new NotImplementedException("UtUtilities.DisableAllScripts: connection-error dialog (later job)");
+	}
+
+	public static void LoadUserImageData(string inUserID, UiItem inItem)
+	{
+		throw new NotImplementedException("UtUtilities.LoadUserImageData: buddy list pictures (later job)");
+	}
+
+	public static void SetObjectTexture(GameObject inObject, int inMaterialIndex, Texture inTexture)
+	{
+		throw new NotImplementedException("UtUtilities.SetObjectTexture: loading screen / social art (later job)");
+	}
+}
