@@ -1,37 +1,97 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Starts the player host on a fresh PlayerPrefs file and reads the screen as `show` prints it.
+/// Starts the player host as a fresh program: its assemblies (engine stand-in, game, server
+/// stand-in) are loaded anew for each test, so no static state carries over from another test.
+/// PlayerPrefs and the server state go to files of this test's own. Reads the screen as `show` prints it.
 /// </summary>
 public class TestHost
 {
-	public readonly Host Host = new Host();
+	readonly AssemblyLoadContext mContext;
+	readonly dynamic mHost;
+	public readonly string Folder;
 
 	public TestHost()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "cycle-tests", Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", Path.Combine(dir, "playerprefs.json"));
-		Host.Start();
+		Folder = Path.Combine(Path.GetTempPath(), "cycle-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Folder);
+		Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", Path.Combine(Folder, "playerprefs.json"));
+		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", Path.Combine(Folder, "server.json"));
+		mContext = new ProgramContext();
+		mHost = Activator.CreateInstance(Type("Host"));
+		mHost.Start();
 	}
+
+	public bool IsDone { get { return mHost.IsDone; } }
 
 	public string Run(params string[] commands)
 	{
-		return string.Concat(commands.Select(c => Host.Run(c)));
+		return string.Concat(commands.Select(c => (string)mHost.Run(c)));
 	}
 
 	/// <summary>The lines `show` prints under one interface, or null when it is not on screen.</summary>
 	public string Screen(string ui)
 	{
-		string[] lines = Host.Run("show").Split('\n');
+		string[] lines = Run("show").Split('\n');
 		int start = Array.IndexOf(lines, "[" + ui + "]");
 		if (start < 0)
 			return null;
 		return string.Join("\n", lines.Skip(start + 1).TakeWhile(l => l.StartsWith("  ")));
+	}
+
+	/// <summary>A type of this program's own copy of the assemblies (for a test's own setup calls).</summary>
+	public Type Type(string fullName)
+	{
+		foreach (Assembly a in mContext.Assemblies)
+		{
+			Type t = a.GetType(fullName);
+			if (t != null)
+				return t;
+		}
+		throw new ArgumentException("no type " + fullName);
+	}
+
+	/// <summary>Reads or sets a static field or property of the program's copy.</summary>
+	public object Get(string typeName, string member)
+	{
+		Type t = Type(typeName);
+		const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+		FieldInfo f = t.GetField(member, all);
+		return f != null ? f.GetValue(null) : t.GetProperty(member, all).GetValue(null);
+	}
+
+	public void Set(string typeName, string member, object value)
+	{
+		Type t = Type(typeName);
+		const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+		FieldInfo f = t.GetField(member, all);
+		if (f != null)
+			f.SetValue(null, value);
+		else
+			t.GetProperty(member, all).SetValue(null, value);
+	}
+
+	/// <summary>Loads the program's assemblies from the test's folder, each test its own copy.</summary>
+	class ProgramContext : AssemblyLoadContext
+	{
+		public ProgramContext() : base(isCollectible: true)
+		{
+			LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+		}
+
+		protected override Assembly Load(AssemblyName name)
+		{
+			if (name.Name == "Tests" || name.Name.StartsWith("xunit") || name.Name.StartsWith("System") || name.Name.StartsWith("Microsoft"))
+				return null;
+			string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+			return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+		}
 	}
 }

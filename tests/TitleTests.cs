@@ -24,10 +24,10 @@ public class TitleTests
 		t.Run("click BtnNo");
 		Assert.Null(t.Screen("UiExitGameDB"));
 		Assert.DoesNotContain("(disabled)", t.Screen("UiTitle"));
-		Assert.False(t.Host.IsDone);
+		Assert.False(t.IsDone);
 
 		t.Run("click BtnExit", "click BtnYes");
-		Assert.True(t.Host.IsDone);
+		Assert.True(t.IsDone);
 	}
 
 	[Fact]

@@ -11,7 +11,31 @@ public static partial class Scenes
 		EngineHost.RegisterScene("Boot", Boot);
 		EngineHost.RegisterScene("Title", Title);
 		EngineHost.RegisterAsset("PfUiGenericDB", GenericDB);
+		RegisterAccounts();
+		RegisterGame();
+		RegisterRace();
+		RegisterScores();
+		RegisterStore();
+		RegisterChallenges();
+		RegisterSocial();
+		RegisterExtras();
+		RegisterConsole();
 	}
+
+	// Each area's scenes, prefabs and additions to the boot and title scenes, in Scenes.<Area>.cs.
+	static partial void RegisterAccounts();
+	static partial void RegisterGame();
+	static partial void RegisterRace();
+	static partial void RegisterScores();
+	static partial void RegisterStore();
+	static partial void RegisterChallenges();
+	static partial void RegisterSocial();
+	static partial void RegisterExtras();
+	static partial void RegisterConsole();
+	static partial void BootConsole();
+	static partial void TitleAccounts(ObjRefManager refs, UiTitle title);
+	static partial void TitleChallenges(ObjRefManager refs, UiTitle title);
+	static partial void TitleExtras(ObjRefManager refs, UiTitle title);
 
 	// ---- building blocks ----------------------------------------------------------------------
 
@@ -68,6 +92,7 @@ public static partial class Scenes
 
 		Add<PairDataPlayerPrefs>("PairDataPlayerPrefs");
 		Add<UiConsole>("UiConsole")._ViewSizes = new Vector2[] { new Vector2(400, 100), new Vector2(800, 400) };
+		BootConsole();
 	}
 
 	// ---- the title scene --------------------------------------------------------------------------
@@ -98,6 +123,9 @@ public static partial class Scenes
 		title._MathBlasterLink = "http://www.kidsgames.example/en-US/mathblaster";
 		title._UiExitGameDB = exitDB;
 		refs._UiTitle = title;
+		TitleAccounts(refs, title);
+		TitleChallenges(refs, title);
+		TitleExtras(refs, title);
 	}
 
 	// ---- prefabs (Resources) ------------------------------------------------------------------------
