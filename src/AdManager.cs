@@ -179,6 +179,7 @@ public class AdManager : MonoBehaviour {
 					}
 				}
 				
+				UtDebug.Log("AdManager: " + evt + " -> " + type);
 				if( type != AdType.NONE )
 				{
 					// The delay clock restarts only when an ad type was actually chosen.

@@ -13,14 +13,26 @@ public static class AvAvatar
 	public static bool pInputEnabled { get; set; }
 	public static string pStartLocation { get; set; }
 
+	/// <summary>
+	/// Plays the named clip of the object's Animation (on it or a child) with the wrap mode; an
+	/// object without that clip keeps what it plays.
+	/// </summary>
 	public static void PlayAnim(GameObject inObject, string inAnimName, WrapMode inWrapMode)
 	{
-		throw new NotImplementedException();
+		Animation anim = inObject.GetComponentInChildren<Animation>();
+		if(anim == null || string.IsNullOrEmpty(inAnimName) || anim[inAnimName] == null)
+			return;
+		anim[inAnimName].wrapMode = inWrapMode;
+		anim.CrossFade(inAnimName, 0.2f);
 	}
 
+	/// <summary>
+	/// Puts the avatar where the marker is, facing as it does.
+	/// </summary>
 	public static void SetPosition(Transform inTransform)
 	{
-		throw new NotImplementedException();
+		pObject.transform.position = inTransform.position;
+		pObject.transform.rotation = inTransform.rotation;
 	}
 
 	public static void SetActive(bool inActive)

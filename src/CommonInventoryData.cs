@@ -1,7 +1,8 @@
 using System;
 
 /// <summary>
-/// The logged-in user's inventory as the service keeps it.
+/// The logged-in user's inventory as the service keeps it. Init asks the server for it; pIsReady
+/// tells when it has come (it stays false if it can't be loaded).
 /// </summary>
 public static class CommonInventoryData
 {
@@ -13,6 +14,17 @@ public static class CommonInventoryData
 
 	public static void Init()
 	{
-		throw new NotImplementedException("server inventory comes with the server stand-in: next issue");
+		pIsReady = false;
+		WsWebService.GetCommonInventory(delegate(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inUserData)
+		{
+			if (inEvent == WsServiceEvent.COMPLETE)
+			{
+				pIsReady = true;
+			}
+			else
+			{
+				UtDebug.LogWarning("CommonInventoryData: the inventory could not be loaded");
+			}
+		}, null);
 	}
 }

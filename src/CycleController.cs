@@ -402,7 +402,7 @@ public class CycleController : SplineControl
         CycleBaseObstacle obst = c.transform.root.gameObject.GetComponent<CycleBaseObstacle>();
         if(obst != null)
         {
-            if(obst._Type == CycleObstacleType.ENEMY)
+            if(obst._Type == CycleObstacleType.OBSTACLE)
             {
                 if(GameSettings.pInstance.pUserAchievement)
                 {

@@ -3422,7 +3422,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
 
     public void LogInAgain()
     {
-        WsWebService.LoginParent(UiLogIn.pUserName, UiLogIn.pPassword, String.Empty, UiLogIn.pLocale, InvalidTokenEventHandler, null);
+        WsWebService.LoginParent(LoginManager.pInstance.pUserName, LoginManager.pInstance.pPassword, String.Empty, UiLogIn.pLocale, InvalidTokenEventHandler, null);
     }
 
     public void InvalidTokenEventHandler(WsServiceType inType, WsServiceEvent inEvent, float inProgress, System.Object inObject, System.Object inUserData)
@@ -3489,7 +3489,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
                     break;
             }
         }
-        else if (inType == WsServiceType.LOGIN_CHILD)
+        else if (inType == WsServiceType.LOGIN_UI_CHILD)
         {
             switch (inEvent)
             {

@@ -18,4 +18,12 @@ public static class DataCache
 		outData = default(T);
 		return false;
 	}
+
+	/// <summary>
+	/// Keeps data the service sent (WsWebService).
+	/// </summary>
+	public static void Set(string inKey, object inData)
+	{
+		mCache[inKey] = inData;
+	}
 }

@@ -23,12 +23,12 @@ public class DateMenu
 		DateTime today = DateTime.Today;
 		mYearMenu.ClearItems();
 		for (int i = 0; i < numOfYears; i++)
-			AddEntry(mYearMenu, yearTemplate, (today.Year - i).ToString());
+			AddEntry(mYearMenu, yearTemplate, "YearItem_", (today.Year - i).ToString());
 		mYearMenu.SetSelectedItem(mYearMenu.FindItemAt(0));
 
 		mMonthMenu.ClearItems();
 		for (int m = 1; m <= 12; m++)
-			AddEntry(mMonthMenu, monthTemplate, CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(m));
+			AddEntry(mMonthMenu, monthTemplate, "MonthItem_", CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(m));
 		mMonthMenu.SetSelectedItem(mMonthMenu.FindItemAt(today.Month - 1));
 
 		OnDateChange(today.Year, today.Month, today.Day);
@@ -43,13 +43,17 @@ public class DateMenu
 		int days = DateTime.DaysInMonth(year, month);
 		mDateMenu.ClearItems();
 		for (int d = 1; d <= days; d++)
-			AddEntry(mDateMenu, mDayTemplate, d.ToString());
+			AddEntry(mDateMenu, mDayTemplate, "DayItem_", d.ToString());
 		mDateMenu.SetSelectedItem(mDateMenu.FindItemAt(Mathf.Clamp(day, 1, days) - 1));
 	}
 
-	private void AddEntry(UiMenu menu, UiItem template, string text)
+	/// <summary>
+	/// A copy of the template named prefix + text (the form tells the lists' items apart by it).
+	/// </summary>
+	private void AddEntry(UiMenu menu, UiItem template, string prefix, string text)
 	{
 		UiItem item = menu.DuplicateItem(template);
+		item.SetName(prefix + text);
 		item.SetText(text);
 		item.SetVisibility(true);
 	}

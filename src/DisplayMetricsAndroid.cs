@@ -1,4 +1,4 @@
-using System;
+using UnityEngine;
 
 /// <summary>
 /// The device display's size in pixels and its pixel density.
@@ -7,21 +7,21 @@ public static class DisplayMetricsAndroid
 {
 	public static float WidthPixels
 	{
-		get { throw new NotImplementedException("DisplayMetricsAndroid: more-games screen (later job)"); }
+		get { return Screen.width; }
 	}
 
 	public static float HeightPixels
 	{
-		get { throw new NotImplementedException("DisplayMetricsAndroid: more-games screen (later job)"); }
+		get { return Screen.height; }
 	}
 
 	public static float XDPI
 	{
-		get { throw new NotImplementedException("DisplayMetricsAndroid: more-games screen (later job)"); }
+		get { return Screen.dpi; }
 	}
 
 	public static float YDPI
 	{
-		get { throw new NotImplementedException("DisplayMetricsAndroid: more-games screen (later job)"); }
+		get { return Screen.dpi; }
 	}
 }

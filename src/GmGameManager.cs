@@ -14,9 +14,21 @@ public class GmGameManager : MonoBehaviour
 	public int _Lives;
 	public bool _Paused;
 
+	// Lives a game starts with (the inspector value, taken at the first reset).
+	private int mInitLives = -1;
+
+	/// <summary>
+	/// A new game: the starting lives, not paused, and the HUD reset to full health and score 0.
+	/// </summary>
 	public virtual void ResetGame()
 	{
-		throw new NotImplementedException();
+		if(mInitLives < 0)
+			mInitLives = _Lives;
+		_Lives = mInitLives;
+		_Paused = false;
+		UiGameHUD hud = _HUDObject.GetComponent<UiGameHUD>();
+		if(hud != null)
+			hud.ResetHUD(_InitHealthNum, _Lives);
 	}
 
 	public virtual void OnLevelReady()
@@ -24,9 +36,12 @@ public class GmGameManager : MonoBehaviour
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// The count-down is over: play.
+	/// </summary>
 	public virtual void OnStartGame()
 	{
-		throw new NotImplementedException();
+		_Paused = false;
 	}
 
 	public virtual void OnHealthUpdate(int health)
@@ -41,7 +56,7 @@ public class GmGameManager : MonoBehaviour
 
 	public virtual void PauseGame(bool t)
 	{
-		throw new NotImplementedException();
+		_Paused = t;
 	}
 
 	public virtual void OnExit()

@@ -1,23 +1,65 @@
-using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
-/// The stores of the item server by id (the game's store is CycleGameManager.STORE_ID).
+/// The stores of the item server by id (the game's store is CycleGameManager.STORE_ID), read from
+/// content RS_CONTENT/ItemsInStore&lt;id&gt;.xml (a serialized StoreData).
 /// </summary>
 public static class ItemsInStoreData
 {
+	private static Dictionary<int, StoreData> mStores = new Dictionary<int, StoreData>();
+
+	/// <summary>
+	/// Loads the store and then sends "OnStoreLoaded" (with the StoreData) to inMsgObject, if any.
+	/// </summary>
 	public static void Load(int inStoreID, GameObject inMsgObject)
 	{
-		throw new NotImplementedException("ItemsInStoreData.Load: items in store (later job)");
+		RsResourceManager.Load("RS_CONTENT/ItemsInStore" + inStoreID + ".xml", (string inURL, RsResourceLoadEvent inEvent, float inProgress, object inFile) =>
+		{
+			if (inEvent != RsResourceLoadEvent.COMPLETE)
+			{
+				UtDebug.LogError("ItemsInStoreData: store " + inStoreID + " could not be loaded");
+				return;
+			}
+			StoreData store;
+			using (StringReader reader = new StringReader((string)inFile))
+			{
+				store = (StoreData)new XmlSerializer(typeof(StoreData)).Deserialize(reader);
+			}
+			mStores[inStoreID] = store;
+			if (inMsgObject != null)
+			{
+				inMsgObject.SendMessage("OnStoreLoaded", store, SendMessageOptions.DontRequireReceiver);
+			}
+		});
 	}
 
+	/// <summary>
+	/// null until the store is loaded.
+	/// </summary>
 	public static StoreData FindStore(int inStoreID)
 	{
-		throw new NotImplementedException("ItemsInStoreData.FindStore: items in store (later job)");
+		StoreData store;
+		return mStores.TryGetValue(inStoreID, out store) ? store : null;
 	}
 
+	/// <summary>
+	/// Every item of every category of the loaded store (null until it is loaded).
+	/// </summary>
 	public static ItemData[] GetItems(int inStoreID)
 	{
-		throw new NotImplementedException("ItemsInStoreData.GetItems: items in store (later job)");
+		StoreData store = FindStore(inStoreID);
+		if (store == null)
+		{
+			return null;
+		}
+		List<ItemData> items = new List<ItemData>();
+		foreach (StoreCategoryData category in store.mCategories)
+		{
+			items.AddRange(category.mItems);
+		}
+		return items.ToArray();
 	}
 }

@@ -515,7 +515,7 @@ public class LoginManager : MonoBehaviour
 		}
 		
 		// this is for the guest login
-		if (inType == WsServiceType.LOGIN_CHILD)
+		if (inType == WsServiceType.LOGIN_GUEST)
 		{
 			switch(inEvent)
 			{

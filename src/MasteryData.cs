@@ -1,17 +1,36 @@
-using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
-/// The lessons the player has mastered.
+/// The lessons the player has mastered ("activity:lesson" entries), kept in PlayerPrefs.
 /// </summary>
 public static class MasteryData
 {
+	private const string PREFS_KEY = "MasteredLessons";
+
+	private static List<string> mLessons = null;
+
 	public static void Init()
 	{
-		throw new NotImplementedException();
+		mLessons = new List<string>();
+		string saved = PlayerPrefs.GetString(PREFS_KEY, string.Empty);
+		if (saved.Length > 0)
+		{
+			mLessons.AddRange(saved.Split(','));
+		}
 	}
 
 	public static void AddLesson(int inActivityID, int inLessonID)
 	{
-		throw new NotImplementedException();
+		if (mLessons == null)
+		{
+			Init();
+		}
+		string entry = inActivityID + ":" + inLessonID;
+		if (!mLessons.Contains(entry))
+		{
+			mLessons.Add(entry);
+			PlayerPrefs.SetString(PREFS_KEY, string.Join(",", mLessons.ToArray()));
+		}
 	}
 }

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 
 /// <summary>
 /// Monetization settings read from content RS_CONTENT/MonetizationData.xml by Init: the promotional
-/// prompts of the title screen and the content ids that are free.
+/// prompts of the title screen, the content ids that are free and the registration offer.
 /// </summary>
 [XmlRoot("MonetizationData")]
 public class MonetizationData
@@ -15,7 +15,10 @@ public class MonetizationData
 	[XmlArrayItem("ContentID")]
 	public string[] FreeContent;
 
+	public RegisterMsg RegisterMessage;
+
 	private static MonetizationData mData = null;
+	private static int mNextPrompt = 0;
 
 	public static void Init()
 	{
@@ -41,13 +44,27 @@ public class MonetizationData
 		return mData != null && mData.FreeContent != null && Array.IndexOf(mData.FreeContent, inContentID) >= 0;
 	}
 
+	/// <summary>
+	/// The prompts take turns: each call (one per title visit) gives the next one of the list;
+	/// null when there are none.
+	/// </summary>
 	public static PromptMsg GetMonetizationMessagePrompt()
 	{
-		throw new NotImplementedException("MonetizationData.GetMonetizationMessagePrompt: title prompts after a game (later job)");
+		if (mData == null || mData.PromptMessages == null || mData.PromptMessages.Length == 0)
+		{
+			return null;
+		}
+
+		PromptMsg prompt = mData.PromptMessages[mNextPrompt % mData.PromptMessages.Length];
+		mNextPrompt++;
+		return prompt;
 	}
 
+	/// <summary>
+	/// The message offering rewards for registering, with its rewards; null when there is none.
+	/// </summary>
 	public static RegisterMsg GetMonetizationRegisterMessage()
 	{
-		throw new NotImplementedException("MonetizationData.GetMonetizationRegisterMessage: register prompts after a game (later job)");
+		return (mData != null) ? mData.RegisterMessage : null;
 	}
 }

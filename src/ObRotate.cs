@@ -1,9 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Spin settings of an object: _Speed in degrees per second around each axis.
+/// Spins its object: _Speed in degrees per second around each axis, while enabled.
 /// </summary>
 public class ObRotate : MonoBehaviour
 {
 	public Vector3 _Speed;
+
+	void Update()
+	{
+		transform.Rotate(_Speed * Time.deltaTime);
+	}
 }

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Xml.Serialization;
 
 public delegate void PairDataEventHandler(PairData inData, object inUserData);
 public delegate void PairDataSaveEventHandler();
 
 /// <summary>
 /// A user's key/value data kept on the server under a pair ID. Load hands the data to the callback;
-/// loaded data is kept until Reset (e.g. when the user changes).
+/// loaded data is kept until Reset (e.g. when the user changes). On the wire: XML, the list as Pairs.
 /// </summary>
 public class PairData
 {
@@ -17,6 +18,7 @@ public class PairData
 	private int mPairID;
 	private List<Pair> mPairList = new List<Pair>();
 
+	[XmlArray("Pairs")]
 	public List<Pair> pPairList
 	{
 		get { return mPairList; }
@@ -27,14 +29,57 @@ public class PairData
 		mLoaded.Clear();
 	}
 
+	/// <summary>
+	/// Hands the user's data under the pair ID to the callback: the loaded data, or (first time or
+	/// forced) the server's. When it can't be loaded (offline, not logged in) the callback gets an
+	/// empty PairData that is not kept, so Save never sends it.
+	/// </summary>
 	public static void Load(int inPairID, PairDataEventHandler inCallback, object inUserData, bool inForceLoad)
 	{
-		throw new NotImplementedException("pair data comes with the server stand-in: next issue");
+		PairData loaded;
+		if (!inForceLoad && mLoaded.TryGetValue(inPairID, out loaded))
+		{
+			inCallback(loaded, inUserData);
+			return;
+		}
+
+		WsWebService.GetKeyValuePair(inPairID, delegate(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inData)
+		{
+			PairData data = inObject as PairData;
+			if (inEvent == WsServiceEvent.COMPLETE && data != null)
+			{
+				data.mPairID = inPairID;
+				mLoaded[inPairID] = data;
+			}
+			else
+			{
+				UtDebug.LogWarning("PairData " + inPairID + ": not loaded");
+				data = new PairData();
+				data.mPairID = inPairID;
+			}
+			inCallback(data, inUserData);
+		}, inUserData);
 	}
 
+	/// <summary>
+	/// Sends the loaded data under the pair ID to the server; the callback runs once it is saved.
+	/// </summary>
 	public static void Save(int inPairID, PairDataSaveEventHandler inCallback)
 	{
-		throw new NotImplementedException("pair data comes with the server stand-in: next issue");
+		PairData loaded;
+		if (!mLoaded.TryGetValue(inPairID, out loaded))
+		{
+			UtDebug.LogWarning("PairData " + inPairID + ": nothing loaded to save");
+			return;
+		}
+
+		WsWebService.SetKeyValuePair(inPairID, loaded, delegate(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inData)
+		{
+			if (inEvent == WsServiceEvent.COMPLETE && inCallback != null)
+			{
+				inCallback();
+			}
+		}, null);
 	}
 
 	/// <summary>

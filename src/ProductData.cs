@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's product data on this device: the tutorials completed and the last scene played.
-/// Kept in PlayerPrefs ("PRODUCT_TUTORIALS" = names joined by '|', "PRODUCT_LAST_SCENE").
+/// Kept in PlayerPrefs ("PRODUCT_TUTORIALS" = names joined by '|', "PRODUCT_LAST_SCENE") and, for a
+/// logged-in user, on the server (GetProductData after login replaces the device's).
 /// </summary>
 public class ProductData
 {
@@ -61,9 +62,18 @@ public class ProductData
 		Save();
 	}
 
+	/// <summary>
+	/// Takes the logged-in user's product data from the server's answer to GetProductData (a user
+	/// with none on the server keeps the device's).
+	/// </summary>
 	public static void ServiceEventHandler(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inUserData)
 	{
-		throw new NotImplementedException("ProductData.ServiceEventHandler: product data from the server after login (later job)");
+		ProductData data = inObject as ProductData;
+		if (inType == WsServiceType.GET_PRODUCT_DATA && inEvent == WsServiceEvent.COMPLETE && data != null)
+		{
+			mInstance = data;
+			Save();
+		}
 	}
 
 	private static void Save()
@@ -71,5 +81,9 @@ public class ProductData
 		PlayerPrefs.SetString(TUTORIALS_KEY, string.Join("|", mInstance.Tutorials));
 		PlayerPrefs.SetString(LAST_SCENE_KEY, mInstance.LastScene);
 		PlayerPrefs.Save();
+		if (UserInfo.pInstance != null && Application.internetReachability != NetworkReachability.NotReachable)
+		{
+			WsWebService.SetProductData(mInstance, null, null);
+		}
 	}
 }

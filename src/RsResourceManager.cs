@@ -85,8 +85,8 @@ public static class RsResourceManager
 	}
 
 	/// <summary>
-	/// A bundle URL (".unity3d") gives the AssetBundle, any other local URL the text of the data
-	/// file; ERROR when it does not exist.
+	/// A bundle URL (".unity3d") gives the AssetBundle, an image (".png", ".jpg") the Texture (art is
+	/// blank), any other local URL the text of the data file; ERROR when it does not exist.
 	/// </summary>
 	public static void Load(string inURL, RsResourceEventHandler inCallback)
 	{
@@ -99,6 +99,11 @@ public static class RsResourceManager
 		{
 			AssetBundle bundle = GetBundle(inURL);
 			Post(inCallback, inURL, (bundle != null) ? RsResourceLoadEvent.COMPLETE : RsResourceLoadEvent.ERROR, bundle);
+		}
+		else if (IsImageURL(inURL))
+		{
+			Texture image = Resources.Load(inURL, typeof(Texture2D)) as Texture;
+			Post(inCallback, inURL, (image != null) ? RsResourceLoadEvent.COMPLETE : RsResourceLoadEvent.ERROR, image);
 		}
 		else
 		{
@@ -187,6 +192,11 @@ public static class RsResourceManager
 			return null;
 		}
 		return File.ReadAllText(path);
+	}
+
+	private static bool IsImageURL(string inURL)
+	{
+		return inURL.EndsWith(".png", StringComparison.OrdinalIgnoreCase) || inURL.EndsWith(".jpg", StringComparison.OrdinalIgnoreCase);
 	}
 
 	private static bool IsWebURL(string inURL)

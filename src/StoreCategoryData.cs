@@ -3,5 +3,6 @@
 /// </summary>
 public class StoreCategoryData
 {
+	public int mCategoryID;
 	public ItemData[] mItems;
 }

@@ -16,14 +16,38 @@ public enum StoreItemType
 public class StoreData
 {
 	public int mID;
+	public StoreCategoryData[] mCategories;
 
+	/// <summary>
+	/// null when the store has no such category.
+	/// </summary>
 	public StoreCategoryData FindCategoryData(int inCategoryID)
 	{
-		throw new NotImplementedException("StoreData.FindCategoryData: items in store (later job)");
+		foreach (StoreCategoryData category in mCategories)
+		{
+			if (category.mCategoryID == inCategoryID)
+			{
+				return category;
+			}
+		}
+		return null;
 	}
 
+	/// <summary>
+	/// null when no category of the store holds the item.
+	/// </summary>
 	public ItemData FindItem(int inItemID)
 	{
-		throw new NotImplementedException("StoreData.FindItem: items in store (later job)");
+		foreach (StoreCategoryData category in mCategories)
+		{
+			foreach (ItemData item in category.mItems)
+			{
+				if (item.ItemID == inItemID)
+				{
+					return item;
+				}
+			}
+		}
+		return null;
 	}
 }

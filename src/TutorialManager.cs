@@ -8,9 +8,17 @@ public static class TutorialManager
 {
 	public static bool mIgnoreCompletedCheck;
 
+	/// <summary>
+	/// A completed tutorial is not started again when inCheckCompleted is set, unless the console's
+	/// "Tutorial Completed Check 1" set mIgnoreCompletedCheck.
+	/// </summary>
 	public static bool StartTutorial(TextAsset inTutorial, string inTutorialName, bool inCheckCompleted, int inStep, GameObject inMsgObject)
 	{
-		throw new NotImplementedException();
+		if (inCheckCompleted && !mIgnoreCompletedCheck && ProductData.TutorialComplete(inTutorialName))
+		{
+			return false;
+		}
+		throw new NotImplementedException("TutorialManager.StartTutorial: running a tutorial (later job)");
 	}
 
 	public static UiInterface ResolveInterface(string inInterfaceName)

@@ -49,9 +49,18 @@ public class UiAnim2D : UiItem
 		ShowFrame();
 	}
 
+	/// <summary>
+	/// Plays the animation of that name (UiAnimInfo._Name).
+	/// </summary>
 	public void Play(string animName, int loops, float frameTime)
 	{
-		throw new NotImplementedException();
+		int idx = mAnims == null ? -1 : Array.FindIndex(mAnims, a => a != null && a._Name == animName);
+		if(idx < 0)
+		{
+			UtDebug.LogWarning("UiAnim2D " + mName + " has no animation " + animName);
+			return;
+		}
+		Play(idx, loops, frameTime);
 	}
 
 	public void Stop()

@@ -7,6 +7,7 @@ using UnityEngine;
 [Serializable]
 public class UiAnimInfo
 {
+	public string		_Name;
 	public Texture[]	_Bitmaps;
 	public int			_Length;
 

@@ -1,9 +1,12 @@
-using System;
 using UnityEngine;
 
 /// <summary>
 /// Base HUD of a game: score, timer, health, lives, question and count-down items. The game
-/// manager drives it by messages (SendMessage), and the HUD reports to _EventObject.
+/// manager drives it by messages (SendMessage), and the HUD reports to _EventObject:
+/// OnStartCountDown, OnStartGame (count-down over), OnHealthUpdate(health), OnTimeUp, OnGameOver.
+/// Items: "BtnBack", "BtnHelp", "AniCountDown", "AniGameOver", "QuestionGroup" (child "TxtQuestion"),
+/// "ScoreGroup" (child "TxtScore"), "TimerGroup" (child "TxtTimer"), "LivesGroup" (child "TxtLives"),
+/// "HealthGroup" (children: a background, then "TxtHealth").
 /// </summary>
 public class UiGameHUD : UiInterface
 {
@@ -32,82 +35,168 @@ public class UiGameHUD : UiInterface
 	protected int mHealthCount;
 	protected int mMaxHealthCount;
 
+	private bool mTimerPaused;
+	private int mLives;
+
 	public override void Initialize()
 	{
-		throw new NotImplementedException();
+		base.Initialize();
+		mBackBtn = FindItem("BtnBack");
+		mHelpBtn = FindItem("BtnHelp");
+		mCountDown = (UiAnim2D)FindItem("AniCountDown");
+		mGameOver = FindItem("AniGameOver");
+		mQuestionGroup = FindItem("QuestionGroup");
+		mQuestionText = mQuestionGroup.FindChildItem("TxtQuestion");
+		mScoreGroup = FindItem("ScoreGroup");
+		mTimerGroup = FindItem("TimerGroup");
+		mLivesGroup = FindItem("LivesGroup");
+		mHealthGroup = FindItem("HealthGroup");
+		mHealthItem = mHealthGroup.FindChildItem("TxtHealth");
+		GmGameManager game = _EventObject != null ? _EventObject.GetComponent<GmGameManager>() : null;
+		if(game != null)
+			ResetHUD(game._InitHealthNum, game._Lives);
+	}
+
+	/// <summary>
+	/// A new game: full health, the lives given, score 0, no timer, no count-down or game over.
+	/// </summary>
+	public void ResetHUD(int maxHealth, int lives)
+	{
+		mMaxHealthCount = maxHealth;
+		mHealthCount = maxHealth;
+		mScore = 0;
+		mTimerOn = false;
+		mTimerPaused = false;
+		mTimer = 0;
+		mCountDown.Stop();
+		mCountDown.SetVisibility(false);
+		mGameOver.SetVisibility(false);
+		SetLives(lives);
+		ShowNumbers();
 	}
 
 	public override void Update()
 	{
-		throw new NotImplementedException();
+		base.Update();
+		if(mTimerOn && !mTimerPaused)
+		{
+			mTimer -= Time.deltaTime;
+			if(mTimer <= 0)
+			{
+				mTimer = 0;
+				mTimerOn = false;
+				_EventObject.SendMessage("OnTimeUp", SendMessageOptions.DontRequireReceiver);
+			}
+			ShowNumbers();
+		}
+	}
+
+	private void ShowNumbers()
+	{
+		mScoreGroup.FindChildItem("TxtScore").SetText(mScore.ToString());
+		mTimerGroup.FindChildItem("TxtTimer").SetText(Mathf.CeilToInt(mTimer).ToString());
+		mHealthItem.SetText(mHealthCount + "/" + mMaxHealthCount);
+		mLivesGroup.FindChildItem("TxtLives").SetText(mLives.ToString());
 	}
 
 	public int GetScore()
 	{
-		throw new NotImplementedException();
+		return mScore;
 	}
 
 	public virtual void AddScore(int ds)
 	{
-		throw new NotImplementedException();
+		mScore += ds;
+		ShowNumbers();
 	}
 
 	public float GetTimer()
 	{
-		throw new NotImplementedException();
+		return mTimer;
 	}
 
 	public void SetTimer(float inTime)
 	{
-		throw new NotImplementedException();
+		mTimer = inTime;
+		ShowNumbers();
 	}
 
 	public void StartTimer()
 	{
-		throw new NotImplementedException();
+		mTimerOn = true;
+		mTimerPaused = false;
 	}
 
 	public virtual void PauseTimer(bool t)
 	{
-		throw new NotImplementedException();
+		mTimerPaused = t;
 	}
 
+	/// <summary>
+	/// Shows the HUD and plays the count-down; the game manager prepares the level meanwhile.
+	/// </summary>
 	public virtual void StartCountDown()
 	{
-		throw new NotImplementedException();
+		SetVisibility(true);
+		mCountDown.SetVisibility(true);
+		mCountDown.Play(0, 1, 1f);
+		if(_CountDownSFX != null)
+			SnChannel.Play(_CountDownSFX, "HUD_Pool", true);
+		_EventObject.SendMessage("OnStartCountDown", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public virtual void SetQuestion(string question)
 	{
-		throw new NotImplementedException();
+		mQuestionText.SetText(question);
 	}
 
 	// Messages of the game manager (SendMessage) with no method in the game's HUD.
 
+	/// <summary>
+	/// Adds inDelta to the health (between 0 and the maximum) and tells the game manager.
+	/// </summary>
 	public void UpdateHealth(int inDelta)
 	{
-		throw new NotImplementedException();
+		mHealthCount = Mathf.Clamp(mHealthCount + inDelta, 0, mMaxHealthCount);
+		ShowNumbers();
+		_EventObject.SendMessage("OnHealthUpdate", mHealthCount, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void SetLives(int inLives)
 	{
-		throw new NotImplementedException();
+		mLives = inLives;
+		ShowNumbers();
 	}
 
+	/// <summary>
+	/// The game-over item grows in; when it has, the game manager hears OnGameOver.
+	/// </summary>
 	public void ShowGameOver()
 	{
-		throw new NotImplementedException();
+		mTimerOn = false;
+		if(_GameOverSound != null)
+			SnChannel.Play(_GameOverSound, "HUD_Pool", true);
+		mGameOver.SetVisibility(true);
+		mGameOver.ScaleTo(Vector2.zero, mGameOver.GetScale(), 1f);
 	}
 
 	// Ends of item animations (count-down, game over).
 
 	public override void OnAnimEnd(UiAnim2D item, int aidx)
 	{
-		throw new NotImplementedException();
+		if(item == mCountDown)
+		{
+			mCountDown.SetVisibility(false);
+			_EventObject.SendMessage("OnStartGame", SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	public override void EndScaleTo(UiItem item)
 	{
-		throw new NotImplementedException();
+		if(item == mGameOver)
+		{
+			mGameOver.SetVisibility(false);
+			_EventObject.SendMessage("OnGameOver", SendMessageOptions.DontRequireReceiver);
+		}
 	}
 }

@@ -159,9 +159,14 @@ public class UiInterface : MonoBehaviour
 
 	#region State
 
+	/// <summary>
+	/// Hiding the interface hides its current menu too (showing it leaves the menu to the interface).
+	/// </summary>
 	public virtual void SetVisibility(bool isVisible)
 	{
 		_Visible = isVisible;
+		if(!isVisible && mSelectedMenu != null)
+			mSelectedMenu.SetVisibility(false);
 	}
 
 	public bool IsVisible()
@@ -199,8 +204,13 @@ public class UiInterface : MonoBehaviour
 		_Priority = priority;
 	}
 
+	/// <summary>
+	/// The interface's current menu (one at a time: the one selected before is hidden).
+	/// </summary>
 	public virtual void SelectMenu(UiMenu menu)
 	{
+		if(mSelectedMenu != null && mSelectedMenu != menu)
+			mSelectedMenu.SetVisibility(false);
 		mSelectedMenu = menu;
 	}
 

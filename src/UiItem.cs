@@ -34,6 +34,11 @@ public class UiItem
 	protected UiItem		mParent;
 	protected UiInterface	mInterface;
 
+	// Tweens of position and scale (MoveTo, ScaleTo), run by UpdateItem; the colour is kept.
+	private Vector2			mMoveFrom, mMoveTo, mScaleFrom, mScaleTo;
+	private float			mMoveTime, mMoveTimer = -1, mScaleTime, mScaleTimer = -1;
+	private Color			mColor				= Color.white;
+
 	// Input bookkeeping of the interface that draws this item.
 	internal bool			mPressed;
 	internal int			mDrawnPass			= -1;
@@ -381,39 +386,53 @@ public class UiItem
 		mScaleInPixels = new Vector2(width, height);
 	}
 
+	/// <summary>
+	/// The place the item is declared at (no anchors in the host's layout).
+	/// </summary>
 	public Vector2 GetAnchorOffset()
 	{
-		throw new NotImplementedException();
+		return mItemInfo._Position;
 	}
 
 	public Vector2 GetScreenPosition()
 	{
-		throw new NotImplementedException();
+		return mParent != null ? mParent.GetScreenPosition() + mPosition : mPosition;
 	}
 
 	public void MoveTo(Vector2 pos, float time)
 	{
-		throw new NotImplementedException();
+		MoveTo(mPosition, pos, time);
 	}
 
+	/// <summary>
+	/// Moves the item in the given seconds; the interface hears EndMoveTo when it is there.
+	/// </summary>
 	public void MoveTo(Vector2 from, Vector2 to, float time)
 	{
-		throw new NotImplementedException();
+		mMoveFrom = from;
+		mMoveTo = to;
+		mMoveTime = time;
+		mMoveTimer = 0;
+		mPosition = from;
 	}
 
 	public void StopMoveTo()
 	{
-		throw new NotImplementedException();
+		mMoveTimer = -1;
 	}
 
 	public void ScaleTo(Vector2 from, Vector2 to, float time)
 	{
-		throw new NotImplementedException();
+		mScaleFrom = from;
+		mScaleTo = to;
+		mScaleTime = time;
+		mScaleTimer = 0;
+		mScale = from;
 	}
 
 	public void ColorBlendTo(Color from, Color to, int frames)
 	{
-		throw new NotImplementedException();
+		mColor = to;
 	}
 
 	public void AttachToCursor(float offsetX, float offsetY)
@@ -435,7 +454,29 @@ public class UiItem
 	/// </summary>
 	public virtual void UpdateItem()
 	{
-		foreach(UiItem child in mChildren)
+		if(mMoveTimer >= 0)
+		{
+			mMoveTimer += Time.deltaTime;
+			mPosition = Vector2.Lerp(mMoveFrom, mMoveTo, mMoveTime > 0 ? mMoveTimer / mMoveTime : 1);
+			if(mMoveTimer >= mMoveTime)
+			{
+				mMoveTimer = -1;
+				if(pInterface != null)
+					pInterface.EndMoveTo(this);
+			}
+		}
+		if(mScaleTimer >= 0)
+		{
+			mScaleTimer += Time.deltaTime;
+			mScale = Vector2.Lerp(mScaleFrom, mScaleTo, mScaleTime > 0 ? mScaleTimer / mScaleTime : 1);
+			if(mScaleTimer >= mScaleTime)
+			{
+				mScaleTimer = -1;
+				if(pInterface != null)
+					pInterface.EndScaleTo(this);
+			}
+		}
+		foreach(UiItem child in mChildren.ToArray())
 			child.UpdateItem();
 	}
 

@@ -210,7 +210,7 @@ public class UiMenu : UiInterface, ITouchCallback
 
 	protected override bool IsDrawn()
 	{
-		return _Visible && (mParentInterface == null || mParentInterface._Visible);
+		return _Visible && (mParentInterface == null || (mParentInterface._Visible && mParentInterface.enabled));
 	}
 
 	#endregion

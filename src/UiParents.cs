@@ -439,7 +439,7 @@ public class UiParents : UiInterface
 
 	private void ServiceEventHandler(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inUserData)
 	{
-		if (inType != WsServiceType.EXCHANGE_ITEM_CURRENCY)
+		if (inType != WsServiceType.SET_GAME_CURRENCY)
 		{
 			return;
 		}

@@ -1,6 +1,9 @@
+using UnityEngine;
+
 /// <summary>
 /// A two-state button (declared with _Type = UiItemType.TOGGLEBUTTON, _IsUp = starting state);
-/// a click flips it before the interface hears of the click.
+/// a click flips it before the interface hears of the click. Drawn with its state in front of
+/// its text: "[x] " when up (on), "[ ] " when down.
 /// </summary>
 public class UiToggleButton : UiButton
 {
@@ -25,5 +28,16 @@ public class UiToggleButton : UiButton
 	internal void Toggle()
 	{
 		mIsUp = !mIsUp;
+	}
+
+	public override void DrawItem(UiInterface ui, Rect rect, bool inputEnabled)
+	{
+		GUI.enabled = inputEnabled && !mDisabled;
+		GUI.SetNextControlName(mName);
+		string text = (mIsUp ? "[x] " : "[ ] ") + mText;
+		if(mInteractive)
+			ui.OnItemInput(this, GUI.RepeatButton(rect, text));
+		else
+			GUI.Label(rect, text);
 	}
 }

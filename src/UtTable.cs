@@ -1,22 +1,61 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One table of a table file: named fields (columns) and records (rows).
 /// </summary>
 public class UtTable
 {
+	private List<string> mFields = new List<string>();
+	private List<string[]> mRecords = new List<string[]>();
+
+	public UtTable(List<string> inFields, List<Dictionary<string, string>> inRecords)
+	{
+		mFields = inFields;
+		foreach (Dictionary<string, string> record in inRecords)
+		{
+			string[] values = new string[mFields.Count];
+			for (int i = 0; i < mFields.Count; i++)
+			{
+				string value;
+				values[i] = record.TryGetValue(mFields[i], out value) ? value : string.Empty;
+			}
+			mRecords.Add(values);
+		}
+	}
+
+	/// <summary>
+	/// -1 when the table has no such field.
+	/// </summary>
 	public int GetFieldIndex(string inFieldName)
 	{
-		throw new NotImplementedException();
+		return mFields.IndexOf(inFieldName);
 	}
 
 	public int GetRecordCount()
 	{
-		throw new NotImplementedException();
+		return mRecords.Count;
 	}
 
+	/// <summary>
+	/// The value of a cell as T (string, int, float, bool); an empty cell of a number type is 0.
+	/// </summary>
 	public T GetValue<T>(int inFieldIndex, int inRecordIndex)
 	{
-		throw new NotImplementedException();
+		string value = mRecords[inRecordIndex][inFieldIndex];
+		if (typeof(T) == typeof(string))
+		{
+			return (T)(object)value;
+		}
+		if (value.Length == 0)
+		{
+			return default(T);
+		}
+		if (typeof(T) == typeof(bool))
+		{
+			return (T)(object)(value == "1" || value.Equals("true", StringComparison.OrdinalIgnoreCase));
+		}
+		return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
 	}
 }

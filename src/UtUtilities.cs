@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -65,9 +66,36 @@ public static class UtUtilities
 		throw new NotImplementedException("UtUtilities.GetTimerString: challenge messages (later job)");
 	}
 
+	private static List<MonoBehaviour> mDisabledScripts = new List<MonoBehaviour>();
+
+	/// <summary>
+	/// Freezes the game behind a blocking dialog: true disables every enabled script of the loaded
+	/// scenes and remembers them, false enables those again.
+	/// </summary>
 	public static void DisableAllScripts(bool inDisable)
 	{
-		throw new NotImplementedException("UtUtilities.DisableAllScripts: connection-error dialog (later job)");
+		if (inDisable)
+		{
+			foreach (MonoBehaviour script in Resources.FindObjectsOfTypeAll(typeof(MonoBehaviour)))
+			{
+				if (script.enabled)
+				{
+					script.enabled = false;
+					mDisabledScripts.Add(script);
+				}
+			}
+		}
+		else
+		{
+			foreach (MonoBehaviour script in mDisabledScripts)
+			{
+				if (script != null)
+				{
+					script.enabled = true;
+				}
+			}
+			mDisabledScripts.Clear();
+		}
 	}
 
 	public static void LoadUserImageData(string inUserID, UiItem inItem)

@@ -3,7 +3,9 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Xml.Serialization;
+using System.Xml;
 using Newtonsoft.Json;
+using GameServer;
 
 /// <summary>
 /// Client of the game's web service. Every call goes out through Send and is answered a frame later
@@ -60,158 +62,238 @@ public static class WsWebService
 
 	public static void LoginParent(string inUserName, string inPassword, string inChildUserID, string inLocale, WsServiceEventHandler inCallback, object inUserData, UserPolicy inPolicy = null)
 	{
-		Send(WsServiceType.LOGIN_PARENT, new object[] { inUserName, inPassword, inChildUserID, inLocale, inPolicy }, inCallback, inUserData);
+		Send(WsServiceType.LOGIN_PARENT, "LoginParent", Read<ParentLoginInfo>, inCallback, inUserData, inUserName, inPassword, inChildUserID, inLocale, Xml(inPolicy));
 	}
 
 	public static void LoginParent(string inLocale, ParentLoginData inParentData, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.LOGIN_PARENT, new object[] { inLocale, inParentData }, inCallback, inUserData);
+		throw new NotImplementedException("login with parent data: no caller hands UserAgreement a ParentLoginData");
 	}
 
-	// LoginManager's handler takes the guest login's answer as LOGIN_CHILD ("this is for the guest login").
 	public static void LoginGuest(string inAppName, string inPlayerName, string inLocale, WsServiceEventHandler inCallback, object inUserData, UserPolicy inPolicy)
 	{
-		Send(WsServiceType.LOGIN_CHILD, new object[] { inAppName, inPlayerName, inLocale, inPolicy }, inCallback, inUserData);
+		Send(WsServiceType.LOGIN_GUEST, "LoginGuest", Read<ParentLoginInfo>, inCallback, inUserData, inAppName, inPlayerName, inLocale, Xml(inPolicy));
 	}
 
 	// LoginManager's handler takes the child login's answer (the child's token) as LOGIN_UI_CHILD.
 	public static void LoginChild(string inParentToken, string inChildUserID, string inLocale, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.LOGIN_UI_CHILD, new object[] { inParentToken, inChildUserID, inLocale }, inCallback, inUserData);
+		Send(WsServiceType.LOGIN_UI_CHILD, "LoginChild", Read<string>, inCallback, inUserData, inParentToken, inChildUserID, inLocale);
 	}
 
 	public static void LogOffParent(WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.LOGOFF_PARENT, new object[] { }, inCallback, inUserData);
+		Send(WsServiceType.LOGOFF_PARENT, "LogOffParent", Read<bool>, inCallback, inUserData, mToken);
 	}
 
 	public static void AuthenticateUser(string inUserName, string inPassword, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.AUTHENTICATE_USER, new object[] { inUserName, inPassword }, inCallback, inUserData);
+		Send(WsServiceType.AUTHENTICATE_USER, "AuthenticateUser", Read<bool>, inCallback, inUserData, inUserName, inPassword);
 	}
 
 	public static void RegisterParent(string inAppName, string inEmail, string inPassword, string inChildName, string inCulture, string inMacAddress, bool inIsGuestUserSync, WsServiceEventHandler inCallback, object inUserData, UserPolicy inPolicy)
 	{
-		Send(WsServiceType.REGISTER_PARENT, new object[] { inAppName, inEmail, inPassword, inChildName, inCulture, inMacAddress, inIsGuestUserSync, inPolicy }, inCallback, inUserData);
+		Send(WsServiceType.REGISTER_PARENT, "RegisterParent", Read<RegistrationResult>, inCallback, inUserData, inAppName, inEmail, inPassword, inChildName, inCulture, inMacAddress, inIsGuestUserSync.ToString(), Xml(inPolicy));
 	}
 
 	public static void RegisterChild(string inAppName, string inParentToken, string inChildName, int inDay, int inMonth, int inYear, string inGender, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.REGISTER_UI_CHILD, new object[] { inAppName, inParentToken, inChildName, inDay, inMonth, inYear, inGender }, inCallback, inUserData);
+		Send(WsServiceType.REGISTER_UI_CHILD, "RegisterChild", Read<MembershipUserStatus>, inCallback, inUserData, inAppName, inParentToken, inChildName, inDay.ToString(), inMonth.ToString(), inYear.ToString(), inGender);
 	}
 
 	public static void ConvertGuest(string inAppName, string inMacAddress, string inParentToken, string inChildName, int inDay, int inMonth, int inYear, string inGender, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.CONVERT_GUEST, new object[] { inAppName, inMacAddress, inParentToken, inChildName, inDay, inMonth, inYear, inGender }, inCallback, inUserData);
+		Send(WsServiceType.CONVERT_GUEST, "ConvertGuest", Read<MembershipUserStatus>, inCallback, inUserData, inAppName, inMacAddress, inParentToken, inChildName, inDay.ToString(), inMonth.ToString(), inYear.ToString(), inGender);
 	}
 
 	public static void RecoverPassword(string inEmail, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.RECOVER_PASSWORD, new object[] { inEmail }, inCallback, inUserData);
+		Send(WsServiceType.RECOVER_PASSWORD, "RecoverPassword", Read<MembershipUserStatus>, inCallback, inUserData, inEmail);
 	}
 
 	public static void SendAccountActivationReminder(string inUserName, string inPassword, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.SEND_ACCOUNT_ACTIVATION_REMINDER, new object[] { inUserName, inPassword }, inCallback, inUserData);
+		Send(WsServiceType.SEND_ACCOUNT_ACTIVATION_REMINDER, "SendAccountActivationReminder", t => new ActivationReminderResponse(t), inCallback, inUserData, inUserName, inPassword);
 	}
 
 	public static void IsValidApiToken_V2(WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.IS_VALID_API_TOKEN_V2, new object[] { }, inCallback, inUserData);
+		Send(WsServiceType.IS_VALID_API_TOKEN_V2, "IsValidApiToken_V2", Read<ApiTokenStatus>, inCallback, inUserData, mToken);
 	}
 
 	public static void GetUserInfoByApiToken(WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.GET_USER_INFO_BY_API_TOKEN, new object[] { }, inCallback, inUserData);
+		Send(WsServiceType.GET_USER_INFO_BY_API_TOKEN, "GetUserInfoByApiToken", Read<UserInfo>, inCallback, inUserData, mToken);
 	}
 
+	/// <summary>
+	/// The user's avatar (null when the user has none yet); kept in DataCache under "&lt;UserID&gt;_AvatarData",
+	/// and as AvatarData.pInstance when it is the logged-in user's (or no user info is loaded yet).
+	/// </summary>
 	public static void GetAvatarByUserID(string inUserID, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.AVATAR_GET, new object[] { inUserID }, inCallback, inUserData);
+		Send(WsServiceType.AVATAR_GET, "GetAvatarByUserID", delegate(string inText)
+		{
+			AvatarData avatar = (AvatarData)Read<AvatarData>(inText);
+			if (avatar != null)
+			{
+				DataCache.Set(inUserID + "_AvatarData", avatar);
+				if (UserInfo.pInstance == null || UserInfo.pInstance.UserID == inUserID)
+				{
+					AvatarData.pInstance = avatar;
+				}
+			}
+			return avatar;
+		}, inCallback, inUserData, mToken, inUserID);
 	}
 
 	public static void SetAvatarData(AvatarData inAvatarData, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.AVATAR_SET, new object[] { inAvatarData }, inCallback, inUserData);
+		Send(WsServiceType.AVATAR_SET, "SetAvatarData", Read<bool>, inCallback, inUserData, mToken, Xml(inAvatarData));
 	}
 
 	public static void GetProductData(WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.GET_PRODUCT_DATA, new object[] { }, inCallback, inUserData);
+		Send(WsServiceType.GET_PRODUCT_DATA, "GetProductData", Read<ProductData>, inCallback, inUserData, mToken);
 	}
 
-	// LoginManager and UiCycleOptions take the answer as SET_GAME_CURRENCY (UiParents waits for EXCHANGE_ITEM_CURRENCY).
+	public static void SetProductData(ProductData inData, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.SET_PRODUCT_DATA, "SetProductData", Read<bool>, inCallback, inUserData, mToken, Xml(inData));
+	}
+
+	public static void GetKeyValuePair(int inPairID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_KEY_VALUE_PAIR, "GetKeyValuePair", Read<PairData>, inCallback, inUserData, mToken, inPairID.ToString());
+	}
+
+	public static void SetKeyValuePair(int inPairID, PairData inData, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.SET_KEY_VALUE_PAIR, "SetKeyValuePair", Read<bool>, inCallback, inUserData, mToken, inPairID.ToString(), Xml(inData));
+	}
+
+	public static void GetCommonInventory(WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_COMMON_INVENTORY, "GetCommonInventory", Read<string>, inCallback, inUserData, mToken);
+	}
+
+	public static void GetMarketingMessages(MarketingMsgRequest inRequest, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_MARKETING_MESSAGES, "GetMarketingMessages", Read<ArrayOfMarketingMessage>, inCallback, inUserData, inRequest.AppInstallID, inRequest.ByProductGroup.ToString());
+	}
+
+	// LoginManager and UiCycleOptions take the answer as SET_GAME_CURRENCY; the answer is the new total.
 	public static void SetGameCurrency(int inAmount, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.SET_GAME_CURRENCY, new object[] { inAmount }, inCallback, inUserData);
+		Send(WsServiceType.SET_GAME_CURRENCY, "SetGameCurrency", delegate(string inText)
+		{
+			UtDebug.Log("WsWebService: SetGameCurrency +" + inAmount + " = " + inText);
+			return Read<int>(inText);
+		}, inCallback, inUserData, mToken, inAmount.ToString());
 	}
 
 	public static void GetPayout(string inModuleName, int inScore, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.PAYOUT, new object[] { inModuleName, inScore }, inCallback, inUserData);
+		throw new NotImplementedException("payouts: the scores area of the server stand-in (later issue)");
 	}
 
 	public static void GetDisplayNames(WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.GET_DISPLAYNAME, new object[] { }, inCallback, inUserData);
+		Send(WsServiceType.GET_DISPLAYNAME, "GetDisplayNames", Read<DisplayNameList>, inCallback, inUserData, mToken);
 	}
 
 	public static void GetDisplayNamesByCategory(int inCategoryID, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.GET_DISPLAYNAME_BYCATEGORY, new object[] { inCategoryID }, inCallback, inUserData);
+		Send(WsServiceType.GET_DISPLAYNAME_BYCATEGORY, "GetDisplayNamesByCategory", Read<DisplayNameList>, inCallback, inUserData, mToken, inCategoryID.ToString());
 	}
 
 	public static void GetDisplayNameByUserID(string inUserID, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.GET_DISPLAY_NAME_BY_USER_ID, new object[] { inUserID }, inCallback, inUserData);
+		Send(WsServiceType.GET_DISPLAY_NAME_BY_USER_ID, "GetDisplayNameByUserID", Read<string>, inCallback, inUserData, mToken, inUserID);
 	}
 
 	public static void SetDisplayName(int inDisplayNameID, int inFirstNameID, int inSecondNameID, int inThirdNameID, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.SET_DISPLAYNAME, new object[] { inDisplayNameID, inFirstNameID, inSecondNameID, inThirdNameID }, inCallback, inUserData);
+		Send(WsServiceType.SET_DISPLAYNAME, "SetDisplayName", Read<bool>, inCallback, inUserData, mToken, inDisplayNameID.ToString(), inFirstNameID.ToString(), inSecondNameID.ToString(), inThirdNameID.ToString());
 	}
 
 	public static void GetStatusConversation(string inUserID, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.GET_STATUS_CONVERSATION, new object[] { inUserID }, inCallback, inUserData);
+		throw new NotImplementedException("status conversations: the social area of the server stand-in (later issue)");
 	}
 
-	// UserStatus takes the post's answer (MessageBoardPostResult) as NOTIFY_USERS.
 	public static void PostNewMessageToList(string inContent, int inLevel, int inListType, string inTag, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.NOTIFY_USERS, new object[] { inContent, inLevel, inListType, inTag }, inCallback, inUserData);
+		throw new NotImplementedException("message board posts: the social area of the server stand-in (later issue)");
 	}
 
 	public static void GetActiveChallenges(WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.GET_ACTIVE_CHALLENGES, new object[] { }, inCallback, inUserData);
+		throw new NotImplementedException("challenges: the challenges area of the server stand-in (later issue)");
 	}
 
 	public static void InitiateChallenge(Guid[] inUserIDs, int inGameID, int inGameLevelID, int inGameDifficultyID, int inPointTypeID, int inScore, int inExpiryDays, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.INITIATE_CHALLENGE, new object[] { inUserIDs, inGameID, inGameLevelID, inGameDifficultyID, inPointTypeID, inScore, inExpiryDays }, inCallback, inUserData);
+		throw new NotImplementedException("challenges: the challenges area of the server stand-in (later issue)");
 	}
 
 	public static void AcceptChallenge(int inChallengeID, int inScore, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.ACCEPT_CHALLENGE, new object[] { inChallengeID, inScore }, inCallback, inUserData);
+		throw new NotImplementedException("challenges: the challenges area of the server stand-in (later issue)");
 	}
 
 	public static void RejectChallenge(int inChallengeID, int inScore, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.REJECT_CHALLENGE, new object[] { inChallengeID, inScore }, inCallback, inUserData);
+		throw new NotImplementedException("challenges: the challenges area of the server stand-in (later issue)");
 	}
 
 	public static void SaveMessage(int inUserMessageQueueID, bool inIsNew, bool inIsDeleted, WsServiceEventHandler inCallback, object inUserData)
 	{
-		Send(WsServiceType.SAVE_MESSAGE, new object[] { inUserMessageQueueID, inIsNew, inIsDeleted }, inCallback, inUserData);
+		throw new NotImplementedException("messages: the messages area of the server stand-in (later issue)");
 	}
 
 	/// <summary>
-	/// The one place a call leaves the client. With no network the call fails as unreachable; the
-	/// server stand-in that answers the rest comes with the next issue.
+	/// The answer's text read into the type the handler casts to: an enum by name, text as it is,
+	/// anything else through ServiceCall.ProcessResultValue (XML or JSON; nothing gives null).
 	/// </summary>
-	private static void Send(WsServiceType inType, object[] inArgs, WsServiceEventHandler inCallback, object inUserData)
+	private static object Read<T>(string inText)
+	{
+		if (typeof(T) == typeof(string))
+		{
+			return inText;
+		}
+		if (typeof(T).IsEnum)
+		{
+			return Enum.Parse(typeof(T), inText.Trim());
+		}
+		return ServiceCall.ProcessResultValue<T>(inText);
+	}
+
+	/// <summary>
+	/// An object as the service takes it: XML of the client's type (no declaration); null gives "".
+	/// </summary>
+	private static string Xml(object inObject)
+	{
+		if (inObject == null)
+		{
+			return string.Empty;
+		}
+		XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces();
+		namespaces.Add(string.Empty, string.Empty);
+		StringWriter text = new StringWriter();
+		using (XmlWriter writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
+		{
+			new XmlSerializer(inObject.GetType()).Serialize(writer, inObject, namespaces);
+		}
+		return text.ToString();
+	}
+
+	/// <summary>
+	/// The one place a call leaves the client: the call's name and string parameters go to the
+	/// server (stubs/GameServer); its text answer is read into the handler's type, or the call fails
+	/// (ERROR, no result). With no network the call fails as unreachable.
+	/// </summary>
+	private static void Send(WsServiceType inType, string inCall, Func<string, object> inRead, WsServiceEventHandler inCallback, object inUserData, params string[] inParams)
 	{
 		if (Application.internetReachability == NetworkReachability.NotReachable)
 		{
@@ -220,7 +302,27 @@ public static class WsWebService
 			return;
 		}
 
-		throw new NotImplementedException("server stand-in: next issue");
+		ServerReply reply = Server.pInstance.Call(inCall, inParams);
+		ServerTime.Sync(reply.Time);
+		if (reply.Error != null)
+		{
+			UtDebug.LogWarning("WsWebService " + inCall + " failed: " + reply.Error);
+			Answer(inType, WsServiceEvent.ERROR, null, inCallback, inUserData);
+			return;
+		}
+
+		object result = null;
+		try
+		{
+			result = inRead(reply.Text);
+		}
+		catch (Exception e)
+		{
+			UtDebug.LogError("WsWebService " + inCall + ": unreadable answer: " + e.Message);
+			Answer(inType, WsServiceEvent.ERROR, null, inCallback, inUserData);
+			return;
+		}
+		Answer(inType, WsServiceEvent.COMPLETE, result, inCallback, inUserData);
 	}
 
 	/// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.Loader;
 using Xunit;
 
@@ -24,9 +25,15 @@ public class TestHost
 		Directory.CreateDirectory(Folder);
 		Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", Path.Combine(Folder, "playerprefs.json"));
 		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", Path.Combine(Folder, "server.json"));
+		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(SourceRoot(), "content"));
 		mContext = new ProgramContext();
 		mHost = Activator.CreateInstance(Type("Host"));
 		mHost.Start();
+	}
+
+	static string SourceRoot([CallerFilePath] string file = "")
+	{
+		return Path.GetDirectoryName(Path.GetDirectoryName(file));
 	}
 
 	public bool IsDone { get { return mHost.IsDone; } }
@@ -49,11 +56,18 @@ public class TestHost
 	/// <summary>A type of this program's own copy of the assemblies (for a test's own setup calls).</summary>
 	public Type Type(string fullName)
 	{
-		foreach (Assembly a in mContext.Assemblies)
+		for (int pass = 0; pass < 2; pass++)
 		{
-			Type t = a.GetType(fullName);
-			if (t != null)
-				return t;
+			foreach (Assembly a in mContext.Assemblies)
+			{
+				Type t = a.GetType(fullName);
+				if (t != null)
+					return t;
+			}
+			// Not used by the program yet: load what its assemblies reference, as the program would.
+			foreach (Assembly a in mContext.Assemblies.ToArray())
+				foreach (AssemblyName name in a.GetReferencedAssemblies())
+					mContext.LoadFromAssemblyName(name);
 		}
 		throw new ArgumentException("no type " + fullName);
 	}

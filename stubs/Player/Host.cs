@@ -1,6 +1,6 @@
 // Stand-in for the device running the game (the start, host side): starts the engine stand-in on the
-// boot scene and runs one typed command at a time (show, click, hold, type, key, tap, wait, net,
-// quit), each running the frames it needs; returns what was printed meanwhile. Tests drive it too.
+// boot scene and runs one typed command at a time (show, click, hold, type, key, tap, touch, wait,
+// net, quit), each running the frames it needs; returns what was printed meanwhile. Tests drive it too.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -45,6 +45,7 @@ public class Host
 			case "type": return Type(rest);
 			case "key": return Key(rest);
 			case "tap": return Tap(rest);
+			case "touch": return TouchScreen(rest);
 			case "wait": return Wait(rest);
 			case "net": return Net(rest);
 			case "quit": mQuit = true; return "";
@@ -130,6 +131,24 @@ public class Host
 		return Capture(() => Frames(2, SettleSeconds));
 	}
 
+	// Fingers on the screen at X,Y (pixels from the bottom left) for one frame, then lifted.
+	private string TouchScreen(string args)
+	{
+		List<Touch> touches = new List<Touch>();
+		foreach (string p in args.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] xy = p.Split(',');
+			float x = 0f, y = 0f;
+			if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+				|| !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+				return "usage: touch X,Y [X,Y ...]\n";
+			touches.Add(new Touch { fingerId = touches.Count, position = new Vector2(x, y), phase = TouchPhase.Began });
+		}
+		if (touches.Count == 0) return "usage: touch X,Y [X,Y ...]\n";
+		EngineHost.SetTouches(touches.ToArray());
+		return Capture(() => { Frames(1, 0f); EngineHost.SetTouches(); Frames(1, SettleSeconds); });
+	}
+
 	private string Wait(string args)
 	{
 		float seconds;
@@ -161,7 +180,7 @@ public class Host
 		HashSet<string> windows = new HashSet<string>();
 		foreach (EngineHost.GuiEntry e in EngineHost.GuiRecord)
 			if (e.Kind == "Window") windows.Add(Join(e.Group, e.Text));
-		if (order.Count == 0) return "(nothing on screen)\n";
+		if (order.Count == 0) sb.Append("(nothing on screen)\n");
 		foreach (string key in order)
 		{
 			sb.Append(windows.Contains(key) ? "[Window " + key + "]\n" : "[" + (key.Length == 0 ? "screen" : key) + "]\n");
@@ -174,8 +193,19 @@ public class Host
 				sb.Append('\n');
 			}
 		}
+		// 3-D texts in the scene (the answers on a monster's arms): active, with their renderer on.
+		bool heading = false;
+		foreach (TextMesh tm in Resources.FindObjectsOfTypeAll(typeof(TextMesh)))
+		{
+			Renderer r = tm.GetComponent<Renderer>();
+			if (!tm.gameObject.activeInHierarchy || (r != null && !r.enabled)) continue;
+			if (!heading) { sb.Append("[scene]\n"); heading = true; }
+			sb.Append("  TextMesh ").Append(PathOf(tm.transform)).Append(" \"").Append(tm.text).Append("\"\n");
+		}
 		return sb.ToString();
 	}
+
+	private static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
 	private static string Join(string group, string name) { return string.IsNullOrEmpty(group) ? name ?? "" : group + "/" + name; }
 }

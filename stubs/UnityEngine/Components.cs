@@ -53,6 +53,9 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 
+		// The world-space box around the collider (a unit box where no size is given).
+		public virtual Bounds bounds { get { return Bounds.Around(transform, Vector3.zero, Vector3.one); } }
+
 		// Hits when the host tapped this collider's object in this frame.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
@@ -68,6 +71,8 @@ namespace UnityEngine
 	{
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
+
+		public override Bounds bounds { get { return Bounds.Around(transform, center, size); } }
 	}
 
 	public class Camera : Behaviour

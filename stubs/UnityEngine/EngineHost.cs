@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public static class EngineHost
+	public static partial class EngineHost
 	{
 		public const float FrameStep = 1f / 30f;
 
@@ -90,6 +90,7 @@ namespace UnityEngine
 			Input.ResetState();
 			Physics.sTapTarget = null;
 			Physics.sTapFrame = -1;
+			ResetFixedSteps();
 			GUI.ResetState();
 			PlayerPrefs.Load();
 			UnityEngine.Random.InitSeed();
@@ -122,6 +123,7 @@ namespace UnityEngine
 				CallMessage(mb, "Start");
 			}
 			RunInvokes();
+			FixedSteps();
 			foreach (MonoBehaviour mb in Behaviours())
 				if (mb.mStarted && mb.isActiveAndEnabled) CallMessage(mb, "Update");
 			RunCoroutines();
@@ -172,11 +174,14 @@ namespace UnityEngine
 			Physics.sTapFrame = FrameCount + 1;
 		}
 
-		// A GUI control drawn in the last frame, by "Name" or "Group/Name"; null if none.
+		// A GUI control drawn in the last frame, by "Name" or "Group/Name" ("#n" for the nth of that
+		// path); null if none.
 		public static GuiEntry FindControl(string path)
 		{
+			int nth;
+			path = GUI.SplitNth(path, out nth);
 			foreach (GuiEntry e in sGuiRecord)
-				if (e.Kind != "Window" && GUI.PathMatches(e.Group, string.IsNullOrEmpty(e.ControlName) ? e.Text : e.ControlName, path)) return e;
+				if (e.Kind != "Window" && GUI.PathMatches(e.Group, string.IsNullOrEmpty(e.ControlName) ? e.Text : e.ControlName, path) && --nth == 0) return e;
 			return null;
 		}
 

@@ -121,12 +121,29 @@ namespace UnityEngine
 
 		private static string NameOf(EngineHost.GuiEntry e) { return string.IsNullOrEmpty(e.ControlName) ? e.Text : e.ControlName; }
 
+		// "Name#2": the second control drawn under that path (rows duplicated from one template share
+		// their names); without "#n" the first one.
+		internal static string SplitNth(string path, out int nth)
+		{
+			int hash = path.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth) && nth > 0) return path.Substring(0, hash);
+			nth = 1;
+			return path;
+		}
+
+		private static int sPressSeenFrame = -1;
+		private static int sPressSeen;
+
+		// Only one control takes the press: the nth drawn under the path in this frame.
 		private static bool Pressed(EngineHost.GuiEntry e, bool firstFrameOnly)
 		{
-			if (!sRepaint || !e.Enabled || sPressPath == null) return false;
+			if (!sRepaint || sPressPath == null) return false;
 			int f = EngineHost.FrameCount;
 			if (f < sPressFrom || f > (firstFrameOnly ? sPressFrom : sPressTo)) return false;
-			return PathMatches(e.Group, NameOf(e), sPressPath);
+			int nth;
+			if (!PathMatches(e.Group, NameOf(e), SplitNth(sPressPath, out nth))) return false;
+			if (sPressSeenFrame != f) { sPressSeenFrame = f; sPressSeen = 0; }
+			return ++sPressSeen == nth && e.Enabled;
 		}
 
 		private static string Typed(EngineHost.GuiEntry e, string text)

@@ -84,8 +84,10 @@ namespace UnityEngine
 
 		public Component GetComponent(string type)
 		{
+			// As Unity: the name resolves to a script class, matched with its subclasses.
 			foreach (Component c in mComponents)
-				if (!c.mDestroyed && c.GetType().Name == type) return c;
+				for (Type t = c.GetType(); t != null && !c.mDestroyed; t = t.BaseType)
+					if (t.Name == type) return c;
 			return null;
 		}
 

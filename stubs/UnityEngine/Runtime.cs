@@ -54,9 +54,22 @@ namespace UnityEngine
 		}
 	}
 
+	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
 	public static class Application
 	{
 		private static string sContentRoot;
+
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		// Each message Debug logs (crash reporters listen).
+		public static event LogCallback logMessageReceived;
+
+		internal static void Logged(object message, string stackTrace, LogType type)
+		{
+			LogCallback cb = logMessageReceived;
+			if (cb != null) cb(message == null ? "Null" : message.ToString(), stackTrace ?? "", type);
+		}
 
 		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; } = -1;
@@ -132,11 +145,11 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.Out.WriteLine("[Log] " + message); }
+		public static void Log(object message) { Console.Out.WriteLine("[Log] " + message); Application.Logged(message, null, LogType.Log); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("[Warning] " + message); }
+		public static void LogWarning(object message) { Console.Out.WriteLine("[Warning] " + message); Application.Logged(message, null, LogType.Warning); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Console.Out.WriteLine("[Error] " + message); }
+		public static void LogError(object message) { Console.Out.WriteLine("[Error] " + message); Application.Logged(message, null, LogType.Error); }
 		public static void LogError(object message, Object context) { LogError(message); }
 
 		// As Unity's console shows it: type and message, then the top stack frames.
@@ -144,15 +157,15 @@ namespace UnityEngine
 		{
 			Console.Out.WriteLine("[Exception] " + exception.GetType().Name + ": " + exception.Message);
 			string trace = exception.StackTrace;
-			if (trace == null) return;
 			int shown = 0;
-			foreach (string line in trace.Split('\n'))
+			foreach (string line in (trace ?? "").Split('\n'))
 			{
 				string l = line.Trim();
 				if (l.Length == 0 || l.Contains("System.Reflection.") || l.Contains("InvokeStub_")) continue;
 				Console.Out.WriteLine("  " + l);
 				if (++shown == 4) break;
 			}
+			Application.Logged(exception.GetType().Name + ": " + exception.Message, trace, LogType.Exception);
 		}
 
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
@@ -162,6 +175,8 @@ namespace UnityEngine
 	{
 		public static int width { get { return 1024; } }
 		public static int height { get { return 768; } }
+		// The stand-in device: a 1024x768 tablet at 160 dots per inch (an 8-inch screen).
+		public static float dpi { get { return 160f; } }
 		public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
 	}
 

@@ -1,0 +1,321 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+public class AccountsTests
+{
+	// A test's own setup: a device value as an earlier session would have left it.
+	static void Pref(TestHost t, string key, int value)
+	{
+		t.Type("UnityEngine.PlayerPrefs").GetMethod("SetInt").Invoke(null, new object[] { key, value });
+	}
+
+	// Enables a component of the title scene, as a scene of the game would.
+	static void Enable(TestHost t, string objectName)
+	{
+		dynamic go = t.Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { objectName });
+		dynamic ui = go.GetComponent(t.Type(objectName));
+		ui.enabled = true;
+		t.Run("wait 0.2");
+	}
+
+	// A test's own setup on the server stand-in: a parent (activated or not) with one player, "Bob".
+	static dynamic Parent(TestHost t, bool activated)
+	{
+		AssemblyLoadContext.GetLoadContext(t.Type("Host").Assembly).LoadFromAssemblyName(new AssemblyName("GameServer"));
+		dynamic s = t.Get("GameServer.Server", "pInstance");
+		s.RegisterParent("app", "ann@example.com", "secret1", "Bob", "en-US", "", "false", "");
+		if (activated)
+			s.Activate("ann@example.com");
+		return s;
+	}
+
+	// The player "Bob" has a display name already (the name screen is skipped).
+	static void Named(dynamic s)
+	{
+		foreach (dynamic u in s.State.Accounts.Users)
+			if (u.UserName == "Bob")
+				u.DisplayName = "Captain StarRider";
+		s.Save();
+	}
+
+	static string LogIn(TestHost t, string email, string password, bool remember = false)
+	{
+		t.Run("click BtnLoginTab", "type TxtEditEmailLogin " + email, "type TxtEditPasswordLogin " + password);
+		return t.Run(remember ? "click BtnRememberMe" : "wait 0", "click BtnLogin", "wait 1");
+	}
+
+	static string Dialog(TestHost t)
+	{
+		return t.Screen("PfUiGenericDB(Clone)");
+	}
+
+	[Fact]
+	public void PlayOpensRegistrationFirstLoginAfterwardsAndGoesStraightOnOffline()
+	{
+		TestHost t = new TestHost();
+		t.Run("click BtnPlay");
+		Assert.Contains("Label BtnRegisterTab \"[x] Register\"", t.Screen("UiRegister"));
+		Assert.Null(t.Screen("UiTitle"));
+
+		t.Run("click BtnClose");
+		Assert.NotNull(t.Screen("UiTitle"));
+		Pref(t, "LOGGED_IN_BEFORE", 1);
+		t.Run("click BtnPlay");
+		Assert.Contains("TxtEditEmailLogin", t.Screen("UiRegister"));
+
+		t = new TestHost();
+		string log = t.Run("net off", "click BtnPlay");
+		Assert.Contains("loading level SpaceCycle", log);
+		Assert.Null(t.Screen("UiRegister"));
+	}
+
+	[Fact]
+	public void RegisterNeedsTermsAndAllFieldsAndChecksTheEmail()
+	{
+		TestHost t = new TestHost();
+		t.Run("click BtnPlay", "type TxtEditParentName mum-at-example.com", "type TxtEditPassword secret1",
+			"type TxtEditPlayerFirstName Ann");
+		Assert.Contains("BtnRegister \"Register\" (disabled)", t.Screen("UiRegister"));
+
+		t.Run("click BtnTermsAndCondition", "click BtnRegister");
+		Assert.Contains("not in a valid format", t.Screen("PfUiGenericDB(Clone)"));
+		t.Run("click OKBtn");
+		Assert.Null(t.Screen("PfUiGenericDB(Clone)"));
+		Assert.DoesNotContain("(disabled)", t.Screen("UiRegister"));
+	}
+
+	[Fact]
+	public void ParentAreaOpensOnlyAfterAThreeSecondHoldAndGoesBack()
+	{
+		TestHost t = new TestHost();
+		t.Run("hold BtnParent 2");
+		Assert.Null(t.Screen("UiParents"));
+
+		t.Run("hold BtnParent 3.2");
+		string parents = t.Screen("UiParents");
+		Assert.Contains("TxtGuestName \"Guest\"", parents);
+		Assert.Contains("BtnAddPlayer \"Add Player\" (disabled)", parents);
+		Assert.Contains("BtnLogin", parents);
+		Assert.DoesNotContain("BtnLogout", parents);
+
+		t.Run("click BtnInfo");
+		Assert.Contains("sent to the player's account", t.Screen("PfUiGenericDB(Clone)"));
+		t.Run("click OKBtn", "click BtnLogin");
+		Assert.Contains("TxtEditEmailLogin", t.Screen("UiRegister"));
+		t.Run("click BtnClose");
+		Assert.NotNull(t.Screen("UiParents"));
+
+		t.Run("click BtnBack");
+		Assert.Null(t.Screen("UiParents"));
+		Assert.Contains("BtnPlay", t.Screen("UiTitle"));
+	}
+
+	[Fact]
+	public void PasswordRecoverySendsTheMailOrSaysNotRegistered()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Parent(t, false);
+		Enable(t, "UiPasswordRecover");
+		t.Run("type TxtEmail nobody", "click UiPasswordRecover/BtnSubmit");
+		Assert.Contains("not in a valid format", Dialog(t));
+		t.Run("click OKBtn", "type TxtEmail dad@example.com", "click UiPasswordRecover/BtnSubmit", "wait 0.5");
+		Assert.Contains("is not registered", Dialog(t));
+		t.Run("click OKBtn", "type TxtEmail ann@example.com", "click UiPasswordRecover/BtnSubmit", "wait 0.5");
+		Assert.Contains("new password has been emailed", Dialog(t));
+		Assert.Equal(2, s.State.Accounts.Outbox.Count);
+		t.Run("click OKBtn");
+		Assert.Null(t.Screen("UiPasswordRecover"));
+	}
+
+	[Fact]
+	public void RegisteredParentPlaysAtOnceAndADuplicateEmailLogsInOrIsRefused()
+	{
+		TestHost t = new TestHost();
+		t.Run("click BtnPlay", "type TxtEditParentName mum@example.com", "type TxtEditPassword secret1",
+			"type TxtEditPlayerFirstName Ann", "click BtnTermsAndCondition", "click BtnRegister");
+		Assert.Contains("An email has been sent to your parent", Dialog(t));
+		string log = t.Run("click OKBtn", "wait 2");
+		Assert.Contains("LoginParent status = Success", log);
+		Assert.Contains("loading level SpaceCycle", log);
+
+		foreach (string password in new[] { "other99", "secret1" })
+		{
+			t = new TestHost();
+			Parent(t, false);
+			t.Run("click BtnPlay", "type TxtEditParentName ann@example.com", "type TxtEditPassword " + password,
+				"type TxtEditPlayerFirstName Ann", "click BtnTermsAndCondition");
+			log = t.Run("click BtnRegister", "wait 1");
+			if (password == "other99")
+				Assert.Contains("already in use", Dialog(t));
+			else
+				Assert.Contains("LoginParent status = Success", log);
+		}
+	}
+
+	[Fact]
+	public void ParentLoginShowsErrorsThenRemembersTheParentEncrypted()
+	{
+		TestHost t = new TestHost();
+		Parent(t, true);
+		t.Run("click BtnPlay");
+		LogIn(t, "ann@example.com", "wrong12");
+		Assert.Contains("does not match our records", Dialog(t));
+		t.Run("click OKBtn");
+		LogIn(t, "nobody@example.com", "secret1");
+		Assert.Contains("does not match our records", Dialog(t));
+		t.Run("click OKBtn");
+
+		LogIn(t, "ann@example.com", "secret1", true);
+		Assert.Contains("ChildItem_Bob", t.Screen("UiChildLogIn"));
+		string prefs = File.ReadAllText(Path.Combine(t.Folder, "playerprefs.json"));
+		Assert.Contains("REM_PASSWORD", prefs);
+		Assert.DoesNotContain("ann@example.com", prefs);
+		Assert.Contains("\"LOGGED_IN_BEFORE\":1", prefs);
+
+		t.Run("click UiChildLogIn/BtnClose", "click UiRegister/BtnClose", "click BtnPlay");
+		Assert.Contains("TxtEditEmailLogin \"ann@example.com\"", t.Screen("UiRegister"));
+		Assert.Contains("[x] Remember me", t.Screen("UiRegister"));
+	}
+
+	[Fact]
+	public void GuestPlayCountsAndLogsTheDeviceInAsGuest()
+	{
+		TestHost t = new TestHost();
+		Pref(t, "PLAYED_AS_GUEST", 3);
+		t.Run("click BtnPlay");
+		string log = t.Run("click BtnGuest", "wait 2");
+		Assert.Contains("LoginManager.pInstance.pParentInfo  Guest", log);
+		Assert.Contains("loading level SpaceCycle", log);
+		Assert.Contains("\"PLAYED_AS_GUEST\":1", File.ReadAllText(Path.Combine(t.Folder, "playerprefs.json")));
+
+		t = new TestHost();
+		t.Run("click BtnPlay", "net off");
+		Assert.Contains("BtnGuest \"Play as guest\"", t.Screen("UiRegister"));
+		t.Run("click BtnClose", "click BtnPlay");
+		Assert.Contains("loading level SpaceCycle", t.Run("net on", "click BtnGuest"));
+	}
+
+	[Fact]
+	public void PendingTermsShowTheAgreementAndAcceptingLogsIn()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Parent(t, true);
+		s.State.Accounts.TermsVersion = 1;
+		s.Save();
+		dynamic login = t.Get("LoginManager", "pInstance");
+		login._EnableGDPR = true;
+		t.Run("click BtnPlay");
+		LogIn(t, "ann@example.com", "secret1");
+		Assert.Null(t.Screen("UiChildLogIn"));
+		Assert.Contains("BtnOk \"OK\" (disabled)", t.Screen("PfUiUserAgreement(Clone)"));
+
+		t.Run("click BtnPolicyAgree", "click BtnOk", "wait 1");
+		Assert.Null(t.Screen("PfUiUserAgreement(Clone)"));
+		Assert.Contains("ChildItem_Bob", t.Screen("UiChildLogIn"));
+	}
+
+	[Fact]
+	public void AddPlayerRechecksThePasswordAndTheNewPlayerIsListed()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Parent(t, true);
+		t.Run("click BtnPlay");
+		LogIn(t, "ann@example.com", "secret1");
+		t.Run("click UiChildLogIn/BtnClose", "click UiRegister/BtnClose", "hold BtnParent 3.2", "click BtnAddPlayer");
+		t.Run("click UiAuthorize/BtnSubmit");
+		Assert.Null(Dialog(t));
+		t.Run("type TxtAuthorize wrong12", "click UiAuthorize/BtnSubmit", "wait 0.5");
+		Assert.Contains("password does not match", Dialog(t));
+		t.Run("click OKBtn", "type TxtAuthorize secret1", "click UiAuthorize/BtnSubmit", "wait 0.5");
+		Assert.Null(t.Screen("UiAuthorize"));
+
+		t.Run("type TxtChildName Cara Lee", "click UiAddChild/BtnAddPlayer");
+		Assert.Contains("Player Name Is not Correct", Dialog(t));
+		t.Run("click OKBtn", "type TxtChildName Cara", "click BtnYearDrop", "click YearItem_2015", "click BtnMonthDrop",
+			"click MonthItem_March", "click BtnDayDrop", "click DayItem_5");
+		Assert.Contains("TxtDay \"5\"", t.Screen("UiAddChild"));
+		t.Run("click UiAddChild/BtnAddPlayer", "wait 1", "click BtnDropDown");
+		Assert.Contains("ChildItem_Cara", t.Screen("UiParents"));
+
+		// The device's guest becomes a player of this parent; the birth date must be complete.
+		dynamic login = t.Get("LoginManager", "pInstance");
+		s.LoginGuest("app", login.pMacAddress, "en-US", "");
+		t.Run("click BtnDropDown", "click BtnAddPlayer", "type TxtAuthorize secret1", "click UiAuthorize/BtnSubmit", "wait 0.5",
+			"type TxtChildName Dan", "click TxtSync", "click BtnYearDrop", "click YearItem_2016", "click UiAddChild/BtnAddPlayer", "wait 0.5");
+		Assert.Contains("Date of Birth is not valid", Dialog(t));
+		t.Run("click OKBtn", "click BtnMonthDrop", "click MonthItem_May", "click UiAddChild/BtnAddPlayer", "wait 1", "click BtnDropDown");
+		Assert.Contains("ChildItem_Dan", t.Screen("UiParents"));
+		Assert.Contains("\"IS_GUEST_ACCOUNT_SYNCED\":1", File.ReadAllText(Path.Combine(t.Folder, "playerprefs.json")));
+	}
+
+	[Fact]
+	public void PickedPlayerIsLoggedInWithADefaultAvatarAndPlays()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Parent(t, true);
+		Named(s);
+		t.Run("click BtnPlay");
+		LogIn(t, "ann@example.com", "secret1");
+		Assert.DoesNotContain("BtnPlay", t.Screen("UiChildLogIn"));
+		t.Run("click ChildItem_Bob", "net off", "click UiChildLogIn/BtnPlay");
+		Assert.Contains("No internet connection", Dialog(t));
+
+		t.Run("click OKBtn", "net on", "click ChildItem_Bob");
+		string log = t.Run("click UiChildLogIn/BtnPlay", "wait 2");
+		Assert.Contains("loading level SpaceCycle", log);
+		Assert.Equal("Captain StarRider", t.Get("UserInfo", "pDisplayName"));
+		Assert.True((bool)t.Get("PairDataPlayerPrefs", "pIsReady"));
+		foreach (dynamic u in s.State.Accounts.Users)
+			if (u.UserName == "Bob")
+				Assert.Contains("<Id>", (string)u.Avatar);
+	}
+
+	[Fact]
+	public void NewPlayerChoosesADisplayNameBeforePlaying()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Parent(t, false);
+		t.Run("click BtnPlay");
+		LogIn(t, "ann@example.com", "secret1");
+		string screen = t.Screen("PfUiUsername(Clone)");
+		Assert.DoesNotContain("CloseBtn", screen);
+		t.Run("click BtnFirstName", "click FirstScrollDownBtn", "click data3");
+		Assert.Contains("TxtFirstName \"Captain\"", t.Screen("PfUiUsername(Clone)"));
+		t.Run("click RandomizeBtn");
+		string name = t.Run("show").Split("TxtUsername \"")[1].Split('"')[0];
+		Assert.Contains("loading level SpaceCycle", t.Run("click CheckBtn", "wait 1"));
+		foreach (dynamic u in s.State.Accounts.Users)
+			if (u.UserName == "Bob")
+				Assert.Equal(name, (string)u.DisplayName);
+
+		t = new TestHost();
+		Parent(t, false);
+		t.Run("click BtnPlay");
+		LogIn(t, "ann@example.com", "secret1");
+		Assert.DoesNotContain("loading level SpaceCycle", t.Run("net off", "click CheckBtn", "wait 1"));
+		Assert.Contains("has not been saved", Dialog(t));
+	}
+
+	[Fact]
+	public void TokenRecheckLogsInAgainWhenTheTokenWasTaken()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Parent(t, false);
+		Named(s);
+		t.Run("click BtnPlay");
+		LogIn(t, "ann@example.com", "secret1");
+		dynamic game = t.Get("CycleGameManager", "pInstance");
+		game.CheckMultiLogin(null);
+		Assert.Contains("status = VALID", t.Run("wait 0.5"));
+
+		dynamic user = t.Get("UserInfo", "pInstance");
+		s.NewToken(user.UserID);
+		game.CheckMultiLogin(null);
+		string log = t.Run("wait 1");
+		Assert.Contains("status = INVALID", log);
+		Assert.Contains("CHILD LOGIN : successful", log);
+	}
+}

@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+public class ExtrasTests
+{
+	// Back on the title after a game, as CycleGameManager.Start leaves the title's flags.
+	static string BackFromGame(TestHost t)
+	{
+		t.Set("UiTitle", "mMsgShown", false);
+		t.Set("UiTitle", "mMsgDelay", 0f);
+		return t.Run("wait 2.5");
+	}
+
+	// The program's server stand-in (its assembly loaded if no call has loaded it yet).
+	static dynamic Server(TestHost t)
+	{
+		AssemblyLoadContext.GetLoadContext(t.Type("Host").Assembly).LoadFromAssemblyName(new AssemblyName("GameServer"));
+		return t.Get("GameServer.Server", "pInstance");
+	}
+
+	[Fact]
+	public void PromoPromptsTakeTurnsOnTheirFrequencyAndOkDoesTheirAction()
+	{
+		TestHost t = new TestHost();
+		Assert.Null(t.Screen("Hyper Blaster"));
+		BackFromGame(t);
+		Assert.Contains("Register to save", t.Screen("Hyper Blaster"));
+		t.Run("click CloseBtn");
+		Assert.DoesNotContain("(disabled)", t.Screen("UiTitle"));
+
+		BackFromGame(t);
+		Assert.Contains("worksheets for parents", t.Screen("Hyper Blaster"));
+		Assert.Contains("OpenURL http://www.kidsgames.example/en-US/parents", t.Run("click OKBtn"));
+
+		BackFromGame(t);
+		Assert.Null(t.Screen("Hyper Blaster"));
+		t.Run("net off");
+		BackFromGame(t);
+		Assert.Null(t.Screen("Hyper Blaster"));
+	}
+
+	[Fact]
+	public void AdsArePickedPerEventAndKeepTheirDelay()
+	{
+		TestHost t = new TestHost();
+		t.Run("wait 1");
+		t.Set("UiTitle", "mAdShown", false);
+		Assert.DoesNotContain("AdManager", t.Run("wait 1"));
+
+		t.Run("wait 60");
+		t.Set("UiTitle", "mAdShown", false);
+		Assert.Contains("AdManager: RE_ENTER -> FLURRY", t.Run("wait 1"));
+	}
+
+	[Fact]
+	public void OptionsToggleTheSoundsAndSyncSendsTheOfflineCoinsToTheAccount()
+	{
+		TestHost t = new TestHost();
+		dynamic server = Server(t);
+		server.RegisterParent("app", "ann@example.com", "secret1", "Bob", "en-US", "", "false", "");
+		server.Activate("ann@example.com");
+		// Coins an earlier session earned offline.
+		t.Type("UnityEngine.PlayerPrefs").GetMethod("SetInt").Invoke(null, new object[] { "Coins", 30 });
+		System.Console.Error.WriteLine("DBG" + t.Run("hold BtnParent 3.5", "click BtnLogin", "click BtnLoginTab", "type TxtEditEmailLogin ann@example.com",
+			"type TxtEditPasswordLogin secret1", "click UiRegister/BtnLogin", "wait 1", "click ChildItem_Bob", "click BtnPlay", "wait 2", "click CheckBtn", "wait 2", "click BtnBack", "wait 1", "show"));
+		System.Console.Error.WriteLine("DBG2" + t.Run("hold BtnParent 3.5", "click BtnSettings", "click BtnSFX", "click BtnMusic", "show"));
+		string options = t.Screen("UiCycleOptions");
+		Assert.Contains("[ ] Sound effects", options);
+		Assert.Contains("[ ] Music", options);
+		Assert.Contains("TxtCreditsAmount \"30\"", options);
+		dynamic muted = t.Get("SnChannel", "mMutedPools");
+		Assert.True(muted["SFX_Pool"] && muted["Music_Pool"]);
+
+		t.Run("net off", "click BtnSyncCredits");
+		Assert.NotNull(t.Screen("PfUiGenericDB(Clone)"));
+		System.Console.Error.WriteLine("DBG4" + t.Run("click OKBtn", "net on", "click BtnSyncCredits", "wait 1"));
+		Assert.Contains("TxtCreditsAmount \"0\"", t.Screen("UiCycleOptions"));
+		foreach (dynamic u in server.State.Accounts.Users) System.Console.Error.WriteLine("DBG3 " + u.UserName + " " + u.GameCurrency);
+		Assert.Equal(30, (int)System.Linq.Enumerable.Single<dynamic>(server.State.Accounts.Users, (System.Func<dynamic, bool>)(u => u.UserName == "Bob")).GameCurrency);
+		t.Run("click BtnClose");
+		Assert.Null(t.Screen("UiCycleOptions"));
+	}
+
+	[Fact]
+	public void MoreGamesListsTheAndroidGamesAndOpensTheirStorePages()
+	{
+		TestHost t = new TestHost();
+		t.Run("click BtnMoreGames");
+		string screen = t.Screen("PfUiMoreGamesScrollPage(Clone)");
+		Assert.Contains("Word Rocket", screen);
+		Assert.DoesNotContain("Spelling Star", screen);
+		Assert.Contains("OpenURL market://details?id=example.wordrocket", t.Run("click MoreGamesIconTemplate#2"));
+
+		Assert.DoesNotContain("OpenURL", t.Run("net off", "click MoreGamesIconTemplate"));
+		Assert.Contains("Connection Error!", t.Screen("PfUiGenericDB(Clone)"));
+		t.Run("click OKBtn", "net on", "click BtnMoreGamesClose");
+		Assert.Null(t.Screen("PfUiMoreGamesScrollPage(Clone)"));
+		Assert.NotNull(t.Screen("UiMoreGames"));
+	}
+
+	[Fact]
+	public void NewsListsTheMessagesAndShowsADescription()
+	{
+		TestHost t = new TestHost();
+		dynamic server = Server(t);
+		foreach (string alert in new[] { "New tracks!", "Weekend race" })
+			server.PostMarketingMessage(new Dictionary<string, string> { { "MessageAlert", alert },
+				{ "MessageText", alert + " Read all about it." }, { "ImageUrl", "RS_DATA/News/Icon.png" } });
+		dynamic refs = t.Get("ObjRefManager", "pInstance");
+		refs._UiTitle._UiNotificationNews.enabled = true;
+		t.Run("wait 0.5");
+		Assert.Contains("Weekend race", t.Screen("UiNotificationNews"));
+
+		t.Run("click TxtMessage#2");
+		Assert.Contains("Weekend race Read all", t.Screen("PfUiNotificationDescription(Clone)"));
+		t.Run("click BtnOK", "click TxtMessage", "click PfUiNotificationDescription(Clone)/BtnClose");
+		Assert.Null(t.Screen("PfUiNotificationDescription(Clone)"));
+		Assert.Null(t.Screen("UiNotificationNews"));
+
+		t.Run("net off");
+		refs._UiTitle._UiNotificationNews.enabled = true;
+		t.Run("wait 0.5");
+		Assert.Contains("No news right now.", t.Screen("UiNotificationNews"));
+		t.Run("click UiNotificationNews/BtnClose");
+		Assert.DoesNotContain("(disabled)", t.Screen("UiTitle"));
+	}
+
+	[Fact]
+	public void RetryDialogTakesOverTheFrozenGameAndRetryResumesIt()
+	{
+		TestHost t = new TestHost();
+		t.Type("UtUtilities").GetMethod("DisableAllScripts").Invoke(null, new object[] { true });
+		object prefab = t.Type("UnityEngine.Resources").GetMethod("Load", 0, new[] { typeof(string) }).Invoke(null, new object[] { "PfUiGenericDB" });
+		dynamic db = t.Type("UnityEngine.Object").GetMethod("Instantiate", new[] { t.Type("UnityEngine.Object") }).Invoke(null, new[] { prefab });
+		db.SendMessage("ShowConnectionErrorDB", (object)new object[] { "The connection was lost.", db });
+		t.Run("wait 0.2");
+		Assert.Contains("OKBtn \"Retry\"", t.Screen("PfUiGenericDB(Clone)"));
+		Assert.StartsWith("unknown item", t.Run("click BtnPlay"));
+
+		t.Run("click OKBtn");
+		Assert.Null(t.Screen("PfUiGenericDB(Clone)"));
+		Assert.DoesNotContain("(disabled)", t.Screen("UiTitle"));
+	}
+}

@@ -1,0 +1,103 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class RaceTests
+{
+	// Offline to the hub, Play: the first ride is the tutorial.
+	static TestHost ToTutorial()
+	{
+		TestHost t = new TestHost();
+		t.Run("net off", "click BtnPlay", "wait 2", "click BtnPlay", "wait 1");
+		return t;
+	}
+
+	// Through the tutorial's first stage, skip it, pick Addition / Sums to 10 / Easy: the race starts.
+	static TestHost ToRace()
+	{
+		TestHost t = ToTutorial();
+		t.Run("click BtnOK", "wait 8", "click BtnOK", "wait 1", "click BtnSkip", "wait 2",
+			"click PacketName0", "wait 1", "click LevelName0", "click DiffMenu/PacketTemplate#1", "wait 5");
+		return t;
+	}
+
+	static string Hud(TestHost t, string item)
+	{
+		return Regex.Match(t.Screen("UiCycleHUD") ?? "", item + " \"([^\"]*)\"").Groups[1].Value;
+	}
+
+	// Taps the arm showing the sum of the question on the HUD (or, when wrong, another arm).
+	static void Answer(TestHost t, bool right)
+	{
+		string screen = t.Run("show");
+		Match q = Regex.Match(screen, "TxtQuestion \"(\\d+) \\+ (\\d+) =\"");
+		string sum = (int.Parse(q.Groups[1].Value) + int.Parse(q.Groups[2].Value)).ToString();
+		Match arm = Regex.Matches(screen, "TextMesh [^/]+/(Target\\w+)/\\S+ \"(\\d+)\"").First(m => (m.Groups[2].Value == sum) == right);
+		t.Run("tap " + arm.Groups[1].Value, "wait 2.5");
+	}
+
+	[Fact]
+	public void TutorialRunsItsStagesAndSkipRecordsIt()
+	{
+		TestHost t = ToTutorial();
+		Assert.Contains("Steer with the arrow keys", t.Screen("UiTutorialDB"));
+		Assert.Contains("(disabled)", t.Screen("UiCycleHUD"));
+		t.Run("click BtnOK", "wait 8");
+		Assert.Contains("Press Space to fire", t.Screen("UiTutorialDB"));
+		t.Run("click BtnOK", "wait 1");
+		Assert.Null(t.Screen("UiTutorialDB"));
+		t.Run("click BtnSkip", "wait 2");
+		Assert.Contains("\"Addition\"", t.Screen("PacketMenu"));
+		Assert.True((bool)t.Type("ProductData").GetMethod("TutorialComplete").Invoke(null, new object[] { "BlasterCycle" }));
+	}
+
+	[Fact]
+	public void RaceMovesFiringScoresAndRocksCostHealth()
+	{
+		TestHost t = ToRace();
+		Assert.Contains("BtnScPause", t.Screen("UiCycleHUD"));
+		// Riding on without steering or firing: a rock in the lane hits.
+		for (int i = 0; i < 30 && Hud(t, "TxtHealth") == "100/100"; i++)
+			t.Run("wait 1");
+		Assert.NotEqual("100/100", Hud(t, "TxtHealth"));
+		// Firing and a blast destroy the rocks ahead and score.
+		for (int i = 0; i < 10 && Hud(t, "TxtScore") == "0"; i++)
+			t.Run("key Space", "wait 0.5", "key UpArrow", "wait 0.5");
+		Assert.True(int.Parse(Hud(t, "TxtScore")) > 0);
+	}
+
+	[Fact]
+	public void MonsterAsksTheLessonsQuestionsRightScoresWrongCostsPoints()
+	{
+		TestHost t = ToRace();
+		t.Run("wait 23");
+		Assert.Matches("\\d+ \\+ \\d+ =", Hud(t, "TxtQuestion"));
+		Answer(t, true);
+		Assert.Equal("100", Hud(t, "TxtScore"));
+		Assert.Contains("\"1/4\"", t.Screen("UiCycleHUD"));
+		Answer(t, false);
+		Assert.Equal("80", Hud(t, "TxtScore"));
+		for (int i = 0; i < 3; i++)
+			Answer(t, true);
+		t.Run("wait " + (int.Parse(Hud(t, "TxtTimer")) + 1));
+		string end = t.Screen("UiEndMonsterDB");
+		Assert.Contains("\"Great!\"", end);
+		Assert.Contains("TxtCorrectAns \"4\"", end);
+	}
+
+	[Fact]
+	public void PauseHelpContinueAndQuitToTheHub()
+	{
+		TestHost t = ToRace();
+		t.Run("click BtnScPause");
+		Assert.Contains("ContinueBtn", t.Screen("UiPauseDB"));
+		t.Run("click HelpBtn");
+		Assert.Contains("Steer with the arrow keys", t.Screen("UiHelp"));
+		t.Run("click BtnClose");
+		Assert.Null(t.Screen("UiHelp"));
+		t.Run("click ContinueBtn");
+		Assert.Null(t.Screen("UiPauseDB"));
+		t.Run("click BtnScPause", "click QuitBtn", "wait 1");
+		Assert.Contains("BtnPlay", t.Screen("UiHBSocial"));
+	}
+}
