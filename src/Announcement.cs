@@ -12,8 +12,14 @@ public class Announcement
 	public string Description;
 	public string AnnouncementText;
 
+	/// <summary>
+	/// Loads the world's announcements; the callback gets the list (null when the load failed).
+	/// </summary>
 	public static void Init(int worldID, AnnouncementListEventHandler callback, object inUserData)
 	{
-		throw new NotImplementedException();
+		WsWebService.GetAnnouncements(worldID, delegate(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inData)
+		{
+			callback((AnnouncementList)inObject, inUserData);
+		}, null);
 	}
 }

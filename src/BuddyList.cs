@@ -36,26 +36,69 @@ public class BuddyList
 		{
 			return;
 		}
-		throw new NotImplementedException();
+		ReInit();
 	}
 
+	/// <summary>
+	/// Loads the list and the player's message queue (the requests come as messages) afresh; ready
+	/// when both are in.
+	/// </summary>
 	public static void ReInit()
 	{
-		throw new NotImplementedException();
+		pIsReady = false;
+		pMessageList = null;
+		WsWebService.GetBuddyList(ServiceEventHandler, null);
+		WsWebService.GetUserMessageQueue(true, ServiceEventHandler, null);
 	}
 
 	public static void GetBuddyStatusList()
 	{
-		throw new NotImplementedException();
+		pIsStatusReady = false;
+		WsWebService.GetBuddyStatusList(ServiceEventHandler, null);
+	}
+
+	private static void ServiceEventHandler(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inUserData)
+	{
+		if (inEvent != WsServiceEvent.COMPLETE)
+		{
+			UtDebug.LogWarning("BuddyList: " + inType + " failed");
+			return;
+		}
+		switch (inType)
+		{
+			case WsServiceType.GET_BUDDY_LIST:
+				pInstance = (BuddyList)inObject ?? new BuddyList();
+				if (pInstance.Buddy == null)
+				{
+					pInstance.Buddy = new Buddy[0];
+				}
+				break;
+			case WsServiceType.GET_USER_MESSAGE_QUEUE:
+				pMessageList = (MessageInfo[])inObject ?? new MessageInfo[0];
+				break;
+			case WsServiceType.GET_BUDDY_STATUS_LIST:
+				pStatusMessages = (BuddyStatusMessage[])inObject ?? new BuddyStatusMessage[0];
+				pIsStatusReady = true;
+				break;
+		}
+		pIsReady = (pInstance != null && pMessageList != null);
 	}
 
 	public Buddy GetBuddy(string userID)
 	{
-		throw new NotImplementedException();
+		return Array.Find(Buddy, b => b.UserID == userID);
 	}
 
+	/// <summary>
+	/// ONLINE for an accepted buddy who is online, else the buddy's relation (UNKNOWN: not in the list).
+	/// </summary>
 	public BuddyStatus GetBuddyStatus(string userID)
 	{
-		throw new NotImplementedException();
+		Buddy buddy = GetBuddy(userID);
+		if (buddy == null)
+		{
+			return BuddyStatus.UNKNOWN;
+		}
+		return (buddy.Status == BuddyStatus.ACCEPTED && buddy.Online) ? BuddyStatus.ONLINE : buddy.Status;
 	}
 }

@@ -1,8 +1,9 @@
 /// <summary>
-/// Outcome of a played challenge.
+/// Outcome of a played game against the active challenge; NONE when the game played was no challenge.
 /// </summary>
 public enum ChallengeResultState
 {
 	FAIL,
 	WIN,
+	NONE,
 }

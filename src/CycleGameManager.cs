@@ -1209,6 +1209,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
 
     public void EndGame()
     {
+        AddOfflineHighScores();
         ShowHighscore(true);
         if (UserInfo.pInstance != null && UserInfo.pInstance.UserID != null)
             UserAchievementTask.Set(_AchievementID, 0, string.Empty);

@@ -30,6 +30,10 @@ public class ItemData
 	public ItemDataCategory[] Category;
 	public ItemRollover Rollover;
 	public ItemTexture[] Texture;
+	/// <summary>
+	/// The item this one is a part of (0: a whole item of its own).
+	/// </summary>
+	public int ParentItemID;
 
 	public static void Load(int inItemID, ItemDataEventHandler inCallback, object inUserData)
 	{
@@ -38,6 +42,6 @@ public class ItemData
 
 	public bool IsSubPart()
 	{
-		throw new NotImplementedException("ItemData.IsSubPart: items of the item server (later job)");
+		return ParentItemID != 0;
 	}
 }

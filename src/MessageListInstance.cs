@@ -25,8 +25,10 @@ public class MessageListInstance
 	}
 
 	/// <summary>
-	/// Starts loading the list of userID. With no user (nobody logged in) there is no list: the
-	/// instance stays not ready and the callback is not called.
+	/// Starts loading the list of userID: its board (pInstance) and, for the player's own list, the
+	/// combined entries. With no user (nobody logged in) there is no list: the instance stays not
+	/// ready and the callback is not called. Offline the load fails: the callback is called with
+	/// no entries (mCombinedMessages null).
 	/// </summary>
 	public static MessageListInstance Load(string userID, string listName, MessageListReadyEventHandler callback)
 	{
@@ -35,11 +37,39 @@ public class MessageListInstance
 		{
 			return instance;
 		}
-		throw new NotImplementedException();
+		WsWebService.GetMessageBoard(userID, instance.ServiceEventHandler, null);
+		return instance;
 	}
 
 	public void Unload()
 	{
-		throw new NotImplementedException();
+		mCallback = null;
+	}
+
+	private void ServiceEventHandler(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inUserData)
+	{
+		if (inEvent == WsServiceEvent.COMPLETE && inType == WsServiceType.GET_MESSAGE_LIST)
+		{
+			pInstance = (Conversation)inObject ?? new Conversation();
+			if (pInstance.Messages == null)
+			{
+				pInstance.Messages = new Message[0];
+			}
+			WsWebService.GetCombinedListMessage(mUserID, ServiceEventHandler, null);
+			return;
+		}
+		if (inEvent == WsServiceEvent.COMPLETE)
+		{
+			mCombinedMessages = new List<CombinedListMessage>((CombinedListMessage[])inObject ?? new CombinedListMessage[0]);
+			pIsReady = true;
+		}
+		else
+		{
+			UtDebug.LogWarning("MessageListInstance: loading " + mListName + " of " + mUserID + " failed");
+		}
+		if (mCallback != null)
+		{
+			mCallback();
+		}
 	}
 }

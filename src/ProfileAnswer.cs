@@ -7,4 +7,5 @@ using System;
 public class ProfileAnswer
 {
 	public int ID;
+	public string DisplayText;
 }

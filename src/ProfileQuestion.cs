@@ -9,9 +9,10 @@ public class ProfileQuestion
 	public int ID;
 	public string DisplayText;
 	public string ImageURL;
+	public ProfileAnswer[] Answers;
 
 	public ProfileAnswer GetAnswer(int answerID)
 	{
-		throw new NotImplementedException();
+		return Array.Find(Answers, a => a.ID == answerID);
 	}
 }

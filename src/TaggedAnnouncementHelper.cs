@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Splits an announcement's tagged text into its parts by tag.
+/// Splits an announcement's tagged text into its parts by tag ("[Title]...[/Title]" ...).
 /// </summary>
 public class TaggedAnnouncementHelper
 {
@@ -10,6 +10,6 @@ public class TaggedAnnouncementHelper
 
 	public TaggedAnnouncementHelper(string announcementText)
 	{
-		throw new NotImplementedException();
+		Announcement = TaggedMessageHelper.Match(announcementText);
 	}
 }

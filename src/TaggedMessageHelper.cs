@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 /// <summary>
-/// Reads the tagged Data of a MessageInfo.
+/// Reads the tagged Data of a MessageInfo: "[Tag]value[/Tag]" parts.
 /// </summary>
 public class TaggedMessageHelper
 {
@@ -10,11 +11,17 @@ public class TaggedMessageHelper
 
 	public TaggedMessageHelper(MessageInfo messageInfo)
 	{
-		throw new NotImplementedException();
+		Dictionary<string, string> tags = Match(messageInfo.Data);
+		tags.TryGetValue("SubType", out SubType);
 	}
 
 	public static Dictionary<string, string> Match(string data)
 	{
-		throw new NotImplementedException();
+		Dictionary<string, string> tags = new Dictionary<string, string>();
+		foreach (Match m in Regex.Matches(data ?? string.Empty, @"\[(\w+)\](.*?)\[/\1\]", RegexOptions.Singleline))
+		{
+			tags[m.Groups[1].Value] = m.Groups[2].Value;
+		}
+		return tags;
 	}
 }

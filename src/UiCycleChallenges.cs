@@ -225,6 +225,8 @@ public class UiCycleChallenges : UiInterface
         if (itemName == "BtnClose")
         {
             SetVisibility(false);
+            if (CycleGameManager.pInstance != null) CycleGameManager.pInstance._UiSocial.SetVisibility(true);
+            else ObjRefManager.pInstance._UiTitle.SetVisibility(true);
         }
     }
 

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// An interface with a drop-down list (a UiDropDownMenu on the same GameObject) under a selection
-/// item.
+/// item ("Selection"): clicking the selection item opens or closes the list, clicking a row of the
+/// list selects it.
 /// </summary>
 public class UiDropDown : UiInterface
 {
@@ -17,20 +18,53 @@ public class UiDropDown : UiInterface
 	{
 		base.Initialize();
 		mDropDownMenu = GetComponent<UiDropDownMenu>();
+		mSelectionItem = FindItem("Selection");
 	}
 
 	public virtual void OpenDropDown()
 	{
-		throw new NotImplementedException();
+		mIsOpen = true;
+		if (mDropDownMenu != null)
+		{
+			mDropDownMenu.SetVisibility(true);
+		}
 	}
 
 	public virtual void CloseDropDown()
 	{
-		throw new NotImplementedException();
+		mIsOpen = false;
+		if (mDropDownMenu != null)
+		{
+			mDropDownMenu.SetVisibility(false);
+		}
 	}
 
 	public virtual void ProcessDropDownSelection(UiItem item)
 	{
-		throw new NotImplementedException();
+		if (mSelectionItem != null)
+		{
+			mSelectionItem.SetText(item.GetText());
+		}
+		CloseDropDown();
+	}
+
+	public override void ProcessClicked(UiItem item)
+	{
+		base.ProcessClicked(item);
+		if (item != null && item == mSelectionItem)
+		{
+			if (mIsOpen)
+			{
+				CloseDropDown();
+			}
+			else
+			{
+				OpenDropDown();
+			}
+		}
+		else if (mDropDownMenu != null && item != null && item.pInterface == mDropDownMenu)
+		{
+			ProcessDropDownSelection(item);
+		}
 	}
 }

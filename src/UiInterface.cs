@@ -174,9 +174,16 @@ public class UiInterface : MonoBehaviour
 		return _Visible;
 	}
 
+	/// <summary>
+	/// Shows or hides the interface as a slide (no art: the slide ends at once, SlideInEnd/SlideOutEnd).
+	/// </summary>
 	public virtual void Show(bool t)
 	{
 		SetVisibility(t);
+		if(t)
+			SlideInEnd();
+		else
+			SlideOutEnd();
 	}
 
 	public void SetDisabled(bool t)

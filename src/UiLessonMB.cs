@@ -297,6 +297,8 @@ public class UiLessonMB : UiInterface
 				// save this in case we need it later
 				CmLessonData.pActivityID = mSubjectTable.GetValue<int>(mSubjectTable.GetFieldIndex("tfActivityID"), 0);
 				mDifficultyTable = mLessonFile["tnGamePlay"];
+				GameSettings.pInstance.packetTable = GetPacketTable();
+				GameSettings.pInstance.pLessonFile = mLessonFile;
 
 				mActivityTable = mLessonFile["tnActList"];
 

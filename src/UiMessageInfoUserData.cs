@@ -1,12 +1,17 @@
 using System;
 
 /// <summary>
-/// User data of a row showing a MessageInfo (gifts list).
+/// User data of a row showing a MessageInfo (gifts list): Load shows the gift's message text.
 /// </summary>
 public class UiMessageInfoUserData : UiItemUserData
 {
+	public MessageInfo _MessageInfo;
+	public UiItem _Item;
+
 	public void Load()
 	{
-		throw new NotImplementedException();
+		string text;
+		TaggedMessageHelper.Match(_MessageInfo.Data).TryGetValue("Message", out text);
+		_Item.SetText(text ?? string.Empty);
 	}
 }

@@ -9,4 +9,14 @@ public class UiProfileFav : UiInterface
 	public UiProfileFavSubMenu mSubMenu;
 
 	public UserProfile pProfileData { get; private set; }
+
+	public void ProfileDataReady(UserProfile p)
+	{
+		pProfileData = p;
+	}
+
+	public void OnSetVisibility(bool t)
+	{
+		SetVisibility(t);
+	}
 }

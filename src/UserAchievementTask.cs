@@ -1,12 +1,11 @@
-using System;
-
 /// <summary>
-/// Reports an achievement task done by the user.
+/// Reports an achievement task done by the user to the server (which keeps each user's tasks and
+/// the rank their points reach).
 /// </summary>
 public static class UserAchievementTask
 {
 	public static void Set(int inAchievementID, int inValue, string inRelatedID, bool inSocial = false)
 	{
-		throw new NotImplementedException();
+		WsWebService.SetAchievementTask(inAchievementID, inValue, inRelatedID, null, null);
 	}
 }

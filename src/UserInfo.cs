@@ -8,6 +8,7 @@ public class UserInfo
 {
 	public string UserID;
 	public bool MultiplayerEnabled;
+	public bool OpenChatEnabled;
 
 	private static UserInfo mInstance = null;
 	private static bool mIsReady = false;
@@ -41,7 +42,7 @@ public class UserInfo
 
 	public static bool pOpenChat
 	{
-		get { throw new NotImplementedException("chat permission comes with the server stand-in: next issue"); }
+		get { return mInstance != null && mInstance.OpenChatEnabled; }
 	}
 
 	/// <summary>

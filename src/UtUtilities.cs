@@ -100,11 +100,16 @@ public static class UtUtilities
 
 	public static void LoadUserImageData(string inUserID, UiItem inItem)
 	{
-		throw new NotImplementedException("UtUtilities.LoadUserImageData: buddy list pictures (later job)");
+		// The user's picture is the user's avatar photo (a blank image named after the user: no renderer).
+		inItem.SetTexture(new Texture2D(64, 64) { name = "Photo_" + inUserID });
 	}
 
 	public static void SetObjectTexture(GameObject inObject, int inMaterialIndex, Texture inTexture)
 	{
-		throw new NotImplementedException("UtUtilities.SetObjectTexture: loading screen / social art (later job)");
+		Renderer renderer = inObject.GetComponent<Renderer>();
+		if (renderer != null && inMaterialIndex < renderer.materials.Length)
+		{
+			renderer.materials[inMaterialIndex].mainTexture = inTexture;
+		}
 	}
 }

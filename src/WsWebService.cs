@@ -192,9 +192,38 @@ public static class WsWebService
 		}, inCallback, inUserData, mToken, inAmount.ToString());
 	}
 
+	// UiChallengeEnd takes the answer (the coins the game pays) as a boxed int.
 	public static void GetPayout(string inModuleName, int inScore, WsServiceEventHandler inCallback, object inUserData)
 	{
-		throw new NotImplementedException("payouts: the scores area of the server stand-in (later issue)");
+		Send(WsServiceType.PAYOUT, "GetPayout", Read<int>, inCallback, inUserData, mToken, inModuleName, inScore.ToString());
+	}
+
+	public static void SetScore(string inModuleName, int inLevelID, int inDifficulty, int inScore, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.SET_SCORE, "SetScore", Read<bool>, inCallback, inUserData, mToken, inModuleName, inLevelID.ToString(), inDifficulty.ToString(), inScore.ToString());
+	}
+
+	// The answers of GetTopScores/GetMyScores: the list as XML text (<ArrayOfScore><Score><Name/><Value/><Date/></Score>...).
+	public static void GetTopScores(string inModuleName, int inCount, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_TOP_SCORES, "GetTopScores", Read<string>, inCallback, inUserData, mToken, inModuleName, inCount.ToString());
+	}
+
+	public static void GetMyScores(string inModuleName, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_MY_SCORES, "GetMyScores", Read<string>, inCallback, inUserData, mToken, inModuleName);
+	}
+
+	// The answer is the user's rank ID (boxed int).
+	public static void SetAchievementTask(int inAchievementID, int inValue, string inRelatedID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.SET_ACHIEVEMENT_TASK, "SetAchievementTask", Read<int>, inCallback, inUserData, mToken, inAchievementID.ToString(), inValue.ToString(), inRelatedID);
+	}
+
+	// The answer is the IDs of the achievements the user has done (int[]).
+	public static void GetUserAchievements(WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_USER_ACHIEVEMENTS, "GetUserAchievements", Read<int[]>, inCallback, inUserData, mToken);
 	}
 
 	public static void GetDisplayNames(WsServiceEventHandler inCallback, object inUserData)
@@ -219,37 +248,111 @@ public static class WsWebService
 
 	public static void GetStatusConversation(string inUserID, WsServiceEventHandler inCallback, object inUserData)
 	{
-		throw new NotImplementedException("status conversations: the social area of the server stand-in (later issue)");
+		Send(WsServiceType.GET_STATUS_CONVERSATION, "GetStatusConversation", Read<Conversation>, inCallback, inUserData, mToken, inUserID);
 	}
 
 	public static void PostNewMessageToList(string inContent, int inLevel, int inListType, string inTag, WsServiceEventHandler inCallback, object inUserData)
 	{
-		throw new NotImplementedException("message board posts: the social area of the server stand-in (later issue)");
+		Send(WsServiceType.NOTIFY_USERS, "PostNewMessageToList", Read<MessageBoardPostResult>, inCallback, inUserData, mToken, inContent, inLevel.ToString(), inListType.ToString(), inTag);
 	}
 
+	// Challenges: the answer of GetActiveChallenges is ChallengeInfo[]; Accept/Reject answer the challenge's new ChallengeState.
 	public static void GetActiveChallenges(WsServiceEventHandler inCallback, object inUserData)
 	{
-		throw new NotImplementedException("challenges: the challenges area of the server stand-in (later issue)");
+		Send(WsServiceType.GET_ACTIVE_CHALLENGES, "GetActiveChallenges", Read<ChallengeInfo[]>, inCallback, inUserData, mToken);
 	}
 
 	public static void InitiateChallenge(Guid[] inUserIDs, int inGameID, int inGameLevelID, int inGameDifficultyID, int inPointTypeID, int inScore, int inExpiryDays, WsServiceEventHandler inCallback, object inUserData)
 	{
-		throw new NotImplementedException("challenges: the challenges area of the server stand-in (later issue)");
+		Send(WsServiceType.INITIATE_CHALLENGE, "InitiateChallenge", Read<string>, inCallback, inUserData, mToken, string.Join(",", inUserIDs), inGameID.ToString(), inGameLevelID.ToString(), inGameDifficultyID.ToString(), inPointTypeID.ToString(), inScore.ToString(), inExpiryDays.ToString());
 	}
 
 	public static void AcceptChallenge(int inChallengeID, int inScore, WsServiceEventHandler inCallback, object inUserData)
 	{
-		throw new NotImplementedException("challenges: the challenges area of the server stand-in (later issue)");
+		Send(WsServiceType.ACCEPT_CHALLENGE, "AcceptChallenge", Read<ChallengeState>, inCallback, inUserData, mToken, inChallengeID.ToString(), inScore.ToString());
 	}
 
 	public static void RejectChallenge(int inChallengeID, int inScore, WsServiceEventHandler inCallback, object inUserData)
 	{
-		throw new NotImplementedException("challenges: the challenges area of the server stand-in (later issue)");
+		Send(WsServiceType.REJECT_CHALLENGE, "RejectChallenge", Read<ChallengeState>, inCallback, inUserData, mToken, inChallengeID.ToString(), inScore.ToString());
 	}
 
 	public static void SaveMessage(int inUserMessageQueueID, bool inIsNew, bool inIsDeleted, WsServiceEventHandler inCallback, object inUserData)
 	{
-		throw new NotImplementedException("messages: the messages area of the server stand-in (later issue)");
+		Send(WsServiceType.SAVE_MESSAGE, "SaveMessage", Read<bool>, inCallback, inUserData, mToken, inUserMessageQueueID.ToString(), inIsNew.ToString(), inIsDeleted.ToString());
+	}
+
+	// Buddies (the BuddyList and buddy-list screens): the list, requests (add, approve, reject), blocking, random players.
+	public static void GetBuddyList(WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_BUDDY_LIST, "GetBuddyList", Read<BuddyList>, inCallback, inUserData, mToken);
+	}
+
+	public static void AddBuddy(string inUserID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.ADD_BUDDY, "AddBuddy", Read<BuddyStatus>, inCallback, inUserData, mToken, inUserID);
+	}
+
+	public static void ApproveBuddy(string inUserID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.APPROVE_BUDDY, "ApproveBuddy", Read<BuddyStatus>, inCallback, inUserData, mToken, inUserID);
+	}
+
+	public static void RejectBuddy(string inUserID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.REJECT_BUDDY, "RejectBuddy", Read<BuddyStatus>, inCallback, inUserData, mToken, inUserID);
+	}
+
+	public static void BlockBuddy(string inUserID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.BLOCK_BUDDY, "BlockBuddy", Read<BuddyStatus>, inCallback, inUserData, mToken, inUserID);
+	}
+
+	public static void GetRandomUsers(int inCount, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_RANDOM_USERS, "GetRandomUsers", Read<Buddy[]>, inCallback, inUserData, mToken, inCount.ToString());
+	}
+
+	public static void GetBuddyStatusList(WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_BUDDY_STATUS_LIST, "GetBuddyStatusList", Read<BuddyStatusMessage[]>, inCallback, inUserData, mToken);
+	}
+
+	// Messages: the user's queue (requests, gifts, alerts), a user's board, the combined list of the user's own entries.
+	public static void GetUserMessageQueue(bool inShowOldMessages, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_USER_MESSAGE_QUEUE, "GetUserMessageQueue", Read<MessageInfo[]>, inCallback, inUserData, mToken, inShowOldMessages.ToString());
+	}
+
+	public static void GetMessageBoard(string inUserID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_MESSAGE_LIST, "GetMessageBoard", Read<Conversation>, inCallback, inUserData, mToken, inUserID);
+	}
+
+	public static void GetCombinedListMessage(string inUserID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_COMBINED_LIST_MESSAGE, "GetCombinedListMessage", Read<CombinedListMessage[]>, inCallback, inUserData, mToken, inUserID);
+	}
+
+	// Profiles and announcements.
+	public static void GetUserProfile(string inUserID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_USER_PROFILE, "GetUserProfile", Read<UserProfile>, inCallback, inUserData, mToken, inUserID);
+	}
+
+	public static void GetQuestionList(int inCategoryID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_QUESTION_LIST, "GetQuestionList", Read<ProfileQuestionList>, inCallback, inUserData, mToken, inCategoryID.ToString());
+	}
+
+	public static void SetProfileAnswer(int inQuestionID, int inAnswerID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.SET_PROFILE_ANSWER, "SetProfileAnswer", Read<bool>, inCallback, inUserData, mToken, inQuestionID.ToString(), inAnswerID.ToString());
+	}
+
+	public static void GetAnnouncements(int inWorldID, WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_ANNOUNCEMENTS, "GetAnnouncements", Read<AnnouncementList>, inCallback, inUserData, mToken, inWorldID.ToString());
 	}
 
 	/// <summary>

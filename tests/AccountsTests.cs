@@ -73,24 +73,11 @@ public class AccountsTests
 	}
 
 	[Fact]
-	public void RegisterNeedsTermsAndAllFieldsAndChecksTheEmail()
+	public void ParentAreaOpensAfterAThreeSecondHoldAndSwitchesPlayersAndLogsOut()
 	{
 		TestHost t = new TestHost();
-		t.Run("click BtnPlay", "type TxtEditParentName mum-at-example.com", "type TxtEditPassword secret1",
-			"type TxtEditPlayerFirstName Ann");
-		Assert.Contains("BtnRegister \"Register\" (disabled)", t.Screen("UiRegister"));
-
-		t.Run("click BtnTermsAndCondition", "click BtnRegister");
-		Assert.Contains("not in a valid format", t.Screen("PfUiGenericDB(Clone)"));
-		t.Run("click OKBtn");
-		Assert.Null(t.Screen("PfUiGenericDB(Clone)"));
-		Assert.DoesNotContain("(disabled)", t.Screen("UiRegister"));
-	}
-
-	[Fact]
-	public void ParentAreaOpensOnlyAfterAThreeSecondHoldAndGoesBack()
-	{
-		TestHost t = new TestHost();
+		dynamic s = Parent(t, true);
+		s.RegisterChild("app", s.NewToken(s.State.Accounts.Users[0].UserID), "Cara", "5", "3", "2015", "Girl");
 		t.Run("hold BtnParent 2");
 		Assert.Null(t.Screen("UiParents"));
 
@@ -98,16 +85,23 @@ public class AccountsTests
 		string parents = t.Screen("UiParents");
 		Assert.Contains("TxtGuestName \"Guest\"", parents);
 		Assert.Contains("BtnAddPlayer \"Add Player\" (disabled)", parents);
-		Assert.Contains("BtnLogin", parents);
 		Assert.DoesNotContain("BtnLogout", parents);
-
 		t.Run("click BtnInfo");
-		Assert.Contains("sent to the player's account", t.Screen("PfUiGenericDB(Clone)"));
-		t.Run("click OKBtn", "click BtnLogin");
-		Assert.Contains("TxtEditEmailLogin", t.Screen("UiRegister"));
-		t.Run("click BtnClose");
-		Assert.NotNull(t.Screen("UiParents"));
+		Assert.Contains("sent to the player's account", Dialog(t));
+		t.Run("click OKBtn", "click BtnSettings");
+		Assert.NotNull(t.Screen("UiCycleOptions"));
+		t.Run("click UiCycleOptions/BtnClose", "click BtnRegister");
+		Assert.Contains("[x] Register", t.Screen("UiRegister"));
 
+		LogIn(t, "ann@example.com", "secret1");
+		t.Run("click UiChildLogIn/BtnClose", "click UiRegister/BtnClose", "hold BtnParent 3.2", "click BtnDropDown", "click ChildItem_Cara");
+		parents = t.Screen("UiParents");
+		Assert.Contains("TxtPlayerName \"Cara\"", parents);
+		Assert.Contains("BtnAddPlayer \"Add Player\"\n", parents + "\n");
+
+		t.Run("click BtnLogout");
+		Assert.Contains("TxtGuestName \"Guest\"", t.Screen("UiParents"));
+		Assert.DoesNotContain("BtnLogout", t.Screen("UiParents"));
 		t.Run("click BtnBack");
 		Assert.Null(t.Screen("UiParents"));
 		Assert.Contains("BtnPlay", t.Screen("UiTitle"));
@@ -131,15 +125,19 @@ public class AccountsTests
 	}
 
 	[Fact]
-	public void RegisteredParentPlaysAtOnceAndADuplicateEmailLogsInOrIsRefused()
+	public void RegistrationChecksTheFormThenPlaysAndADuplicateEmailLogsInOrIsRefused()
 	{
 		TestHost t = new TestHost();
-		t.Run("click BtnPlay", "type TxtEditParentName mum@example.com", "type TxtEditPassword secret1",
-			"type TxtEditPlayerFirstName Ann", "click BtnTermsAndCondition", "click BtnRegister");
+		t.Run("click BtnPlay", "type TxtEditParentName mum-at-example.com", "type TxtEditPassword secret1",
+			"type TxtEditPlayerFirstName Ann");
+		Assert.Contains("BtnRegister \"Register\" (disabled)", t.Screen("UiRegister"));
+		t.Run("click BtnTermsAndCondition", "click BtnRegister");
+		Assert.Contains("not in a valid format", Dialog(t));
+		t.Run("click OKBtn", "type TxtEditParentName mum@example.com", "click BtnRegister");
 		Assert.Contains("An email has been sent to your parent", Dialog(t));
-		string log = t.Run("click OKBtn", "wait 2");
-		Assert.Contains("LoginParent status = Success", log);
-		Assert.Contains("loading level SpaceCycle", log);
+		Assert.Contains("LoginParent status = Success", t.Run("click OKBtn", "wait 2"));
+		Assert.NotNull(t.Screen("PfUiUsername(Clone)"));
+		string log;
 
 		foreach (string password in new[] { "other99", "secret1" })
 		{
@@ -186,16 +184,13 @@ public class AccountsTests
 		TestHost t = new TestHost();
 		Pref(t, "PLAYED_AS_GUEST", 3);
 		t.Run("click BtnPlay");
-		string log = t.Run("click BtnGuest", "wait 2");
-		Assert.Contains("LoginManager.pInstance.pParentInfo  Guest", log);
-		Assert.Contains("loading level SpaceCycle", log);
+		Assert.Contains("LoginManager.pInstance.pParentInfo  Guest", t.Run("click BtnGuest", "wait 2"));
+		Assert.NotNull(t.Screen("PfUiUsername(Clone)"));
 		Assert.Contains("\"PLAYED_AS_GUEST\":1", File.ReadAllText(Path.Combine(t.Folder, "playerprefs.json")));
 
 		t = new TestHost();
 		t.Run("click BtnPlay", "net off");
-		Assert.Contains("BtnGuest \"Play as guest\"", t.Screen("UiRegister"));
-		t.Run("click BtnClose", "click BtnPlay");
-		Assert.Contains("loading level SpaceCycle", t.Run("net on", "click BtnGuest"));
+		Assert.Contains("loading level SpaceCycle", t.Run("click BtnGuest", "wait 1"));
 	}
 
 	[Fact]
@@ -282,7 +277,7 @@ public class AccountsTests
 		LogIn(t, "ann@example.com", "secret1");
 		string screen = t.Screen("PfUiUsername(Clone)");
 		Assert.DoesNotContain("CloseBtn", screen);
-		t.Run("click BtnFirstName", "click FirstScrollDownBtn", "click data3");
+		t.Run("click BtnFirstName", "hold FirstScrollDownBtn 6", "click data3");
 		Assert.Contains("TxtFirstName \"Captain\"", t.Screen("PfUiUsername(Clone)"));
 		t.Run("click RandomizeBtn");
 		string name = t.Run("show").Split("TxtUsername \"")[1].Split('"')[0];

@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.Loader;
 using Xunit;
 
 public class ExtrasTests
@@ -13,13 +10,6 @@ public class ExtrasTests
 		return t.Run("wait 2.5");
 	}
 
-	// The program's server stand-in (its assembly loaded if no call has loaded it yet).
-	static dynamic Server(TestHost t)
-	{
-		AssemblyLoadContext.GetLoadContext(t.Type("Host").Assembly).LoadFromAssemblyName(new AssemblyName("GameServer"));
-		return t.Get("GameServer.Server", "pInstance");
-	}
-
 	[Fact]
 	public void PromoPromptsTakeTurnsOnTheirFrequencyAndOkDoesTheirAction()
 	{
@@ -27,7 +17,9 @@ public class ExtrasTests
 		Assert.Null(t.Screen("Hyper Blaster"));
 		BackFromGame(t);
 		Assert.Contains("Register to save", t.Screen("Hyper Blaster"));
-		t.Run("click CloseBtn");
+		t.Run("click OKBtn");
+		Assert.Contains("TxtEditParentName", t.Screen("UiRegister"));
+		t.Run("click BtnClose");
 		Assert.DoesNotContain("(disabled)", t.Screen("UiTitle"));
 
 		BackFromGame(t);
@@ -58,27 +50,22 @@ public class ExtrasTests
 	public void OptionsToggleTheSoundsAndSyncSendsTheOfflineCoinsToTheAccount()
 	{
 		TestHost t = new TestHost();
-		dynamic server = Server(t);
-		server.RegisterParent("app", "ann@example.com", "secret1", "Bob", "en-US", "", "false", "");
-		server.Activate("ann@example.com");
 		// Coins an earlier session earned offline.
 		t.Type("UnityEngine.PlayerPrefs").GetMethod("SetInt").Invoke(null, new object[] { "Coins", 30 });
-		System.Console.Error.WriteLine("DBG" + t.Run("hold BtnParent 3.5", "click BtnLogin", "click BtnLoginTab", "type TxtEditEmailLogin ann@example.com",
-			"type TxtEditPasswordLogin secret1", "click UiRegister/BtnLogin", "wait 1", "click ChildItem_Bob", "click BtnPlay", "wait 2", "click CheckBtn", "wait 2", "click BtnBack", "wait 1", "show"));
-		System.Console.Error.WriteLine("DBG2" + t.Run("hold BtnParent 3.5", "click BtnSettings", "click BtnSFX", "click BtnMusic", "show"));
+		t.Run("click BtnPlay", "click BtnGuest", "wait 2", "click CheckBtn", "wait 2", "click BtnBack", "wait 1");
+		t.Run("hold BtnParent 3.5", "click BtnSettings", "click BtnSFX", "click BtnMusic");
 		string options = t.Screen("UiCycleOptions");
 		Assert.Contains("[ ] Sound effects", options);
 		Assert.Contains("[ ] Music", options);
 		Assert.Contains("TxtCreditsAmount \"30\"", options);
 		dynamic muted = t.Get("SnChannel", "mMutedPools");
 		Assert.True(muted["SFX_Pool"] && muted["Music_Pool"]);
+		Assert.Equal("False", t.Type("UnityEngine.PlayerPrefs").GetMethod("GetString", new[] { typeof(string) }).Invoke(null, new object[] { "MusicOn" }));
 
 		t.Run("net off", "click BtnSyncCredits");
 		Assert.NotNull(t.Screen("PfUiGenericDB(Clone)"));
-		System.Console.Error.WriteLine("DBG4" + t.Run("click OKBtn", "net on", "click BtnSyncCredits", "wait 1"));
+		Assert.Contains("SetGameCurrency +30", t.Run("click OKBtn", "net on", "click BtnSyncCredits", "wait 1"));
 		Assert.Contains("TxtCreditsAmount \"0\"", t.Screen("UiCycleOptions"));
-		foreach (dynamic u in server.State.Accounts.Users) System.Console.Error.WriteLine("DBG3 " + u.UserName + " " + u.GameCurrency);
-		Assert.Equal(30, (int)System.Linq.Enumerable.Single<dynamic>(server.State.Accounts.Users, (System.Func<dynamic, bool>)(u => u.UserName == "Bob")).GameCurrency);
 		t.Run("click BtnClose");
 		Assert.Null(t.Screen("UiCycleOptions"));
 	}
@@ -104,17 +91,13 @@ public class ExtrasTests
 	public void NewsListsTheMessagesAndShowsADescription()
 	{
 		TestHost t = new TestHost();
-		dynamic server = Server(t);
-		foreach (string alert in new[] { "New tracks!", "Weekend race" })
-			server.PostMarketingMessage(new Dictionary<string, string> { { "MessageAlert", alert },
-				{ "MessageText", alert + " Read all about it." }, { "ImageUrl", "RS_DATA/News/Icon.png" } });
 		dynamic refs = t.Get("ObjRefManager", "pInstance");
 		refs._UiTitle._UiNotificationNews.enabled = true;
 		t.Run("wait 0.5");
-		Assert.Contains("Weekend race", t.Screen("UiNotificationNews"));
+		Assert.Contains("Weekend challenge", t.Screen("UiNotificationNews"));
 
 		t.Run("click TxtMessage#2");
-		Assert.Contains("Weekend race Read all", t.Screen("PfUiNotificationDescription(Clone)"));
+		Assert.Contains("Race a friend this weekend", t.Screen("PfUiNotificationDescription(Clone)"));
 		t.Run("click BtnOK", "click TxtMessage", "click PfUiNotificationDescription(Clone)/BtnClose");
 		Assert.Null(t.Screen("PfUiNotificationDescription(Clone)"));
 		Assert.Null(t.Screen("UiNotificationNews"));

@@ -57,13 +57,14 @@ public class RaceTests
 		TestHost t = ToRace();
 		Assert.Contains("BtnScPause", t.Screen("UiCycleHUD"));
 		// Riding on without steering or firing: a rock in the lane hits.
-		for (int i = 0; i < 30 && Hud(t, "TxtHealth") == "100/100"; i++)
-			t.Run("wait 1");
-		Assert.NotEqual("100/100", Hud(t, "TxtHealth"));
+		string health = "";
+		for (int i = 0; i < 30 && !Regex.IsMatch(health, "^\\d\\d?/100"); i++)
+			health = Hud(t, "TxtHealth") + t.Run("wait 1").Substring(0, 0);
+		Assert.Matches("^\\d\\d?/100", health);
 		// Firing and a blast destroy the rocks ahead and score.
-		for (int i = 0; i < 10 && Hud(t, "TxtScore") == "0"; i++)
+		for (int i = 0; i < 10 && Hud(t, "TxtScore") != "10"; i++)
 			t.Run("key Space", "wait 0.5", "key UpArrow", "wait 0.5");
-		Assert.True(int.Parse(Hud(t, "TxtScore")) > 0);
+		Assert.Equal("10", Hud(t, "TxtScore"));
 	}
 
 	[Fact]

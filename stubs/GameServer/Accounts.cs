@@ -46,6 +46,8 @@ namespace GameServer
 		public string ProductData;
 		public Dictionary<string, Dictionary<string, string>> Pairs = new Dictionary<string, Dictionary<string, string>>();
 		public int GameCurrency;
+		/// <summary>Free-text chat, as the parent allows it (off: phrases only).</summary>
+		public bool OpenChat;
 		public List<string> Inventory = new List<string>();
 	}
 
@@ -249,7 +251,8 @@ namespace GameServer
 			Account user = User(apiToken);
 			Account parent = Accounts.Users.Find(u => u.UserID == user.ParentID);
 			return new XElement("UserInfo", new XElement("UserID", user.UserID),
-				new XElement("MultiplayerEnabled", (parent ?? user).DeviceID == null ? "true" : "false")).ToString();
+				new XElement("MultiplayerEnabled", (parent ?? user).DeviceID == null ? "true" : "false"),
+				new XElement("OpenChatEnabled", user.OpenChat ? "true" : "false")).ToString();
 		}
 
 		// ---- avatar and display name

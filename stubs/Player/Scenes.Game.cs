@@ -116,6 +116,7 @@ public static partial class Scenes
 		title._LessonMenu = lessons;
 
 		SpaceCycleRace(game);
+		SpaceCycleChallenges(game, hub);
 	}
 
 	static T Menu<T>(string objectName, UiInterface parent) where T : UiMenu

@@ -395,7 +395,8 @@ public static partial class Scenes
 			_DifficultyMode = mode, _CycleSpeed = speed, _SetsBetweenContent = sets,
 			_ObstacleDistance = new CycleMinMax { _Min = 60, _Max = 80 },
 			_ObstacleCount = new CycleMinMax { _Min = 1, _Max = 2 },
-			_Obstacles = new GameObject[] { Rock("PfRock", 0), Rock("PfRockLeft", -90), Rock("PfRockRight", 90), HealthPack() },
+			_Obstacles = mode == CycleDifficultyMode.EASY ? new GameObject[] { Rock("PfRock", 0) }
+				: new GameObject[] { Rock("PfRock", 0), Rock("PfRockLeft", -90), Rock("PfRockRight", 90), HealthPack() },
 			_ShieldChance = 0, _ShieldCount = new CycleMinMax(), _Shields = new GameObject[0],
 			_Color1 = Color.white, _Color2 = new Color(0, 1, 1, 1) };
 	}
@@ -436,8 +437,8 @@ public static partial class Scenes
 		CycleObstacle o = root.GetComponent<CycleObstacle>();
 		o._HitPoints = 1;
 		o._Points = 10;
-		o._FullDamage = 25;
-		o._PartialDamage = 10;
+		o._FullDamage = 40;
+		o._PartialDamage = 25;
 		return root;
 	}
 

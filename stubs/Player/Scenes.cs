@@ -34,6 +34,7 @@ public static partial class Scenes
 	static partial void RegisterConsole();
 	static partial void BootConsole();
 	static partial void SpaceCycleRace(CycleGameManager game);
+	static partial void SpaceCycleChallenges(CycleGameManager game, UiHBSocial hub);
 	static partial void TitleAccounts(ObjRefManager refs, UiTitle title);
 	static partial void TitleChallenges(ObjRefManager refs, UiTitle title);
 	static partial void TitleExtras(ObjRefManager refs, UiTitle title);

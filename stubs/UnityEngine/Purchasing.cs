@@ -1,7 +1,8 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a billing stand-in. Initialization hands the
 // listener the products of the ConfigurationBuilder (once the device is online, as the real store
 // keeps retrying); a purchase is answered unpaid (OnPurchaseFailed) unless a test has set
-// PurchasingStandIn.NextPurchasePaid, which lets the next one through ProcessPurchase.
+// PurchasingStandIn.NextPurchasePaid, which lets the next one through ProcessPurchase (with a
+// receipt in Google Play's form, since the game asks for the GooglePlay store).
 using System;
 using System.Collections.Generic;
 
@@ -236,10 +237,21 @@ namespace UnityEngine.Purchasing
 			if (mPending.Contains(product)) { mListener.OnPurchaseFailed(product, PurchaseFailureReason.ExistingPurchasePending); return; }
 			if (!paid) { mListener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
 			product.transactionID = Guid.NewGuid().ToString("N");
-			product.receipt = "{\"Store\":\"fake\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"ThisIsFakeReceiptData\"}";
-			if (mListener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Pending) mPending.Add(product);
+			product.receipt = GoogleReceipt(product);
+			// Pending until confirmed (the listener may confirm it at once, inside ProcessPurchase).
+			mPending.Add(product);
+			if (mListener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Complete) mPending.Remove(product);
 		}
 
 		public void ConfirmPendingPurchase(Product product) { mPending.Remove(product); }
+
+		// A Google Play receipt as Unity IAP hands it on: its Payload is JSON holding the purchase
+		// data ("json", with the order id) and its "signature" (none: the stand-in signs nothing).
+		private static string GoogleReceipt(Product product)
+		{
+			string json = "{\"orderId\":\"GPA.STANDIN-" + product.transactionID + "\",\"productId\":\"" + product.definition.storeSpecificId + "\",\"purchaseToken\":\"" + product.transactionID + "\"}";
+			string payload = "{\"json\":" + System.Text.Json.JsonSerializer.Serialize(json) + ",\"signature\":\"\"}";
+			return "{\"Store\":\"GooglePlay\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":" + System.Text.Json.JsonSerializer.Serialize(payload) + "}";
+		}
 	}
 }

@@ -1,0 +1,121 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Xunit;
+
+/// <summary>High scores, the leaderboard and achievements (with the console's achievement cheats).</summary>
+public class ScoresTests
+{
+	// Online as the device's guest (a logged-in player), name picked: the hub.
+	static TestHost ToHubAsGuest()
+	{
+		TestHost t = new TestHost();
+		t.Run("click BtnPlay", "click BtnGuest", "wait 3", "click CheckBtn", "wait 3");
+		return t;
+	}
+
+	// The console opened and unlocked (the test puts the password's hash where the shipped config has none).
+	static void UnlockConsole(TestHost t)
+	{
+		object config = t.Get("ProductConfig", "pInstance");
+		config.GetType().GetField("ConsolePassword").SetValue(config, Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("pw"))).ToLowerInvariant());
+		t.Run("key LeftControl+LeftShift+BackQuote", "touch 10,10 10,760 1014,10 1014,760", "type COMMAND_ENTRY pw", "key Return");
+	}
+
+	static string Cheat(TestHost t, string command)
+	{
+		return t.Run("type COMMAND_ENTRY " + command, "key Return");
+	}
+
+	[Fact]
+	public void ConsoleCheatsAwardAchievementsWithPopUpsTheBoardAndTheServer()
+	{
+		TestHost t = ToHubAsGuest();
+		UnlockConsole(t);
+		// Two levels reached: their pop-ups slide in one after the other; on the hub the board lists
+		// what has slid out (the first).
+		Cheat(t, "DodgeEnemies 100");
+		t.Run("wait 0.5");
+		Assert.Contains("\"Dodge 20 enemies\"", t.Screen("PfUiPopUpAchieveMents(Clone)"));
+		t.Run("wait 3.5");
+		Assert.Contains("\"Dodge 100 enemies\"", t.Screen("PfUiPopUpAchieveMents(Clone)"));
+		string board = t.Run("show");
+		Assert.Contains("TxtAchieveMent \"Dodge 20 enemies\"", board);
+		Assert.DoesNotContain("TxtAchieveMent \"Dodge 100", board);
+		t.Run("click OkBtn", "wait 3");
+		Assert.Contains("TxtAchieveMent \"Dodge 100 enemies\"", t.Run("show"));
+		t.Run("click OkBtn");
+		Assert.Null(t.Screen("PfUIAchievementBoard(Clone)"));
+		// A level done is not awarded again; a Beat cheat completes its group.
+		Cheat(t, "DodgeEnemies 20");
+		Cheat(t, "BeatAddition");
+		t.Run("wait 0.5");
+		Assert.Contains("\"Beat the Addition boss\"", t.Screen("PfUiPopUpAchieveMents(Clone)"));
+
+		// The server keeps them: a fresh load of the list marks them done.
+		dynamic s = t.Get("GameServer.Server", "pInstance");
+		Assert.Equal(3, (int)s.State.Scores.Tasks.Count);
+		t.Run("click BtnLeaderBoards", "wait 1", "click BtnAchieveMents", "wait 1", "click BtnAchieveMent#2", "wait 1");
+		string detail = t.Screen("PfUiAchievementDB(Clone)");
+		Assert.Contains("\"Dodge 100 enemies.\"", detail);
+		Assert.Contains("AchieveMentPic\n", detail + "\n");
+	}
+
+	// Another device's guest sends a score (the server's own setup for a test).
+	static void ScoreOfAnotherPlayer(dynamic s, string device, int score)
+	{
+		XElement login = XElement.Parse((string)s.Call("LoginGuest", "app", device, "en-US", "").Text);
+		string token = login.Descendants("UserLoginInfo").Single().Element("ApiToken").Value;
+		Assert.Null((string)s.Call("SetScore", token, "BlasterCycle", "0", "1", score.ToString()).Error);
+	}
+
+	[Fact]
+	public void OnlineTheHubShowsTheServersTopTenAndTheLeaderboardMyScores()
+	{
+		TestHost t = ToHubAsGuest();
+		dynamic s = t.Get("GameServer.Server", "pInstance");
+		for (int i = 1; i <= 11; i++)
+			ScoreOfAnotherPlayer(s, "device" + i, i * 100);
+		t.Run("click BtnHighScores", "wait 1");
+		string board = t.Screen("PfUiHighScores(Clone)");
+		Assert.Equal(10, Regex.Matches(board, "TxtScore").Count);
+		Assert.Matches("TxtRank \"1\"\n  Label TxtName \"Guest\"\n  Label TxtScore \"1100\"", board);
+		Assert.DoesNotContain("TxtScore \"100\"", board);
+		t.Run("click BtnClose");
+		Assert.Contains("BtnPlay", t.Screen("UiHBSocial"));
+
+		// The leaderboard's own tab: only this player's scores (none yet).
+		t.Run("click BtnLeaderBoards", "wait 1");
+		Assert.Contains("No scores yet.", t.Screen("PfUiHighScores(Clone)"));
+		Assert.DoesNotContain("BtnClose", t.Screen("PfUiHighScores(Clone)"));
+		t.Run("click BtnClose", "wait 1");
+		Assert.Null(t.Screen("PfUiLeaderBoard(Clone)"));
+		Assert.Contains("BtnPlay", t.Screen("UiHBSocial"));
+	}
+
+	[Fact]
+	public void OfflineTheHubShowsTheDevicesTableOrTheAlertAndTheLeaderboardNeedsALogin()
+	{
+		// Logged out: the device's table, ten blank rows with no game played.
+		TestHost t = new TestHost();
+		t.Run("net off", "click BtnPlay", "wait 2", "click BtnHighScores");
+		string table = t.Screen("UiHighScoresOffline");
+		Assert.Equal(10, Regex.Matches(table, "TxtPlayerScore").Count);
+		Assert.DoesNotMatch("TxtPlayerScore \"\\d", table);
+		t.Run("click BtnOK");
+		Assert.Null(t.Screen("UiHighScoresOffline"));
+		// The leaderboard online while logged out: the hub says so.
+		t.Run("net on", "click BtnLeaderBoards");
+		Assert.Contains("Please Login First.", t.Run("show"));
+		Assert.Null(t.Screen("PfUiLeaderBoard(Clone)"));
+
+		// Logged in and offline: the alert (the scores are online).
+		t = ToHubAsGuest();
+		t.Run("net off", "click BtnHighScores");
+		Assert.Contains("No internet connection", t.Run("show"));
+		Assert.Null(t.Screen("UiHighScoresOffline"));
+	}
+}
