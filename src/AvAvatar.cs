@@ -35,14 +35,22 @@ public static class AvAvatar
 		pObject.transform.rotation = inTransform.rotation;
 	}
 
+	/// <summary>
+	/// Shows or hides the avatar object (where the scene has one).
+	/// </summary>
 	public static void SetActive(bool inActive)
 	{
-		throw new NotImplementedException();
+		if (pObject != null)
+			pObject.SetActive(inActive);
 	}
 
+	/// <summary>
+	/// Shows or hides the avatar's toolbar (where the scene has one) while a full-screen UI is up.
+	/// </summary>
 	public static void SetUIActive(bool inActive)
 	{
-		throw new NotImplementedException();
+		if (pToolbar != null)
+			pToolbar.SetActive(inActive);
 	}
 
 	public static void SetDisplayNameVisible(bool inVisible)

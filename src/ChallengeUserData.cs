@@ -30,7 +30,7 @@ public class ChallengeUserData : UiItemUserData
 		}
 		if (string.IsNullOrEmpty(mChallengeText))
 		{
-			UiCycleChallenges inbox = _Item.pInterface as UiCycleChallenges;
+			UiCycleChallenges inbox = _Item.pInterface.GetComponent<UiCycleChallenges>();
 			if (inbox != null)
 			{
 				mChallengeText = inbox.GetChallengeMessage(_Challenge.ChallengeGameInfo.GameID, _Challenge.ChallengeGameInfo.GameLevelID, _Challenge.Points);

@@ -176,7 +176,9 @@ public static class RsResourceManager
 
 	public static void LoadApp(string inAppName)
 	{
-		throw new NotImplementedException("RsResourceManager.LoadApp: quick launch of another app (later job)");
+		// Another app is opened by the device through its address.
+		UtDebug.Log("RsResourceManager: launching app " + inAppName);
+		Application.OpenURL(inAppName);
 	}
 
 	/// <summary>

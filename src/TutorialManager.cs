@@ -21,18 +21,26 @@ public static class TutorialManager
 		throw new NotImplementedException("TutorialManager.StartTutorial: running a tutorial (later job)");
 	}
 
+	/// <summary>
+	/// The interface on the scene object of that name (null when there is none).
+	/// </summary>
 	public static UiInterface ResolveInterface(string inInterfaceName)
 	{
-		throw new NotImplementedException();
+		GameObject go = GameObject.Find(inInterfaceName);
+		return (go != null) ? go.GetComponent<UiInterface>() : null;
 	}
 
+	/// <summary>
+	/// Flashing shows the item highlighted (no art: its selected state) and visible.
+	/// </summary>
 	public static void UiStartFlashing(ref UiItem inItem)
 	{
-		throw new NotImplementedException();
+		inItem.SetVisibility(true);
+		inItem.SetState(UiItemState.SELECTED, true);
 	}
 
 	public static void UiStopFlashing(ref UiItem inItem)
 	{
-		throw new NotImplementedException();
+		inItem.SetState(UiItemState.SELECTED, false);
 	}
 }

@@ -86,7 +86,7 @@ public class UiDashboardMyFriendsOnlineMenu : UiMenu
 			{
 				// Only active buddies who are online are listed. The count shown always matches
 				// the number of items added.
-				if (buddy.Status == BuddyStatus.Active && buddy.Online)
+				if (buddy.Status == BuddyStatus.ACCEPTED && buddy.Online)
 				{
 					numBuddies++;
 					UiItem item = DuplicateItem(baseItem);

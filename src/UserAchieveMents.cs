@@ -27,6 +27,7 @@ public class UserAchieveMents : MonoBehaviour
 	public void Initialize()
 	{
 		WsWebService.GetUserAchievements(ServiceEventHandler, null);
+		UserRankData.Load();
 	}
 
 	private void ServiceEventHandler(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inUserData)

@@ -61,9 +61,13 @@ public static class UtUtilities
 		}
 	}
 
+	/// <summary>
+	/// A time in seconds as a clock reads it: "m:ss" ("h:mm:ss" from an hour on).
+	/// </summary>
 	public static string GetTimerString(int inSeconds)
 	{
-		throw new NotImplementedException("UtUtilities.GetTimerString: challenge messages (later job)");
+		TimeSpan time = TimeSpan.FromSeconds(Math.Max(inSeconds, 0));
+		return (time.TotalHours >= 1 ? (int)time.TotalHours + ":" + time.Minutes.ToString("00") : time.Minutes.ToString()) + ":" + time.Seconds.ToString("00");
 	}
 
 	private static List<MonoBehaviour> mDisabledScripts = new List<MonoBehaviour>();

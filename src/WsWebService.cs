@@ -226,6 +226,11 @@ public static class WsWebService
 		Send(WsServiceType.GET_USER_ACHIEVEMENTS, "GetUserAchievements", Read<int[]>, inCallback, inUserData, mToken);
 	}
 
+	public static void GetRanks(WsServiceEventHandler inCallback, object inUserData)
+	{
+		Send(WsServiceType.GET_RANKS, "GetRanks", Read<UserRank[]>, inCallback, inUserData, mToken);
+	}
+
 	public static void GetDisplayNames(WsServiceEventHandler inCallback, object inUserData)
 	{
 		Send(WsServiceType.GET_DISPLAYNAME, "GetDisplayNames", Read<DisplayNameList>, inCallback, inUserData, mToken);

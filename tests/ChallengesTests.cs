@@ -1,22 +1,24 @@
-using System;
-using System.Reflection;
-using System.Runtime.Loader;
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
-using Xunit.Abstractions;
 
-/// <summary>Challenges: the inbox, the friend picker after a game, playing a challenge, the profile's list.</summary>
+/// <summary>Challenges between two players who are buddies: the inbox, playing one, the server's rules.</summary>
 public class ChallengesTests
 {
-	readonly ITestOutputHelper mOut;
-	public ChallengesTests(ITestOutputHelper o) { mOut = o; }
-
-	static dynamic Server(TestHost t)
+	// A test's own setup on the server: Bob (ann@, logged in by ToHub) and Cara, buddies of each other.
+	static dynamic Players(TestHost t)
 	{
-		AssemblyLoadContext.GetLoadContext(t.Type("Host").Assembly).LoadFromAssemblyName(new AssemblyName("GameServer"));
-		return t.Get("GameServer.Server", "pInstance");
+		dynamic s = t.Get("GameServer.Server", "pInstance");
+		s.RegisterParent("app", "ann@example.com", "secret1", "Bob", "en-US", "", "false", "");
+		s.RegisterParent("app", "cy@example.com", "secret1", "Cara", "en-US", "", "false", "");
+		foreach (dynamic u in s.State.Accounts.Users)
+			u.DisplayName = "Captain " + u.UserName;
+		s.AddBuddy(Token(s, "Cara"), Id(s, "Bob"));
+		s.ApproveBuddy(Token(s, "Bob"), Id(s, "Cara"));
+		return s;
 	}
 
-	static string UserID(dynamic s, string name)
+	static string Id(dynamic s, string name)
 	{
 		foreach (dynamic u in s.State.Accounts.Users)
 			if (u.UserName == name)
@@ -24,38 +26,55 @@ public class ChallengesTests
 		return null;
 	}
 
-	// Two activated parents, each with one named player: Bob (ann@) and Cara (cy@).
-	static dynamic Players(TestHost t)
+	static string Token(dynamic s, string name)
 	{
-		dynamic s = Server(t);
-		s.RegisterParent("app", "ann@example.com", "secret1", "Bob", "en-US", "", "false", "");
-		s.RegisterParent("app", "cy@example.com", "secret1", "Cara", "en-US", "", "false", "");
-		s.Activate("ann@example.com");
-		s.Activate("cy@example.com");
-		foreach (dynamic u in s.State.Accounts.Users)
-			u.DisplayName = "Captain " + u.UserName;
-		s.Save();
-		return s;
+		return s.NewToken(Id(s, name));
 	}
 
-	static string LogIn(TestHost t, string email)
+	// Cara challenges Bob to beat the points in game 1, that lesson level, difficulty 1 (Easy).
+	static void Challenge(dynamic s, string level, string points)
 	{
-		t.Run("click BtnPlay", "click BtnLoginTab", "type TxtEditEmailLogin " + email, "type TxtEditPasswordLogin secret1");
-		return t.Run("click BtnLogin", "wait 1", "click ChildItem_" + (email.StartsWith("ann") ? "Bob" : "Cara"), "click UiChildLogIn/BtnPlay", "wait 4");
+		Assert.Null((string)s.Call("InitiateChallenge", Token(s, "Cara"), Id(s, "Bob"), "1", level, "1", "268", points, "7").Error);
+	}
+
+	static List<string> States(dynamic s)
+	{
+		List<string> states = new List<string>();
+		foreach (dynamic c in s.State.Challenges.List)
+			states.Add((string)c.State);
+		return states;
+	}
+
+	static void ToHub(TestHost t)
+	{
+		t.Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
+		t.Run("click BtnPlay", "click BtnLoginTab", "type TxtEditEmailLogin ann@example.com", "type TxtEditPasswordLogin secret1", "click BtnLogin", "wait 4");
 	}
 
 	[Fact]
-	public void Scratch()
+	public void InboxRefusesALockedLessonRejectsAndAcceptStartsTheLessonWithTheTarget()
 	{
 		TestHost t = new TestHost();
-		t.Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
 		dynamic s = Players(t);
-		string cara = UserID(s, "Cara"), bob = UserID(s, "Bob");
-		string tok = s.NewToken(cara);
-		mOut.WriteLine((string)s.Call("InitiateChallenge", tok, bob, "1", "101", "1", "268", "50", "7").Text);
-		mOut.WriteLine(LogIn(t, "ann@example.com"));
-		mOut.WriteLine(t.Run("show"));
-		mOut.WriteLine(t.Run("click BtnChallenges", "wait 1", "show"));
-		mOut.WriteLine(t.Run("click BtnClose", "wait 1", "show"));
+		Challenge(s, "101", "50");
+		Challenge(s, "201", "80");
+		ToHub(t);
+		t.Run("click BtnChallenges", "wait 1");
+		string inbox = t.Screen("UiCycleChallenges");
+		Assert.Contains("\"Captain Cara challenges you to beat 50 points in Sums to 10!\"", inbox);
+		Assert.Contains("\"Captain Cara challenges you to beat 80 points in Times 2 to 5!\"", inbox);
+
+		// Multiplication is not bought: the second challenge can't be accepted.
+		t.Run("click BtnYes#2");
+		Assert.Contains("Please unlock the lesson", t.Screen("PfUiGenericDB(Clone)"));
+		t.Run("click OKBtn", "click BtnNo#2", "wait 0.5");
+		Assert.DoesNotContain("Times 2 to 5", t.Screen("UiCycleChallenges"));
+		Assert.Equal(new[] { "INVITED", "REJECTED" }, States(s));
+
+		t.Run("click BtnYes", "wait 6");
+		Assert.Equal(new[] { "ACCEPTED", "REJECTED" }, States(s));
+		Assert.Contains("ChallengePoints \"50\"", t.Screen("UiCycleHUD"));
+		Assert.Equal(1, t.Get("CmLessonData", "pLessonID"));
+		Assert.Equal(0, t.Get("CmLessonData", "pGamePlayLevel"));
 	}
 }

@@ -3,11 +3,11 @@ using Xunit;
 public class ExtrasTests
 {
 	// Back on the title after a game, as CycleGameManager.Start leaves the title's flags.
-	static string BackFromGame(TestHost t)
+	static void BackFromGame(TestHost t)
 	{
 		t.Set("UiTitle", "mMsgShown", false);
 		t.Set("UiTitle", "mMsgDelay", 0f);
-		return t.Run("wait 2.5");
+		t.Run("wait 2.5");
 	}
 
 	[Fact]

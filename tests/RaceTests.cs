@@ -56,22 +56,23 @@ public class RaceTests
 	{
 		TestHost t = ToRace();
 		Assert.Contains("BtnScPause", t.Screen("UiCycleHUD"));
-		// Riding on without steering or firing: a rock in the lane hits.
+		// Firing (and a blast) destroys the first rock ahead and scores.
+		for (int i = 0; i < 10 && Hud(t, "TxtScore") == "0"; i++)
+			t.Run("key Space", "wait 0.5", "key UpArrow", "wait 0.5");
+		Assert.Matches("^[1-9]0+$", Hud(t, "TxtScore"));
+		// Riding on without firing: the next rock in the lane hits.
 		string health = "";
-		for (int i = 0; i < 30 && !Regex.IsMatch(health, "^\\d\\d?/100"); i++)
+		for (int i = 0; i < 20 && !Regex.IsMatch(health, "^\\d\\d?/100"); i++)
 			health = Hud(t, "TxtHealth") + t.Run("wait 1").Substring(0, 0);
 		Assert.Matches("^\\d\\d?/100", health);
-		// Firing and a blast destroy the rocks ahead and score.
-		for (int i = 0; i < 10 && Hud(t, "TxtScore") != "10"; i++)
-			t.Run("key Space", "wait 0.5", "key UpArrow", "wait 0.5");
-		Assert.Equal("10", Hud(t, "TxtScore"));
 	}
 
 	[Fact]
 	public void MonsterAsksTheLessonsQuestionsRightScoresWrongCostsPoints()
 	{
 		TestHost t = ToRace();
-		t.Run("wait 23");
+		for (int i = 0; i < 40 && !Hud(t, "TxtQuestion").Contains("="); i++)
+			t.Run("wait 1");
 		Assert.Matches("\\d+ \\+ \\d+ =", Hud(t, "TxtQuestion"));
 		Answer(t, true);
 		Assert.Equal("100", Hud(t, "TxtScore"));

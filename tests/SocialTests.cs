@@ -94,4 +94,101 @@ public class SocialTests
 		// Another player's board has no tabs (all / my messages are the own board's).
 		Assert.DoesNotContain("AllMessages", t.Screen("TabMenu") ?? "");
 	}
+
+	[Fact]
+	public void IncomingInviteGiftAndAlertShowTheirPopUps()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Players(t, "Cy", "Di");
+		string bob = Id(s, "Bob");
+		s.AddBuddy(Token(s, "Cy"), bob);
+		s.SendUserMessage(bob, Id(s, "Di"), 3, "[ItemID]1001[/ItemID][Message]A gift from Di[/Message]");
+		s.SendUserMessage(bob, "", 0, "[SubType]Medal[/SubType][Message]You earned a medal![/Message]");
+		ToHub(t);
+		System.IO.File.WriteAllText("/tmp/s2dbg1.txt", t.Run("click BtnSocial", "wait 2", "show"));
+		Assert.Contains("\"Cy wants to be your friend.\"", t.Screen("PfUiBuddyInvite(Clone)"));
+		Assert.Contains("\"A gift from Di\"", t.Screen("PfUiGiftMessage(Clone)"));
+		Assert.Contains("\"You earned a medal!\"", t.Screen("PfUiAchievementAlert(Clone)"));
+		t.Run("click YesBtn", "click DeleteBtn", "click TxtAchievement", "wait 2");
+		Assert.Null(t.Screen("PfUiBuddyInvite(Clone)") ?? t.Screen("PfUiGiftMessage(Clone)") ?? t.Screen("PfUiAchievementAlert(Clone)"));
+		Assert.Contains("\"Cy\"", t.Screen("OnlineMenu"));
+		Assert.True((bool)s.State.Social.Messages[1].Deleted);
+		// Shown messages are read: they don't come again.
+		t.Run("click PfUiBuddyList/BtnClose", "wait 2", "click BtnSocial", "wait 2");
+		Assert.Null(t.Screen("PfUiAchievementAlert(Clone)"));
+	}
+
+	[Fact]
+	public void DashboardShowsNewsStatusesFriendsMessagesAndGames()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Players(t, "Cy", "Di");
+		string bob = Token(s, "Bob"), di = Token(s, "Di");
+		s.AddBuddy(bob, Id(s, "Di"));
+		s.ApproveBuddy(di, Id(s, "Bob"));
+		s.AddBuddy(Token(s, "Cy"), Id(s, "Bob"));
+		s.PostNewMessageToList(di, "Racing today", "0", "2", "");
+		s.PostNewMessageToList(di, "Hi Bob", "0", "1", Id(s, "Bob"));
+		ToHub(t);
+		t.Type("UiDashboard").GetMethod("ShowDashboard", System.Type.EmptyTypes).Invoke(null, null);
+		t.Run("wait 3");
+		Assert.Contains("txtName \"Captain StarRider\"", t.Screen("PfUiDashboard"));
+		Assert.Contains("\"Welcome\"", t.Screen("Features"));
+		Assert.Contains("\"Racing today\"", t.Screen("FriendsStatus"));
+		Assert.Contains("\"Hi Bob\"", t.Screen("FriendsMessages"));
+		Assert.Contains("\"Di\"", t.Screen("FriendsOnline"));
+		Assert.Contains("TxtRequestCount \"1\"", t.Screen("MyFriends"));
+		Assert.Contains("\"Space Cycle\"", t.Screen("QuickLaunch"));
+		t.Run("click btnExit", "wait 1");
+		Assert.Null(t.Screen("PfUiDashboard"));
+	}
+
+	[Fact]
+	public void QuickLaunchListsGamesAndLaunchesOne()
+	{
+		TestHost t = new TestHost();
+		Players(t);
+		ToHub(t);
+		System.Action open = () => { t.Type("UiQuickLaunch").GetMethod("Load").Invoke(null, null); t.Run("wait 1"); };
+		System.IO.File.WriteAllText("/tmp/s2dbg2.txt", t.Run("show"));
+		open();
+		System.IO.File.WriteAllText("/tmp/s2dbg3.txt", t.Run("show"));
+		string all = t.Screen("PfUiQuickLaunch(Clone)");
+		Assert.Contains("\"Friends\"", all);
+		Assert.Contains("\"Math Quiz\"", t.Screen("NewGames"));
+		Assert.Contains("\"Space Cycle\"", t.Screen("FeaturedGames"));
+		t.Run("click CloseBtn", "wait 1");
+		Assert.Null(t.Screen("PfUiQuickLaunch(Clone)"));
+		open();
+		Assert.Contains("OpenURL market://", t.Run("click PfUiQuickLaunch(Clone)/Math Quiz", "wait 1"));
+		open();
+		Assert.Contains("loading level CycleSocial", t.Run("click PfUiQuickLaunch(Clone)/Friends", "wait 2"));
+	}
+
+	[Fact]
+	public void BuddyTutorialFlashesAndHidesStepByStepOnce()
+	{
+		TestHost t = new TestHost();
+		Players(t);
+		ToHub(t);
+		System.Action buddy = () =>
+		{
+			t.Run("click BtnSocial", "wait 2");
+			object h = t.Get("SocialSceneLoadHandler", "pInstance");
+			h.GetType().GetMethod("SetTutorialManager").Invoke(h, new object[] { "Buddy" });
+			t.Run("wait 1");
+		};
+		buddy();
+		Assert.Contains("\"Tip 0\"", t.Screen("PfUiMuttPodTutorialDB"));
+		Assert.DoesNotContain("BtnClose", t.Screen("PfUiBuddyList"));
+		t.Run("click Skip", "click PfUiMuttPodTutorialDB/OKBtn", "wait 1");
+		Assert.DoesNotContain("Tip 0", t.Screen("PfUiMuttPodTutorialDB"));
+		Assert.Contains("\"Tip 1\"", t.Screen("PfUiMuttPodTutorialDB"));
+		t.Run("click PfUiMuttPodTutorialDB/OKBtn", "click PfUiMuttPodTutorialDB/OKBtn", "click PfUiMuttPodTutorialDB/OKBtn", "wait 1");
+		Assert.Null(t.Screen("PfUiMuttPodTutorialDB"));
+		Assert.Contains("BtnClose", t.Screen("PfUiBuddyList"));
+		t.Run("click PfUiBuddyList/BtnClose", "wait 2");
+		buddy();
+		Assert.Null(t.Screen("PfUiMuttPodTutorialDB"));
+	}
 }

@@ -116,6 +116,14 @@ namespace GameServer
 				.Select(id => new XElement("int", id))).ToString();
 		}
 
+		/// <summary>The ranks: ID, name, and the image named after it.</summary>
+		[WebMethod]
+		public string GetRanks(string apiToken)
+		{
+			return new XElement("ArrayOfUserRank", Scores.Ranks.Select(r => new XElement("UserRank", new XElement("RankID", r.RankID),
+				new XElement("Name", r.Name), new XElement("Image", "RS_DATA/Ranks/Rank" + r.RankID + ".png")))).ToString();
+		}
+
 		/// <summary>The rank a user's tasks reach (1 with none).</summary>
 		public int RankOf(string inUserID)
 		{

@@ -48,6 +48,7 @@ public static partial class Scenes
 			Button("BtnHighScores", "High Scores"),
 			Button("BtnLeaderBoards", "Leaderboards"),
 			Button("BtnSocial", "Friends"),
+			Button("BtnAchievementsCheats", "Cheats"),
 			Text("TxtNotifications", "0", false),
 			Button("BtnBack", "Back"));
 

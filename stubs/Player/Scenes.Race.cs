@@ -382,7 +382,7 @@ public static partial class Scenes
 		CycleTrack t = go.GetComponent<CycleTrack>();
 		t._WeaponIdToUnlock = 1002 + theme;
 		t._CurThemeItemId = 100 + theme;
-		t._EasySettings = Settings(CycleDifficultyMode.EASY, 20, 2);
+		t._EasySettings = Settings(CycleDifficultyMode.EASY, 20, 3);
 		t._MediumSettings = Settings(CycleDifficultyMode.MEDIUM, 25, 2);
 		t._HardSettings = Settings(CycleDifficultyMode.HARD, 30, 3);
 		t._HyperSettings = Settings(CycleDifficultyMode.HYPER, 35, 3);

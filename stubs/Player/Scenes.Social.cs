@@ -13,6 +13,15 @@ public static partial class Scenes
 		EngineHost.RegisterAsset("PfUiBuddyList", BuddyListPrefab);
 		EngineHost.RegisterAsset("RS_DATA/PfUiProfile.unity3d/PfUiProfile", ProfilePrefab);
 		EngineHost.RegisterAsset("RS_DATA/PfUiMessageBoard.unity3d/PfUiMessageBoard", MessageBoardPrefab);
+		EngineHost.RegisterAsset("PfUiBuddyInvite", () => Ui<UiBuddyInvite>("PfUiBuddyInvite", true, Text("TxtBuddyInvite", ""),
+			Button("YesBtn", "Yes"), Button("NoBtn", "No"), Button("CloseBtn", "Close")).gameObject);
+		EngineHost.RegisterAsset("PfUiGiftMessage", () => Ui<UiGiftMessage>("PfUiGiftMessage", true, Text("TxtGiftMessage", ""),
+			Item("GiftIcon"), Button("CloseBtn", "Close"), Button("DeleteBtn", "Delete")).gameObject);
+		EngineHost.RegisterAsset("PfUiAchievementAlert", () => Ui<UiAchievementAlert>("PfUiAchievementAlert", true, Text("TxtAchievement", ""),
+			Button("CloseBtn", "Close")).gameObject);
+		EngineHost.RegisterAsset("RS_DATA/PfUiQuickLaunch.unity3d/PfUiQuickLaunch", QuickLaunchPrefab);
+		EngineHost.RegisterAsset("RS_DATA/PfUiDashboard.unity3d/PfUiDashboard", DashboardPrefab);
+		EngineHost.RegisterAsset("RS_DATA/PfUiMuttPodTutorialDB.unity3d/PfUiMuttPodTutorialDB", TutorialDBPrefab);
 		foreach (string db in new[] { "PfUiGenericDBSocial", "PfUiGenericDBSmSocial", "PfUiGenericDBLgSocial" })
 		{
 			string name = db;
@@ -25,15 +34,110 @@ public static partial class Scenes
 		SocialSceneLoadHandler handler = Add<SocialSceneLoadHandler>("SocialSceneLoadHandler");
 		handler._FriendMuttPodText = new LocaleString("'s Pod");
 		handler._UserCheckMsg = Add<WsUserMessage>("WsUserMessage");
+		handler._UserCheckMsg.gameObject.SetActive(false);
 		GameObject tutorials = new GameObject("Tutorials");
-		handler._TutManager = tutorials.AddComponent<MuttPodInteractiveTutManager>();
-		tutorials.AddComponent<PodStoreInteractiveTutorial>();
-		tutorials.AddComponent<BuddyInteractiveTutorial>();
-		tutorials.AddComponent<MessageBoardInteractiveTutorial>();
-		tutorials.AddComponent<ProfileInteractiveTutorial>();
-		tutorials.AddComponent<BFFInteractiveTutorial>();
-		foreach (MVInteractiveTutManager tut in tutorials.GetComponents<MVInteractiveTutManager>())
-			tut.enabled = false;
+		handler._TutManager = Tutorial<MuttPodInteractiveTutManager>(tutorials, "MuttPodTut", "PfUiMessageBoard", "BtnPost", "BtnReply");
+		Tutorial<PodStoreInteractiveTutorial>(tutorials, "PodStoreTut", "PfUiProfile", "BtnAddBuddy", "BtnMessageBoard");
+		Tutorial<BuddyInteractiveTutorial>(tutorials, "BuddyTut", "PfUiBuddyList", "BtnOnline", "BtnRequests", "BtnPending", "BtnRandom", "BtnClose");
+		Tutorial<MessageBoardInteractiveTutorial>(tutorials, "MessageBoardTut", "PfUiMessageBoard", "EditPost", "BtnPost", "BtnReply");
+		Tutorial<ProfileInteractiveTutorial>(tutorials, "ProfileTut", "PfUiProfile", "BtnMessageBoard", "BtnAddBuddy", "BtnBlock");
+		Tutorial<BFFInteractiveTutorial>(tutorials, "BFFTut", "PfUiBuddyList", "BtnOnline", "BtnRandom");
+	}
+
+	/// <summary>
+	/// A step tutorial over one screen: step i shows the dialog's text "Tip i" and flashes the
+	/// screen's item i (the earlier one stops flashing); the last item is hidden until the end.
+	/// Progress is kept in the pair data of the social tutorials under the key.
+	/// </summary>
+	static T Tutorial<T>(GameObject host, string key, string screen, params string[] items) where T : MVInteractiveTutManager
+	{
+		T tut = host.AddComponent<T>();
+		tut._PairID = 2014;
+		tut._TutIndexKeyName = key;
+		tut._OnlineTutIndexKeyName = key + "Online";
+		tut._TutorialDB = "PfUiMuttPodTutorialDB";
+		tut._TutSteps = new MVInteractiveTutStep[items.Length];
+		for (int i = 0; i < items.Length; i++)
+		{
+			MVInteractiveTutItem[] actions = i == 0
+				? new[] { TutItem(items[0], MVInteractiveTutActions.FLASH), TutItem(items[items.Length - 1], MVInteractiveTutActions.INVISIBLE) }
+				: new[] { TutItem(items[i - 1], MVInteractiveTutActions.SHOW), TutItem(items[i], MVInteractiveTutActions.FLASH) };
+			tut._TutSteps[i] = new MVInteractiveTutStep
+			{
+				_WaitForUserEvent = true,
+				_SaveProgress = true,
+				_Interfaces = new[]
+				{
+					new MVInteractiveTutInterface { _Interface = "PfUiMuttPodTutorialDB", _Items = new[] { TutItem("TxtTip" + (i - 1), MVInteractiveTutActions.INVISIBLE), TutItem("TxtTip" + i, MVInteractiveTutActions.VISIBLE), TutItem("OKBtn", MVInteractiveTutActions.VISIBLE) } },
+					new MVInteractiveTutInterface { _Interface = screen, _Items = actions }
+				}
+			};
+		}
+		return tut;
+	}
+
+	static MVInteractiveTutItem TutItem(string button, MVInteractiveTutActions action)
+	{
+		return new MVInteractiveTutItem { _Button = button, _Action = action };
+	}
+
+	static Object TutorialDBPrefab()
+	{
+		UiItemInfo[] items = new UiItemInfo[8];
+		for (int i = 0; i < 6; i++)
+			items[i] = Text("TxtTip" + i, "Tip " + i, false);
+		items[6] = Button("OKBtn", "OK", false);
+		items[7] = Button("Skip", "Skip");
+		UiMuttPodTutorialDB db = Ui<UiMuttPodTutorialDB>("PfUiMuttPodTutorialDB", true, items);
+		db.PosItems = new UiMuttPodTutorialDB.PositionItems[0];
+		return db.gameObject;
+	}
+
+	static QuickLaunchGameData Game(int id, string name, string scene, string marker, string asset, string app)
+	{
+		return new QuickLaunchGameData { _GameID = id, _GameName = name, _Image = Blank(name), _FeaturedImage = Blank(name), _SceneName = scene, _StartMarkerName = marker, _AssetName = asset, _AppName = app };
+	}
+
+	static Object QuickLaunchPrefab()
+	{
+		UiItemInfo template = Item("TemplateItem", false, true, Item("Icon"), Text("TxtName", ""));
+		UiItemInfo featured = Item("TemplateFeaturedItem", false, true, Item("Icon"), Text("TxtName", ""));
+		UiQuickLaunch ql = Ui<UiQuickLaunch>("PfUiQuickLaunch", true, Text("TxtTitle", "Games"), Button("CloseBtn", "Close"), Text("Loading", "Loading..."), template, featured);
+		ql._AllGames.Add(Game(1, "Space Cycle", "SpaceCycle", "PfStartMarker", null, null));
+		ql._AllGames.Add(Game(2, "Friends", "CycleSocial", "PfStartMarker", null, null));
+		ql._AllGames.Add(Game(3, "Math Quiz", null, null, null, "market://details?id=com.example.mathquiz"));
+		ql._NewGamesIDs.Add(3);
+		ql._FeaturedGamesIDs.Add(1);
+		GameObject go = ql.gameObject;
+		go.AddComponent<UiQuickLaunchAllGamesMenu>();
+		Child<UiQuickLaunchNewGamesMenu>(go, "NewGames");
+		Child<UiQuickLaunchFeaturedGamesMenu>(go, "FeaturedGames");
+		Child<UiQuickLaunchTopGamesMenu>(go, "TopGames");
+		return go;
+	}
+
+	static Object DashboardPrefab()
+	{
+		UiDashboard dash = Ui<UiDashboard>("PfUiDashboard", true, Text("txtName", ""), Item("RankIcon"), Item("MemberIcon"), Item("NonMemberIcon"),
+			Item("RankBtn"), Text("TxtRank", ""), Button("btnExit", "Exit"));
+		GameObject go = dash.gameObject;
+		dash._CameraObj = new GameObject("DashboardCamera");
+		dash._CameraObj.transform.parent = go.transform;
+		dash._WebServiceErrorText = new LocaleString("The profile can't be loaded now.");
+		UiDashboardFeatures features = Child<UiDashboardFeatures>(go, "Features", Text("TxtFeatures", "News"), Item("FeatureTemplate", false, true, Item("FeatureIcon")));
+		features.gameObject.AddComponent<UiDashboardFeaturesMenu>();
+		UiDashboardFriendsStatus status = Child<UiDashboardFriendsStatus>(go, "FriendsStatus", Text("TxtFriendsStatus", "Friends' status"),
+			Item("FriendsTemplate", false, false, Item("FriendsIcon"), Text("TxtFriendName", "", true, true), Text("TxtFriendStatus", ""), Text("TxtFriendDate", "")));
+		status.gameObject.AddComponent<UiDashboardFriendsStatusMenu>()._GibberishToolTipText = new LocaleString("Only phrases are shown.");
+		UiDashboardMyFriends friends = Child<UiDashboardMyFriends>(go, "MyFriends", Button("FriendsBtn", "My friends"), Button("MessagesBtn", "Messages"),
+			Button("RequestsBtn", "Requests"), Text("TxtOnlineCount", "0"), Text("TxtMessagesCount", "0"), Text("TxtRequestCount", "0"),
+			Item("FriendTemplate", false, true, Item("FriendsIcon"), Item("FriendIcon"), Item("IgnoredIcon", false), Text("TxtFriendMessage", "")));
+		Child<UiDashboardMyFriendsMessagesMenu>(friends.gameObject, "FriendsMessages");
+		Child<UiDashboardMyFriendsOnlineMenu>(friends.gameObject, "FriendsOnline");
+		Child<UiDashboardMyFriendsRequestsMenu>(friends.gameObject, "FriendsRequests");
+		UiDashboardQuickLaunch launch = Child<UiDashboardQuickLaunch>(go, "QuickLaunch", Text("TxtQuickLaunch", "Games"), Item("QuickLaunchTemplate", false, true, Item("GameIcon"), Text("TxtGameName", "")));
+		launch.gameObject.AddComponent<UiDashboardQuickLaunchMenu>();
+		return go;
 	}
 
 	static T Child<T>(GameObject parent, string name, params UiItemInfo[] items) where T : UiInterface

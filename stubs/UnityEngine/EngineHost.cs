@@ -218,8 +218,17 @@ namespace UnityEngine
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
 				return;
 			}
+			// As Unity unloads a scene: every leaving script gets OnDisable before any gets OnDestroy.
+			List<GameObject> leaving = new List<GameObject>();
 			foreach (GameObject go in sObjects.ToArray())
-				if (!go.mDestroyed && go.transform.mParent == null && !go.mDontDestroyOnLoad) DestroyImmediate(go);
+				if (!go.mDestroyed && go.transform.mParent == null && !go.mDontDestroyOnLoad) leaving.Add(go);
+			foreach (GameObject go in leaving)
+			{
+				List<MonoBehaviour> all = new List<MonoBehaviour>();
+				Collect(go, all, false);
+				foreach (MonoBehaviour mb in all) Sleep(mb);
+			}
+			foreach (GameObject go in leaving) DestroyImmediate(go);
 			LoadedScene = name;
 			BeginDefer();
 			try { Guard(build); }
