@@ -62,6 +62,5 @@ public enum CycleMonsterArmState
 public enum CycleObstacleType
 {
 	OBSTACLE,
-	POWERUP,
-	ENEMY
+	POWERUP
 }

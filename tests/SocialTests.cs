@@ -102,17 +102,17 @@ public class SocialTests
 		dynamic s = Players(t, "Cy", "Di");
 		string bob = Id(s, "Bob");
 		s.AddBuddy(Token(s, "Cy"), bob);
-		s.SendUserMessage(bob, Id(s, "Di"), 3, "[ItemID]1001[/ItemID][Message]A gift from Di[/Message]");
 		s.SendUserMessage(bob, "", 0, "[SubType]Medal[/SubType][Message]You earned a medal![/Message]");
+		s.SendUserMessage(bob, Id(s, "Di"), 3, "[ItemID]1001[/ItemID][Message]A gift from Di[/Message]");
 		ToHub(t);
-		System.IO.File.WriteAllText("/tmp/s2dbg1.txt", t.Run("click BtnSocial", "wait 2", "show"));
+		t.Run("click BtnSocial", "wait 2");
 		Assert.Contains("\"Cy wants to be your friend.\"", t.Screen("PfUiBuddyInvite(Clone)"));
 		Assert.Contains("\"A gift from Di\"", t.Screen("PfUiGiftMessage(Clone)"));
 		Assert.Contains("\"You earned a medal!\"", t.Screen("PfUiAchievementAlert(Clone)"));
 		t.Run("click YesBtn", "click DeleteBtn", "click TxtAchievement", "wait 2");
 		Assert.Null(t.Screen("PfUiBuddyInvite(Clone)") ?? t.Screen("PfUiGiftMessage(Clone)") ?? t.Screen("PfUiAchievementAlert(Clone)"));
 		Assert.Contains("\"Cy\"", t.Screen("OnlineMenu"));
-		Assert.True((bool)s.State.Social.Messages[1].Deleted);
+		Assert.True((bool)s.State.Social.Messages[2].Deleted);
 		// Shown messages are read: they don't come again.
 		t.Run("click PfUiBuddyList/BtnClose", "wait 2", "click BtnSocial", "wait 2");
 		Assert.Null(t.Screen("PfUiAchievementAlert(Clone)"));
@@ -150,13 +150,11 @@ public class SocialTests
 		Players(t);
 		ToHub(t);
 		System.Action open = () => { t.Type("UiQuickLaunch").GetMethod("Load").Invoke(null, null); t.Run("wait 1"); };
-		System.IO.File.WriteAllText("/tmp/s2dbg2.txt", t.Run("show"));
 		open();
-		System.IO.File.WriteAllText("/tmp/s2dbg3.txt", t.Run("show"));
+		// All games, then the new (Math Quiz) and the featured (Space Cycle); no top games come.
 		string all = t.Screen("PfUiQuickLaunch(Clone)");
-		Assert.Contains("\"Friends\"", all);
-		Assert.Contains("\"Math Quiz\"", t.Screen("NewGames"));
-		Assert.Contains("\"Space Cycle\"", t.Screen("FeaturedGames"));
+		System.Func<string, int> count = n => all.Split("TxtName \"" + n + "\"").Length - 1;
+		Assert.Equal(new[] { 1, 2, 2 }, new[] { count("Friends"), count("Math Quiz"), count("Space Cycle") });
 		t.Run("click CloseBtn", "wait 1");
 		Assert.Null(t.Screen("PfUiQuickLaunch(Clone)"));
 		open();

@@ -32,12 +32,14 @@ public static partial class Scenes
 	}
 
 	// The inbox flashes the buddy list's challenges button at a new challenge and hides the list when
-	// one is accepted (UiBuddyList.pInstance): the title and the hub hold a hidden buddy list.
+	// one is accepted (UiBuddyList.pInstance): the title and the hub hold a buddy list, hidden and
+	// disabled (it loads nothing; its items and pInstance are there).
 	static void HiddenBuddyList()
 	{
 		UiBuddyList list = ((GameObject)BuddyListPrefab()).GetComponent<UiBuddyList>();
 		list.name = "UiBuddyList";
 		list._Visible = false;
+		list.enabled = false;
 		list._ItemInfo = WithChallengesButton(list._ItemInfo);
 	}
 

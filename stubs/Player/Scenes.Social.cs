@@ -110,9 +110,9 @@ public static partial class Scenes
 		ql._FeaturedGamesIDs.Add(1);
 		GameObject go = ql.gameObject;
 		go.AddComponent<UiQuickLaunchAllGamesMenu>();
-		Child<UiQuickLaunchNewGamesMenu>(go, "NewGames");
-		Child<UiQuickLaunchFeaturedGamesMenu>(go, "FeaturedGames");
-		Child<UiQuickLaunchTopGamesMenu>(go, "TopGames");
+		go.AddComponent<UiQuickLaunchNewGamesMenu>();
+		go.AddComponent<UiQuickLaunchFeaturedGamesMenu>();
+		go.AddComponent<UiQuickLaunchTopGamesMenu>();
 		return go;
 	}
 
