@@ -32,7 +32,7 @@ public class BuddyList
 	/// </summary>
 	public static void Init()
 	{
-		if (pInstance != null || UserInfo.pInstance == null)
+		if (pInstance != null || UserInfo.pInstance == null || string.IsNullOrEmpty(UserInfo.pInstance.UserID))
 		{
 			return;
 		}

@@ -129,6 +129,12 @@ public class UiProfile : UiInterface
 				status.EnableEdit(own);
 				status.ProfileDataReady(mProfile);
 			}
+			// The gifts panel lists the gifts among the player's own messages (nobody else's are readable).
+			UiProfileGiftsMenu gifts = GetComponentInChildren<UiProfileGiftsMenu>();
+			if (own && gifts != null)
+			{
+				WsWebService.GetUserMessageQueue(true, GiftsEventHandler, gifts);
+			}
 			SendToCallBackObject("OnProfileLoaded");
 		}
 	}
@@ -161,6 +167,26 @@ public class UiProfile : UiInterface
 	{
 		UtDebug.Log("UiProfile: " + inType + " " + inEvent + " " + inObject);
 		BuddyList.ReInit();
+	}
+
+	private void GiftsEventHandler(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inUserData)
+	{
+		UiProfileGiftsMenu gifts = (UiProfileGiftsMenu)inUserData;
+		if (inEvent != WsServiceEvent.COMPLETE || inObject == null || gifts == null)
+		{
+			return;
+		}
+		gifts.ClearItems();
+		foreach (MessageInfo info in (MessageInfo[])inObject)
+		{
+			if (TaggedMessageHelper.Match(info.Data).ContainsKey("ItemID"))
+			{
+				UiItem row = gifts.DuplicateItem(FindItem("GiftTemplate"));
+				row.SetVisibility(true);
+				row.SetUserData(new UiMessageInfoUserData { _MessageInfo = info, _Item = row });
+			}
+		}
+		gifts.LoadItemsInView();
 	}
 
 	public void CloseUI()

@@ -99,6 +99,7 @@ public class UiTitle : UiInterface
 		mBtnMonsterMutt				= FindItem("BtnMonsterMutts");
 		mBkgMathBlasterPage			= FindItem("BkgMathBlasterPage");
 		mBtnExit					= FindItem("BtnExit");
+		mBtnProfile					= FindItem("BtnProfile");
 
 		RsResourceManager.DestroyLoadScreen();
 		

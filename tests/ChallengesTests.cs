@@ -79,6 +79,27 @@ public class ChallengesTests
 	}
 
 	[Fact]
+	public void ProfileListsChallengersAndItsDialogRejectsAndAccepts()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Players(t);
+		Challenge(s, "101", "50");
+		Challenge(s, "102", "70");
+		ToHub(t);
+		t.Run("click BtnBack", "wait 2", "click BtnProfile", "wait 3");
+		Assert.Contains("TxtChallenge \"Captain Cara challenged you!\"", t.Screen("UiProfileChallenges"));
+		Assert.Contains("TxtChallengeTime \"7 days left\"", t.Screen("UiProfileChallenges"));
+
+		t.Run("click UiProfileChallenges/MenuTemplate", "wait 1");
+		Assert.Equal(2, t.Screen("PfUiChallengesMB(Clone)").Split("YesBtn").Length - 1);
+		t.Run("click NoBtn", "wait 0.5");
+		Assert.Contains("beat 70 points in Blaster Cycle!", t.Screen("PfUiChallengesMB(Clone)"));
+		t.Run("click YesBtn", "wait 6");
+		Assert.Equal(new[] { "REJECTED", "ACCEPTED" }, States(s));
+		Assert.Contains("ChallengePoints \"70\"", t.Screen("UiCycleHUD"));
+	}
+
+	[Fact]
 	public void ServerWinsAboveTheTargetOnlyForTheReceiverWhileOpen()
 	{
 		TestHost t = new TestHost();

@@ -111,10 +111,10 @@ public class SocialTests
 		Assert.Contains("\"You earned a medal!\"", t.Screen("PfUiAchievementAlert(Clone)"));
 		t.Run("click YesBtn", "click DeleteBtn", "click TxtAchievement", "wait 2");
 		Assert.Null(t.Screen("PfUiBuddyInvite(Clone)") ?? t.Screen("PfUiGiftMessage(Clone)") ?? t.Screen("PfUiAchievementAlert(Clone)"));
-		Assert.Contains("\"Cy\"", t.Screen("OnlineMenu"));
-		Assert.True((bool)s.State.Social.Messages[2].Deleted);
-		// Shown messages are read: they don't come again.
+		Assert.True((bool)s.State.Social.Messages[1].Deleted); // the gift (the accepted request is gone)
+		// Cy is a friend now; shown messages are read: they don't come again.
 		t.Run("click PfUiBuddyList/BtnClose", "wait 2", "click BtnSocial", "wait 2");
+		Assert.Contains("\"Cy\"", t.Screen("OnlineMenu"));
 		Assert.Null(t.Screen("PfUiAchievementAlert(Clone)"));
 	}
 
@@ -188,5 +188,53 @@ public class SocialTests
 		t.Run("click PfUiBuddyList/BtnClose", "wait 2");
 		buddy();
 		Assert.Null(t.Screen("PfUiMuttPodTutorialDB"));
+	}
+
+	[Fact]
+	public void OwnProfileListsGiftsAndKeepsAChangedAnswer()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Players(t, "Di");
+		string bob = Id(s, "Bob");
+		s.SetProfileAnswer(Token(s, "Bob"), "1", "2");
+		s.SendUserMessage(bob, Id(s, "Di"), 3, "[ItemID]1001[/ItemID][Message]Wheels from Di[/Message]");
+		ToHub(t);
+		t.Run("click BtnSocial", "wait 2");
+		t.Type("UiProfile").GetMethod("ShowProfile", new[] { typeof(string) }).Invoke(null, new object[] { bob });
+		t.Run("wait 2");
+		Assert.Contains("\"Wheels from Di\"", t.Screen("GiftsMenu"));
+		Assert.Contains("\"Girl\"", t.Screen("GenderMenu"));
+		Assert.Contains("\"Cycle racing: math on wheels\"", t.Screen("UiProfileGame"));
+		t.Run("click MoodMenu/AnswerTemplate", "wait 1");
+		Assert.Equal(6, (int)s.State.Social.Answers[bob][3]);
+	}
+
+	[Fact]
+	public void StatusPostsFromPhrasesOrOpenChatButNotAsGuest()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Players(t);
+		string bob = Id(s, "Bob");
+		ToHub(t);
+		t.Run("click BtnSocial", "wait 2");
+		System.Action own = () => { t.Type("UiProfile").GetMethod("ShowProfile", new[] { typeof(string) }).Invoke(null, new object[] { bob }); t.Run("wait 2"); };
+		own();
+		// Closed chat: only a phrase of the list (sorted) is posted, as its ID.
+		t.Run("click PhrasesBtn", "click StatusPost/TxtPhrase", "click StatusPost/PostBtn", "wait 2");
+		Assert.Contains("\"Message posted.\"", t.Screen("PfUiGenericDBSmSocial(Clone)"));
+		Assert.Equal("2", (string)s.State.Social.Posts[0].Content);
+		// Open chat: free text; the own status comes back in the box.
+		((dynamic)t.Get("UserInfo", "pInstance")).OpenChatEnabled = true;
+		t.Run("click OKBtn");
+		own();
+		t.Run("type EditMessageOpen Racing at noon", "wait 1", "click StatusPost/PostBtn", "wait 2", "click OKBtn");
+		Assert.Equal("Racing at noon", (string)s.State.Social.Posts[1].Content);
+		own();
+		Assert.Contains("EditMessageOpen \"Racing at noon\"", t.Screen("StatusPost"));
+		// A guest gets the become-a-member message and posts nothing.
+		((dynamic)t.Get("LoginManager", "pInstance"))._IsPlayAsGuestChecked = true;
+		t.Run("type EditMessageOpen Me too", "wait 1", "click StatusPost/PostBtn", "wait 1");
+		Assert.Contains("\"Become a member to post messages.\"", t.Screen("PfUiGenericDBSocial(Clone)"));
+		Assert.Equal(2, (int)s.State.Social.Posts.Count);
 	}
 }

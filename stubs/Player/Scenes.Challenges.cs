@@ -3,7 +3,6 @@
 // the friend picker UiSelectFriend that UiChallengeEnd loads (RS_DATA/PfUiSelectFriend.unity3d), the
 // profile's challenge list UiProfileChallenges (built into the profile by the social scenes) and the
 // challenges dialog it loads (RS_DATA/PfUiChallengesMB.unity3d/PfUiChallengesMB). No art.
-using System;
 using UnityEngine;
 
 public static partial class Scenes
@@ -19,14 +18,19 @@ public static partial class Scenes
 
 	static partial void TitleChallenges(ObjRefManager refs, UiTitle title)
 	{
-		title._ItemInfo = WithChallengesButton(title._ItemInfo);
+		title._ItemInfo = With(title._ItemInfo, Button("BtnChallenges", "Challenges"));
+		// The player's own profile (its challenge list, UiProfileChallenges) opens from the title of a
+		// logged-in player (UiTitle's profile branch needs the user: the title of a player coming back
+		// from the hub; the button of the logged-in title layout).
+		if (LoginManager.pInstance != null && LoginManager.pInstance.pIsLoggedIn)
+			title._ItemInfo = With(title._ItemInfo, Button("BtnProfile", "My profile"));
 		title._UiChallenge = Inbox();
 		HiddenBuddyList();
 	}
 
 	static partial void SpaceCycleChallenges(CycleGameManager game, UiHBSocial hub)
 	{
-		hub._ItemInfo = WithChallengesButton(hub._ItemInfo);
+		hub._ItemInfo = With(hub._ItemInfo, Button("BtnChallenges", "Challenges"));
 		hub._UiChallenge = Inbox();
 		HiddenBuddyList();
 	}
@@ -40,14 +44,14 @@ public static partial class Scenes
 		list.name = "UiBuddyList";
 		list._Visible = false;
 		list.enabled = false;
-		list._ItemInfo = WithChallengesButton(list._ItemInfo);
+		list._ItemInfo = With(list._ItemInfo, Button("BtnChallenges", "Challenges"));
 	}
 
-	static UiItemInfo[] WithChallengesButton(UiItemInfo[] items)
+	static UiItemInfo[] With(UiItemInfo[] items, UiItemInfo item)
 	{
 		UiItemInfo[] all = new UiItemInfo[items.Length + 1];
 		items.CopyTo(all, 0);
-		all[items.Length] = Button("BtnChallenges", "Challenges");
+		all[items.Length] = item;
 		return all;
 	}
 

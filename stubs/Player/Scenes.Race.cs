@@ -190,6 +190,8 @@ public static partial class Scenes
 		content._MonsterDistance = 40;
 		content._BigBossDistance = 40;
 		content._MonstersToLevelUp = 2;
+		content._CycleSpeed = 8;
+		content._CycleBrakeTime = 1;
 		content._CameraOffset = new Vector3(0, 2, -10);
 		content._LevelUpText = "Level up!";
 		content._HyperModeText = "Hyper mode!";

@@ -181,7 +181,8 @@ public static partial class Scenes
 			Button("BtnBlock", "Block", false),
 			Button("BtnMessageBoard", "Message board"),
 			Button("BtnClose", "Close"),
-			Hidden(Button("AnswerTemplate", "")));
+			Hidden(Button("AnswerTemplate", "")),
+			Hidden(Text("GiftTemplate", "")));
 		GameObject go = profile.gameObject;
 		string[] menus = { "GenderMenu", "CountryMenu", "MoodMenu" };
 		for (int i = 0; i < menus.Length; i++)
@@ -195,7 +196,51 @@ public static partial class Scenes
 			Hidden(new UiItemInfo { _Name = "MenuTemplate", _Type = UiItemType.BUTTON, _Interactive = true, _Children = new[] { Text("TxtGroup", ""), Item("GroupIcon") } }));
 		groups.gameObject.AddComponent<UiProfileGroupMenu>();
 		Child<UiProfileGame>(go, "UiProfileGame", Text("TxtGame", "Cycle racing: math on wheels"));
+		Child<UiProfileGiftsMenu>(go, "GiftsMenu");
+		ProfileStatus(go);
+		ProfileChallenges(go.transform);
 		return go;
+	}
+
+	const string PhraseListXml = "<PhraseList><Phrases>"
+		+ "<MessagePhrase><ID>1</ID><Text>Let's race!</Text></MessagePhrase>"
+		+ "<MessagePhrase><ID>2</ID><Text>Good game!</Text></MessagePhrase>"
+		+ "<MessagePhrase><ID>3</ID><Text>Math is fun!</Text></MessagePhrase>"
+		+ "</Phrases></PhraseList>";
+
+	/// <summary>
+	/// The status panel (its drop-down with the status and replies) and, beside it, the boxes to
+	/// post a status and a reply, each with its phrase list.
+	/// </summary>
+	static void ProfileStatus(GameObject profile)
+	{
+		UiProfileStatus status = Child<UiProfileStatus>(profile, "UiProfileStatus", Button("Selection", "Replies"), Text("StatusTitle", "Status"),
+			Text("TxtCurrentStatus", ""), Hidden(Item("TxtMessageTemplate", true, true, Text("TxtMessage", ""), Text("TxtMessageDate", ""),
+				Text("TxtMessageName", "", true, true), Item("MessagePic", true, true), Item("IgnoredIcon", false))));
+		status._TitleMineText = new LocaleString("My status");
+		status._TitleOthersText = new LocaleString("Status");
+		status._GibberishToolTipText = new LocaleString("Only phrases are shown.");
+		status.gameObject.AddComponent<UiProfileStatusMenu>();
+		status.gameObject.AddComponent<UiProfileStatusSubMenu>()._Visible = false;
+		status._StatusPost = StatusPost(profile, "StatusPost", status);
+		status._StatusReply = StatusPost(profile, "StatusReply", status);
+	}
+
+	static UiUserStatusPost StatusPost(GameObject profile, string name, UiProfileStatus status)
+	{
+		UiUserStatusPost post = Child<UiUserStatusPost>(profile, name, Button("PhrasesBtn", "Phrases"), Button("PostBtn", "Post"), Button("ClearBtn", "Clear"),
+			Text("TxtCount", ""), new UiItemInfo { _Name = "EditMessagePhrase", _Type = UiItemType.EDITBOX, _Interactive = true },
+			new UiItemInfo { _Name = "EditMessageOpen", _Type = UiItemType.EDITBOX, _Interactive = true },
+			Hidden(Text("BkgPhraseList", "", true, true)), Hidden(Text("TxtPhrase", "", true, true)));
+		post._StatusUI = status;
+		post._PhraseList = new TextAsset(PhraseListXml);
+		GameObject go = post.gameObject;
+		go.AddComponent<UiDropDownMenu>()._Visible = false;
+		UiPhraseListMenu phrases = go.AddComponent<UiPhraseListMenu>();
+		phrases._Visible = false;
+		phrases._BackgroundName = "BkgPhraseList";
+		go.AddComponent<UiPhraseListHeaderMenu>()._Visible = false;
+		return post;
 	}
 
 	static Object MessageBoardPrefab()

@@ -56,13 +56,25 @@ namespace UnityEngine
 		// The world-space box around the collider (a unit box where no size is given).
 		public virtual Bounds bounds { get { return Bounds.Around(transform, Vector3.zero, Vector3.one); } }
 
-		// Hits when the host tapped this collider's object in this frame.
+		// A ray against this collider alone: its world box (bounds), entered from outside within maxDistance.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
-			RaycastHit hit;
 			hitInfo = new RaycastHit();
-			if (!Physics.Raycast(ray, out hit, maxDistance) || hit.collider != this) return false;
-			hitInfo = hit;
+			Bounds b = bounds;
+			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
+			float[] lo = { b.min.x, b.min.y, b.min.z }, hi = { b.max.x, b.max.y, b.max.z };
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				if (d[i] == 0f) { if (o[i] < lo[i] || o[i] > hi[i]) return false; continue; }
+				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
+				far = Mathf.Min(far, Mathf.Max(t1, t2));
+			}
+			if (near < 0f || near > far || near > maxDistance) return false;
+			hitInfo.m_Collider = this;
+			hitInfo.m_Point = ray.GetPoint(near);
+			hitInfo.m_Distance = near;
 			return true;
 		}
 	}
