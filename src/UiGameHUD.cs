@@ -84,8 +84,11 @@ public class UiGameHUD : UiInterface
 			if(mTimer <= 0)
 			{
 				mTimer = 0;
-				mTimerOn = false;
+				// The timer counts as running while OnTimeUp runs (a question cleared there does not
+				// start it again); it stops after, unless OnTimeUp set a new time.
 				_EventObject.SendMessage("OnTimeUp", SendMessageOptions.DontRequireReceiver);
+				if(mTimer <= 0)
+					mTimerOn = false;
 			}
 			ShowNumbers();
 		}

@@ -52,10 +52,14 @@ public class WsUserMessage : MonoBehaviour
 	/// <summary>
 	/// Asks the server for the user's new messages and shows each as its pop-up: a buddy request as
 	/// UiBuddyInvite, a message carrying an [ItemID] tag as UiGiftMessage, any other with a [Message]
-	/// tag as UiAchievementAlert. A shown message is marked read.
+	/// tag as UiAchievementAlert. A shown message is marked read. With nobody logged in there is nothing to check.
 	/// </summary>
 	public void ReCheckUserMessage()
 	{
+		if (UserInfo.pInstance == null || string.IsNullOrEmpty(UserInfo.pInstance.UserID))
+		{
+			return;
+		}
 		WsWebService.GetUserMessageQueue(false, ServiceEventHandler, null);
 	}
 

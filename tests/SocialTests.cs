@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>The social scene: buddy list, profile, message board (players set up on the server stand-in).</summary>
+/// <summary>The social scene: buddy list, profile, status posts, message board, notifications, dashboard, quick launch, tutorials (players set up on the server stand-in).</summary>
 public class SocialTests
 {
 	// A test's own setup: Bob (logged in below) and other players; returns the server.

@@ -20,10 +20,7 @@ public static partial class Scenes
 		// The Title set: the game registers through the title's screens (PushToRegister) and the back
 		// key reads the title; hidden here, and ready from the start (nothing of it is shown).
 		ObjRefManager refs = Add<ObjRefManager>("ObjRefManager");
-		UiExitGameDB exitDB = Ui<UiExitGameDB>("UiExitGameDB", false,
-			Text("TxtTitle", "Are you sure you want to exit?"),
-			Button("BtnYes", "Yes"),
-			Button("BtnNo", "No"));
+		UiExitGameDB exitDB = ExitDB();
 		UiConnectionError netError = Ui<UiConnectionError>("UiConnectionError", false,
 			Text("TxtTitle", "No connection"),
 			Button("BtnOk", "OK"));

@@ -1,7 +1,9 @@
 // Stand-in for the scene and prefab data of the social screens (issue 8): the "CycleSocial" scene
 // (SocialSceneLoadHandler with its tutorial managers and user-message checker) and the bundles and
-// Resources prefabs it opens: the buddy list with its pages, the profile with its panels, the
-// message board, the social dialogs. No art (pictures are blank images).
+// Resources prefabs it opens: the buddy list with its pages, the profile with its panels and status
+// boxes (with their phrase list), the message board, the social dialogs, the message pop-ups (buddy
+// invite, gift, achievement alert), the dashboard, the quick launch list and the step-tutorial
+// dialog with the six tutorials' steps. No art (pictures are blank images).
 using UnityEngine;
 
 public static partial class Scenes

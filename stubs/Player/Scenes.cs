@@ -103,10 +103,7 @@ public static partial class Scenes
 	{
 		ObjRefManager refs = Add<ObjRefManager>("ObjRefManager");
 
-		UiExitGameDB exitDB = Ui<UiExitGameDB>("UiExitGameDB", false,
-			Text("TxtTitle", "Are you sure you want to exit?"),
-			Button("BtnYes", "Yes"),
-			Button("BtnNo", "No"));
+		UiExitGameDB exitDB = ExitDB();
 
 		Ui<UiMoreGames>("UiMoreGames", true,
 			new UiItemInfo { _Name = "BtnMoreGames", _Type = UiItemType.BUTTON, _Text = "More Games",
@@ -128,6 +125,15 @@ public static partial class Scenes
 		TitleAccounts(refs, title);
 		TitleChallenges(refs, title);
 		TitleExtras(refs, title);
+	}
+
+	// The exit dialog of the title (the SpaceCycle scene holds one too, for the back key).
+	static UiExitGameDB ExitDB()
+	{
+		return Ui<UiExitGameDB>("UiExitGameDB", false,
+			Text("TxtTitle", "Are you sure you want to exit?"),
+			Button("BtnYes", "Yes"),
+			Button("BtnNo", "No"));
 	}
 
 	// ---- prefabs (Resources) ------------------------------------------------------------------------
