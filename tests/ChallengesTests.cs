@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Challenges between two players who are buddies: the inbox, playing one, the server's rules.</summary>
@@ -49,6 +50,74 @@ public class ChallengesTests
 	{
 		t.Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
 		t.Run("click BtnPlay", "click BtnLoginTab", "type TxtEditEmailLogin ann@example.com", "type TxtEditPasswordLogin secret1", "click BtnLogin", "wait 4");
+	}
+
+	// Plays the race: the first `right` questions answered right (the arm showing the sum), then rides
+	// on to game over; its OK (and the achievement board's) ends the game: the high scores come up.
+	static string Play(TestHost t, int right)
+	{
+		for (int i = 0; i < 80 && right > 0; i++)
+		{
+			string screen = t.Run("show");
+			Match q = Regex.Match(screen, "TxtQuestion \"(\\d+) \\+ (\\d+) =\"");
+			string sum = q.Success ? (int.Parse(q.Groups[1].Value) + int.Parse(q.Groups[2].Value)).ToString() : "";
+			Match arm = Regex.Matches(screen, "TextMesh [^/]+/(Target\\w+)/\\S+ \"(\\d+)\"").FirstOrDefault(m => m.Groups[2].Value == sum);
+			if (arm != null)
+				right--;
+			t.Run(arm != null ? "tap " + arm.Groups[1].Value : "wait 0", "wait 2.5");
+		}
+		Assert.NotNull(RaceTests.RideUntil(t, "UiEndGameDB"));
+		t.Run("click UiEndGameDB/BtnOK", "wait 1");
+		if (t.Screen("PfUIAchievementBoard(Clone)") != null)
+			t.Run("click OkBtn", "wait 2");
+		return t.Screen("PfUiHighScores(Clone)");
+	}
+
+	[Fact]
+	public void AcceptedChallengeIsWonAboveTheTargetWithCoinsAndLostBelowIt()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Players(t);
+		Challenge(s, "101", "50");
+		Challenge(s, "101", "60");
+		ToHub(t);
+		t.Run("click BtnChallenges", "wait 1", "click BtnYes", "wait 6");
+		string end = Play(t, 6);
+		Assert.Contains("TxtGameOver \"Amazing! you beat Captain Cara's challenge\"", end);
+		Assert.Contains("AchieveMentText \"Win 1 challenges\"", t.Screen("PfUiPopUpAchieveMents(Clone)"));
+		Assert.Equal(new[] { "WON", "INVITED" }, States(s));
+		// The win's 40 coins on top of the game's payout (a coin per 10 points).
+		Assert.Equal(40 + int.Parse(Regex.Match(end, "TxtScore \"(\\d+)\"").Groups[1].Value) / 10, t.Type("PairDataPlayerPrefs").GetMethod("GetInt", new[] { typeof(string), typeof(int) }).Invoke(null, new object[] { Id(s, "Bob") + "Coins", 0 }));
+
+		t.Run("click BtnClose", "wait 1", "click OkBtn", "wait 1", "click BtnChallenges", "wait 1", "click BtnYes", "wait 6");
+		end = Play(t, 0);
+		Assert.Contains("TxtGameOver \"Nice Try! Why dont you try again.\"", end);
+		Assert.Contains("BtnChallenge \"Challenge a friend\" (disabled)", end);
+		Assert.Equal(new[] { "WON", "LOST" }, States(s));
+	}
+
+	[Fact]
+	public void AfterAGameThePickedBuddiesGetTheScoreAsAChallengeNotWithoutAPick()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Players(t);
+		ToHub(t);
+		t.Run("click BtnPlay", "wait 2", "click PacketName0", "wait 1", "click LevelName0", "click DiffMenu/PacketTemplate#1", "wait 5");
+		string end = Play(t, 4);
+		Assert.Contains("TxtGameOver \"Game over", end);
+		t.Run("click BtnChallenge", "wait 2");
+		string picker = t.Screen("PfUiSelectFriend(Clone)");
+		Assert.Contains("TxtPlayerName \"Captain Cara\"", picker);
+		Assert.Contains("BtnOK \"OK\" (disabled)", picker);
+
+		t.Run("click BtnOK", "wait 1");
+		Assert.Empty(s.State.Challenges.List);
+		t.Run("click AniCheckBox", "click BtnOK", "wait 1");
+		dynamic sent = s.State.Challenges.List[0];
+		Assert.Equal(Id(s, "Cara"), (string)sent.ToUserID);
+		Assert.Equal(Regex.Match(end, "TxtScore \"(\\d+)\"").Groups[1].Value, ((int)sent.Points).ToString());
+		Assert.Equal(101, (int)sent.GameLevelID);
+		Assert.NotNull(t.Screen("PfUiHighScores(Clone)"));
 	}
 
 	[Fact]

@@ -13,7 +13,7 @@ public class RaceTests
 	}
 
 	// Through the tutorial's first stage, skip it, pick Addition / Sums to 10 / Easy: the race starts.
-	static TestHost ToRace()
+	public static TestHost ToRace()
 	{
 		TestHost t = ToTutorial();
 		t.Run("click BtnOK", "wait 8", "click BtnOK", "wait 1", "click BtnSkip", "wait 2",
@@ -56,9 +56,9 @@ public class RaceTests
 	{
 		TestHost t = ToRace();
 		Assert.Contains("BtnScPause", t.Screen("UiCycleHUD"));
-		// Firing (and a blast) destroys the first rock ahead and scores.
-		for (int i = 0; i < 10 && Hud(t, "TxtScore") == "0"; i++)
-			t.Run("key Space", "wait 0.5", "key UpArrow", "wait 0.5");
+		// Firing destroys the first rock ahead and scores (a blast would clear the rocks after it too).
+		for (int i = 0; i < 20 && Hud(t, "TxtScore") == "0"; i++)
+			t.Run("key Space", "wait 0.5");
 		Assert.Matches("^[1-9]0+$", Hud(t, "TxtScore"));
 		// Riding on without firing: the next rock in the lane hits.
 		string health = "";
@@ -101,5 +101,66 @@ public class RaceTests
 		Assert.Null(t.Screen("UiPauseDB"));
 		t.Run("click BtnScPause", "click QuitBtn", "wait 1");
 		Assert.Contains("BtnPlay", t.Screen("UiHBSocial"));
+	}
+
+	// Rides on without input (a defeated big boss's UiUnlocked is closed with OK) until `ui` shows.
+	public static string RideUntil(TestHost t, string ui)
+	{
+		for (int i = 0; i < 60 && t.Screen(ui) == null; i++)
+		{
+			t.Run("wait 20");
+			if (ui != "UiUnlocked" && t.Screen("UiUnlocked") != null)
+				t.Run("click BtnOK", "wait 1");
+		}
+		return t.Screen(ui);
+	}
+
+	static string State(TestHost t)
+	{
+		object game = t.Get("CycleGameManager", "pInstance");
+		return game.GetType().GetField("mState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(game).ToString();
+	}
+
+	[Fact]
+	public void BackKeyStepsBackThroughTheLessonMenuThenPausesAndResumesTheRace()
+	{
+		TestHost t = ToTutorial();
+		t.Run("click BtnOK", "wait 8", "click BtnOK", "wait 1", "click BtnSkip", "wait 2", "click PacketName0", "wait 1");
+		Assert.NotNull(t.Screen("LevelMenu"));
+		t.Run("key Escape", "wait 1");
+		Assert.Null(t.Screen("LevelMenu"));
+		Assert.Contains("\"Addition\"", t.Screen("PacketMenu"));
+		t.Run("click PacketName0", "wait 1", "click LevelName0", "click DiffMenu/PacketTemplate#1", "wait 5", "key Escape", "wait 0.5");
+		Assert.Contains("ContinueBtn", t.Screen("UiPauseDB"));
+		t.Run("key Escape", "wait 0.5");
+		Assert.Null(t.Screen("UiPauseDB"));
+		Assert.Contains("BtnScPause", t.Screen("UiCycleHUD"));
+	}
+
+	[Fact]
+	public void BigBossRunsItsActionsUnlocksTheWeaponAndOkRidesOnThroughTheTunnel()
+	{
+		TestHost t = ToRace();
+		string unlocked = RideUntil(t, "UiUnlocked");
+		Assert.Contains("TxtUnlockedWeapon \"", unlocked);
+		object inventory = t.Get("CommonInventoryDataOffline", "pInstance");
+		Assert.NotNull(inventory.GetType().GetMethod("FindItem", new[] { typeof(int) }).Invoke(inventory, new object[] { 1002 }));
+		t.Run("click BtnOK", "wait 1");
+		object game = t.Get("CycleGameManager", "pInstance");
+		System.Collections.IEnumerable tracks = (System.Collections.IEnumerable)game.GetType().GetField("_TrackList").GetValue(game);
+		Assert.Contains(tracks.Cast<object>(), track => track.ToString().StartsWith("PfTrackTransition"));
+		Assert.Null(t.Screen("UiUnlocked"));
+		Assert.Contains("BtnScPause", t.Screen("UiCycleHUD"));
+	}
+
+	[Fact]
+	public void HitsAndLostMonstersCostTheLivesThenGameOverShowsScoreAndAccuracy()
+	{
+		TestHost t = ToRace();
+		string end = RideUntil(t, "UiEndGameDB");
+		Assert.Matches("TxtScoreNum \"-?\\d+\"", end);
+		Assert.Matches("TxtAccuracyPct \"\\d+%\"", end);
+		Assert.Contains("TxtLives \"0\"", t.Screen("UiCycleHUD"));
+		Assert.Equal("GAME_OVER", State(t));
 	}
 }

@@ -118,4 +118,49 @@ public class ScoresTests
 		Assert.Contains("No internet connection", t.Run("show"));
 		Assert.Null(t.Screen("UiHighScoresOffline"));
 	}
+
+	// From the hub with the tutorial done: a game on Addition / Sums to 10 / Easy, fired at first
+	// (`shots` times), ridden to game over; OK ends it (after the achievement board, if any). Returns the score.
+	static string mBoard;
+
+	static string PlayToGameOver(TestHost t, int shots)
+	{
+		t.Run("click BtnPlay", "wait 2", "click PacketName0", "wait 1", "click LevelName0", "click DiffMenu/PacketTemplate#1", "wait 5");
+		for (int i = 0; i < shots; i++)
+			t.Run("key Space", "wait 0.5", "key UpArrow", "wait 0.5");
+		string end = RaceTests.RideUntil(t, "UiEndGameDB");
+		t.Run("click BtnOK", "wait 2");
+		mBoard = t.Screen("PfUIAchievementBoard(Clone)");
+		if (mBoard != null)
+			t.Run("click OkBtn", "wait 2");
+		return Regex.Match(end, "TxtScoreNum \"(-?\\d+)\"").Groups[1].Value;
+	}
+
+	[Fact]
+	public void GameEndsPutTheScoreOnTheLocalTableOfflineAndOnTheServersTableOnline()
+	{
+		TestHost t = new TestHost();
+		t.Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
+		t.Run("net off", "click BtnPlay", "wait 2");
+		string first = PlayToGameOver(t, 0);
+		Assert.Contains("could not be reached", t.Screen("PfUiHighScores(Clone)"));
+		t.Run("click BtnClose", "wait 2");
+		Assert.Contains("BtnPlay", t.Screen("UiHBSocial"));
+		string second = PlayToGameOver(t, 6);
+		Assert.NotEqual(first, second);
+		// The device's table keeps both (the board shows only scores above 0).
+		Array table = (Array)t.Type("HighScoreList").GetField("HighScoreData").GetValue(t.Type("HighScoreList").GetMethod("GetHighScores").Invoke(null, null));
+		Assert.Equal(new[] { first, second }.OrderByDescending(int.Parse), table.Cast<object>().Select(d => d.GetType().GetField("HighScore").GetValue(d).ToString()));
+
+		t = new TestHost();
+		t.Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
+		t.Run("click BtnPlay", "click BtnGuest", "wait 3", "click CheckBtn", "wait 3");
+		string score = PlayToGameOver(t, 0);
+		// The boss beaten on the way awarded its achievement: the board showed it at the end.
+		Assert.Contains("TxtAchieveMent \"Beat the Addition boss\"", mBoard);
+		Assert.Contains("TxtRank \"1\"", t.Screen("PfUiHighScores(Clone)"));
+		Assert.Contains("TxtScore \"" + score + "\"", t.Screen("PfUiHighScores(Clone)"));
+		dynamic s = t.Get("GameServer.Server", "pInstance");
+		Assert.Equal(int.Parse(score), (int)s.State.Scores.Entries[0].Score);
+	}
 }

@@ -60,14 +60,14 @@ namespace GameServer
 			return string.Join(",", made);
 		}
 
-		/// <summary>Score -1: the receiver accepts; a score: the accepted challenge was played, won above the target, else lost.</summary>
+		/// <summary>Score -1 (none): the receiver accepts; a score: the challenge was played, won above the target, else lost.</summary>
 		[WebMethod]
 		public string AcceptChallenge(string apiToken, string challengeID, string score)
 		{
 			Challenge c = OpenChallenge(apiToken, challengeID);
 			int points = Int(score);
-			c.State = points < 0 ? "ACCEPTED" : (points > c.Points ? "WON" : "LOST");
-			c.Score = Math.Max(points, -1);
+			c.State = points == -1 ? "ACCEPTED" : (points > c.Points ? "WON" : "LOST");
+			c.Score = points;
 			return c.State;
 		}
 

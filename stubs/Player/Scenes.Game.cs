@@ -49,8 +49,8 @@ public static partial class Scenes
 			Text("TxtNotifications", "0", false),
 			Button("BtnBack", "Back"));
 
-		// The lesson cube menu: rows are copies of PacketTemplate (label txtPacketMenuItem, buy
-		// button of a locked packet).
+		// The lesson cube menu: rows are copies of PacketTemplate (label txtPacketMenuItem, the medal
+		// of a packet whose boss achievement is done, buy button of a locked packet).
 		UiCycleLessonMB lessons = Ui<UiCycleLessonMB>("UiCycleLessonMB", false,
 			Item("AniLessonIcon", false),
 			Item("AniLevelIcon", false),
@@ -60,6 +60,7 @@ public static partial class Scenes
 			Button("BackBtn", "Back", false),
 			new UiItemInfo { _Name = "PacketTemplate", _Type = UiItemType.TOGGLEBUTTON, _Visible = false, _Children = new UiItemInfo[] {
 				Text("txtPacketMenuItem", ""),
+				Text("Medal", "Medal", false),
 				Button("BtnBuy", "Buy", false) } });
 		lessons._LockTexture = Blank("Lock");
 		lessons._BuyLessonsByGems = new LocaleString("Unlock this topic with gems?");
