@@ -11,7 +11,7 @@ using Xunit;
 /// <summary>
 /// Starts the player host as a fresh program: its assemblies (engine stand-in, game, server
 /// stand-in) are loaded anew for each test, so no static state carries over from another test.
-/// PlayerPrefs and the server state go to files of this test's own. Reads the screen as `show` prints it.
+/// PlayerPrefs and the server state go to files of this test's own; Random draws a fixed sequence. Reads the screen as `show` prints it.
 /// </summary>
 public class TestHost
 {
@@ -26,6 +26,7 @@ public class TestHost
 		Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", Path.Combine(Folder, "playerprefs.json"));
 		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", Path.Combine(Folder, "server.json"));
 		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(SourceRoot(), "content"));
+		Environment.SetEnvironmentVariable("GAME_SEED", "7");
 		mContext = new ProgramContext();
 		mHost = Activator.CreateInstance(Type("Host"));
 		mHost.Start();

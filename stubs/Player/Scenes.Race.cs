@@ -29,7 +29,8 @@ public static partial class Scenes
 			EngineHost.RegisterAsset("RS_DATA/PfMonster" + name + ".unity3d/PfMonster" + name, () => Monster("PfMonster" + name, CycleMonsterType.MINI_BOSS));
 			EngineHost.RegisterAsset("RS_DATA/PfBoss" + name + ".unity3d/PfBoss" + name, () => Monster("PfBoss" + name, CycleMonsterType.BIG_BOSS));
 		}
-		EngineHost.RegisterAsset("RS_DATA/PfTrackTransition.unity3d/PfTrackTransition", () => Track("PfTrackTransition", 100f));
+		// The rider keeps its distance when it is put on the tunnel: the tunnel is longer than a track.
+		EngineHost.RegisterAsset("RS_DATA/PfTrackTransition.unity3d/PfTrackTransition", () => Track("PfTrackTransition", TrackLength + 100f));
 	}
 
 	// ---- the race's part of the SpaceCycle scene ---------------------------------------------------
