@@ -110,7 +110,7 @@ public class RaceTests
 		{
 			t.Run("wait 20");
 			if (ui != "UiUnlocked" && t.Screen("UiUnlocked") != null)
-				t.Run("click BtnOK", "wait 1");
+				t.Run("click UiUnlocked/BtnOK", "wait 1");
 		}
 		return t.Screen(ui);
 	}

@@ -26,7 +26,7 @@ public class TestHost
 		Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", Path.Combine(Folder, "playerprefs.json"));
 		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", Path.Combine(Folder, "server.json"));
 		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(SourceRoot(), "content"));
-		Environment.SetEnvironmentVariable("GAME_SEED", "7");
+		Environment.SetEnvironmentVariable("GAME_SEED", "1");
 		mContext = new ProgramContext();
 		mHost = Activator.CreateInstance(Type("Host"));
 		mHost.Start();
