@@ -1,6 +1,3 @@
-using System.IO;
-using System.Xml.Serialization;
-
 public enum AdEventType
 {
 	ON_START,
@@ -59,14 +56,7 @@ public static class AdData
 			return;
 		}
 
-		string xml = RsResourceManager.ReadContent("RS_CONTENT/AdSettings.xml");
-		if (xml != null)
-		{
-			using (StringReader reader = new StringReader(xml))
-			{
-				mAdSettings = (AdSettings)new XmlSerializer(typeof(AdSettings)).Deserialize(reader);
-			}
-		}
+		mAdSettings = WsWebService.ServiceCall.ProcessResultValue<AdSettings>(RsResourceManager.ReadContent("RS_CONTENT/AdSettings.xml"));
 		mIsReady = true;
 	}
 }

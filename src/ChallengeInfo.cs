@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using UnityEngine;
 
 /// <summary>
 /// A score challenge sent by another player (UserID), as the server sends it: beat Points in the
@@ -36,13 +34,12 @@ public class ChallengeInfo
 			return;
 		}
 		mGames = new Dictionary<int, string[]>();
-		string path = Path.Combine(Application.streamingAssetsPath, "RS_CONTENT/ChallengeGames.xml");
-		if (!File.Exists(path))
+		string xml = RsResourceManager.ReadContent("RS_CONTENT/ChallengeGames.xml");
+		if (xml == null)
 		{
-			UtDebug.LogError("ChallengeInfo: no " + path);
 			return;
 		}
-		foreach (XElement game in XDocument.Load(path).Root.Elements("Game"))
+		foreach (XElement game in XDocument.Parse(xml).Root.Elements("Game"))
 		{
 			mGames[(int)game.Attribute("ID")] = new string[] { (string)game.Attribute("Title"), (string)game.Attribute("Scene") };
 		}

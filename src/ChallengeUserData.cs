@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// User data of a challenge row in the challenge inbox: fills the row's text (TxtChallenge) with the
 /// challenger's name (buddy list, else the server; the no-name text when it has none) and the
@@ -9,7 +7,6 @@ public class ChallengeUserData : UiItemUserData
 {
 	public ChallengeInfo _Challenge;
 	private string mChallengeText;
-	private AvPhotoManager mPhotoManager;
 	private LocaleString mNoDisplayNameText;
 	private bool mIsLoading = false;
 	private bool mIsReady = false;
@@ -18,7 +15,6 @@ public class ChallengeUserData : UiItemUserData
 	{
 		_Challenge = challenge;
 		mChallengeText = challengeText;
-		mPhotoManager = photoManager;
 		mNoDisplayNameText = noDisplayNameText;
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -83,16 +84,7 @@ public class CmInterface
 		List<int> order = new List<int>();
 		while (order.Count < inNumQuestions)
 		{
-			List<int> pass = new List<int>();
-			for (int i = 0; i < recordCount; i++)
-			{
-				pass.Add(i);
-			}
-			if (inRandom)
-			{
-				Shuffle(pass);
-			}
-			order.AddRange(pass);
+			order.AddRange(Records(recordCount, inRandom));
 		}
 
 		CmMCContent content = new CmMCContent();
@@ -114,19 +106,10 @@ public class CmInterface
 
 			string answer = mTable.GetValue<string>(fAnswer, record);
 			question.pAnswerList = new List<CmAnswerItem>();
-			question.pAnswerList.Add(Answer(answer, true, record));
+			question.pAnswerList.Add(Answer(answer, true));
 
-			List<int> others = new List<int>();
-			for (int i = 0; i < recordCount; i++)
-			{
-				others.Add(i);
-			}
-			if (inRandom)
-			{
-				Shuffle(others);
-			}
 			List<string> used = new List<string> { answer };
-			foreach (int other in others)
+			foreach (int other in Records(recordCount, inRandom))
 			{
 				if (used.Count > numDistract)
 				{
@@ -136,7 +119,7 @@ public class CmInterface
 				if (!used.Contains(wrong))
 				{
 					used.Add(wrong);
-					question.pAnswerList.Add(Answer(wrong, false, record));
+					question.pAnswerList.Add(Answer(wrong, false));
 				}
 			}
 			if (inRandom)
@@ -148,12 +131,12 @@ public class CmInterface
 		return (T)(object)content;
 	}
 
-	private CmAnswerItem Answer(string inText, bool inCorrect, int inRecord)
+	private static CmAnswerItem Answer(string inText, bool inCorrect)
 	{
 		CmAnswerItem item = new CmAnswerItem();
 		item.pText = new List<string> { inText };
 		item.pbCorrect = inCorrect;
-		item.pRK = new CmRK(mTableName, inRecord);
+		item.pRK = new CmRK();
 		return item;
 	}
 
@@ -165,6 +148,16 @@ public class CmInterface
 			images[size] = inAsset;
 		}
 		return images;
+	}
+
+	private static List<int> Records(int inCount, bool inRandom)
+	{
+		List<int> records = new List<int>(Enumerable.Range(0, inCount));
+		if (inRandom)
+		{
+			Shuffle(records);
+		}
+		return records;
 	}
 
 	private static void Shuffle<TItem>(List<TItem> inList)

@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// The logged-in user's inventory as the service keeps it. Init asks the server for it; pIsReady
 /// tells when it has come (it stays false if it can't be loaded).

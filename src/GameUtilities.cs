@@ -11,19 +11,13 @@ public static class GameUtilities
 	/// </summary>
 	public static void Alert(string inTitle, string inMessage)
 	{
-		UiGenericDB db = ShowDB("PfUiGenericDB", inMessage, null, string.Empty);
-		db.SetTitle(inTitle);
+		DisplayOKMessage("PfUiGenericDB", inMessage, null, string.Empty).SetTitle(inTitle);
 	}
 
 	/// <summary>
 	/// A dialog with a message; its OK button sends inOKMessage to inMessageObject (if both are given).
 	/// </summary>
-	public static void DisplayOKMessage(string inPrefabName, string inMessage, GameObject inMessageObject, string inOKMessage)
-	{
-		ShowDB(inPrefabName, inMessage, inMessageObject, inOKMessage);
-	}
-
-	private static UiGenericDB ShowDB(string inPrefabName, string inMessage, GameObject inMessageObject, string inOKMessage)
+	public static UiGenericDB DisplayOKMessage(string inPrefabName, string inMessage, GameObject inMessageObject, string inOKMessage)
 	{
 		GameObject go = (GameObject)Object.Instantiate((GameObject)RsResourceManager.LoadAssetFromResources(inPrefabName));
 		UiGenericDB db = go.GetComponent<UiGenericDB>();

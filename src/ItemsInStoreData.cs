@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
@@ -23,11 +21,7 @@ public static class ItemsInStoreData
 				UtDebug.LogError("ItemsInStoreData: store " + inStoreID + " could not be loaded");
 				return;
 			}
-			StoreData store;
-			using (StringReader reader = new StringReader((string)inFile))
-			{
-				store = (StoreData)new XmlSerializer(typeof(StoreData)).Deserialize(reader);
-			}
+			StoreData store = WsWebService.ServiceCall.ProcessResultValue<StoreData>((string)inFile);
 			mStores[inStoreID] = store;
 			if (inMsgObject != null)
 			{

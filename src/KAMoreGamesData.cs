@@ -1,6 +1,3 @@
-using System.IO;
-using System.Xml.Serialization;
-
 /// <summary>
 /// The more-games list (MoreGamesData), read from content RS_CONTENT/MoreGames.xml by Init.
 /// </summary>
@@ -20,20 +17,9 @@ public static class KAMoreGamesData
 
 	public static void Init()
 	{
-		if (mMoreGamesData != null)
+		if (mMoreGamesData == null)
 		{
-			return;
-		}
-
-		string xml = RsResourceManager.ReadContent("RS_CONTENT/MoreGames.xml");
-		if (xml == null)
-		{
-			return;
-		}
-
-		using (StringReader reader = new StringReader(xml))
-		{
-			mMoreGamesData = (MoreGamesData)new XmlSerializer(typeof(MoreGamesData)).Deserialize(reader);
+			mMoreGamesData = WsWebService.ServiceCall.ProcessResultValue<MoreGamesData>(RsResourceManager.ReadContent("RS_CONTENT/MoreGames.xml"));
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Xml.Serialization;
 
 /// <summary>
@@ -22,20 +21,9 @@ public class MonetizationData
 
 	public static void Init()
 	{
-		if (mData != null)
+		if (mData == null)
 		{
-			return;
-		}
-
-		string xml = RsResourceManager.ReadContent("RS_CONTENT/MonetizationData.xml");
-		if (xml == null)
-		{
-			return;
-		}
-
-		using (StringReader reader = new StringReader(xml))
-		{
-			mData = (MonetizationData)new XmlSerializer(typeof(MonetizationData)).Deserialize(reader);
+			mData = WsWebService.ServiceCall.ProcessResultValue<MonetizationData>(RsResourceManager.ReadContent("RS_CONTENT/MonetizationData.xml"));
 		}
 	}
 

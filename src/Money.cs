@@ -6,7 +6,7 @@ public static class Money
 {
 	private static int mMoney;
 
-	private static string pKey
+	internal static string pKey
 	{
 		get { return (UserInfo.pInstance != null && UserInfo.pInstance.UserID != null ? UserInfo.pInstance.UserID : string.Empty) + "Coins"; }
 	}

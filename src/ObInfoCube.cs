@@ -25,8 +25,7 @@ public class ObInfoCube : MonoBehaviour
 
 	public void PlayIntroAnim(GameObject inMsgObject, string inMessage)
 	{
-		Store();
-		StartCoroutine(Animate(360f, transform.localScale, inMsgObject, inMessage));
+		PlaySpinAnim(inMsgObject, inMessage);
 	}
 
 	public void PlaySpinAnim(GameObject inMsgObject, string inMessage)

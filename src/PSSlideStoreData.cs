@@ -1,6 +1,3 @@
-using System.IO;
-using System.Xml.Serialization;
-
 /// <summary>
 /// The slide store's settings (SlideStoreSettings: gem packs, riders, characters, themes, content
 /// packs with prices in gems, tab order), read from content RS_CONTENT/SlideStoreSettings.xml by Init.
@@ -21,20 +18,9 @@ public static class PSSlideStoreData
 
 	public static void Init()
 	{
-		if (mSlideStoreSettings != null)
+		if (mSlideStoreSettings == null)
 		{
-			return;
-		}
-
-		string xml = RsResourceManager.ReadContent("RS_CONTENT/SlideStoreSettings.xml");
-		if (xml == null)
-		{
-			return;
-		}
-
-		using (StringReader reader = new StringReader(xml))
-		{
-			mSlideStoreSettings = (SlideStoreSettings)new XmlSerializer(typeof(SlideStoreSettings)).Deserialize(reader);
+			mSlideStoreSettings = WsWebService.ServiceCall.ProcessResultValue<SlideStoreSettings>(RsResourceManager.ReadContent("RS_CONTENT/SlideStoreSettings.xml"));
 		}
 	}
 }

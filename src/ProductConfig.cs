@@ -1,4 +1,3 @@
-using System.IO;
 using System.Xml.Serialization;
 
 /// <summary>
@@ -50,20 +49,9 @@ public class ProductConfig
 	/// </summary>
 	public static void Init()
 	{
-		if (mInstance != null)
+		if (mInstance == null)
 		{
-			return;
-		}
-
-		string xml = RsResourceManager.ReadContent("RS_CONTENT/ProductConfig.xml");
-		if (xml == null)
-		{
-			return;
-		}
-
-		using (StringReader reader = new StringReader(xml))
-		{
-			mInstance = (ProductConfig)new XmlSerializer(typeof(ProductConfig)).Deserialize(reader);
+			mInstance = WsWebService.ServiceCall.ProcessResultValue<ProductConfig>(RsResourceManager.ReadContent("RS_CONTENT/ProductConfig.xml"));
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -81,7 +80,7 @@ public class ProductData
 		PlayerPrefs.SetString(TUTORIALS_KEY, string.Join("|", mInstance.Tutorials));
 		PlayerPrefs.SetString(LAST_SCENE_KEY, mInstance.LastScene);
 		PlayerPrefs.Save();
-		if (UserInfo.pInstance != null && Application.internetReachability != NetworkReachability.NotReachable)
+		if (UserInfo.pInstance != null && UtUtilities.IsConnectedToWWW())
 		{
 			WsWebService.SetProductData(mInstance, null, null);
 		}

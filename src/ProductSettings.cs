@@ -1,4 +1,3 @@
-using System.IO;
 using System.Xml.Serialization;
 
 /// <summary>
@@ -25,14 +24,7 @@ public class ProductSettings
 		{
 			if (mInstance == null)
 			{
-				string xml = RsResourceManager.ReadContent("RS_CONTENT/ProductSettings.xml");
-				if (xml != null)
-				{
-					using (StringReader reader = new StringReader(xml))
-					{
-						mInstance = (ProductSettings)new XmlSerializer(typeof(ProductSettings)).Deserialize(reader);
-					}
-				}
+				mInstance = WsWebService.ServiceCall.ProcessResultValue<ProductSettings>(RsResourceManager.ReadContent("RS_CONTENT/ProductSettings.xml"));
 			}
 			return mInstance;
 		}

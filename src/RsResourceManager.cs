@@ -148,6 +148,29 @@ public static class RsResourceManager
 		return wasLoaded ? asset : null;
 	}
 
+	/// <summary>
+	/// Loads the prefab "RS_DATA/name.unity3d/asset" and, a frame later, puts an instance of it
+	/// (named after it) in the scene.
+	/// </summary>
+	public static void InstantiateFromBundle(string inPath)
+	{
+		string[] path = inPath.Split('/');
+		LoadAssetFromBundle(path[0] + "/" + path[1], path[2], OnInstantiateEvent, typeof(GameObject));
+	}
+
+	private static void OnInstantiateEvent(string inURL, RsResourceLoadEvent inEvent, float inProgress, object inObject)
+	{
+		if (inEvent == RsResourceLoadEvent.COMPLETE)
+		{
+			GameObject go = (GameObject)UnityEngine.Object.Instantiate((GameObject)inObject);
+			go.name = ((GameObject)inObject).name;
+		}
+		else
+		{
+			UtDebug.LogError("RsResourceManager: can't load " + inURL);
+		}
+	}
+
 	public static void Unload(string inBundleURL)
 	{
 		AssetBundle bundle;

@@ -82,15 +82,10 @@ public static class SnChannel
 	private static SnIChannel AddChannel(string inPool, GameObject inEventObject)
 	{
 		SnIChannel channel = new SnIChannel(inPool, inEventObject);
-		channel.pMute = IsMuted(inPool);
+		bool muted;
+		channel.pMute = mMutedPools.TryGetValue(inPool, out muted) && muted;
 		mChannels.Add(channel);
 		return channel;
-	}
-
-	private static bool IsMuted(string inPool)
-	{
-		bool muted;
-		return mMutedPools.TryGetValue(inPool, out muted) && muted;
 	}
 
 	/// <summary>

@@ -68,11 +68,14 @@ public class UiAnim2D : UiItem
 		mPlaying = false;
 	}
 
+	UiAnimInfo GetAnim()
+	{
+		return mAnims != null && mAnimIdx >= 0 && mAnimIdx < mAnims.Length ? mAnims[mAnimIdx] : null;
+	}
+
 	void ShowFrame()
 	{
-		if(mAnims == null || mAnimIdx < 0 || mAnimIdx >= mAnims.Length || mAnims[mAnimIdx] == null)
-			return;
-		Texture[] frames = mAnims[mAnimIdx]._Bitmaps;
+		Texture[] frames = GetAnim()?._Bitmaps;
 		if(frames != null && mFrame < frames.Length)
 			mTexture = frames[mFrame];
 	}
@@ -80,11 +83,12 @@ public class UiAnim2D : UiItem
 	public override void UpdateItem()
 	{
 		base.UpdateItem();
-		if(!mPlaying || mAnims == null || mAnimIdx < 0 || mAnimIdx >= mAnims.Length || mAnims[mAnimIdx] == null)
+		UiAnimInfo anim = GetAnim();
+		if(!mPlaying || anim == null)
 			return;
-		int length = mAnims[mAnimIdx]._Length;
-		if(length <= 0 && mAnims[mAnimIdx]._Bitmaps != null)
-			length = mAnims[mAnimIdx]._Bitmaps.Length;
+		int length = anim._Length;
+		if(length <= 0 && anim._Bitmaps != null)
+			length = anim._Bitmaps.Length;
 		if(length <= 0)
 			return;
 		mTimer += Time.deltaTime;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,21 +39,7 @@ public class UiBuddyList : UiInterface
 
 	public static void ShowBuddyList(string resourceName)
 	{
-		string[] path = resourceName.Split('/');
-		RsResourceManager.LoadAssetFromBundle(path[0] + "/" + path[1], path[2], OnAssetLoadingEvent, typeof(GameObject));
-	}
-
-	private static void OnAssetLoadingEvent(string inURL, RsResourceLoadEvent inEvent, float inProgress, object inObject)
-	{
-		if (inEvent == RsResourceLoadEvent.COMPLETE)
-		{
-			GameObject go = (GameObject)Instantiate((GameObject)inObject);
-			go.name = ((GameObject)inObject).name;
-		}
-		else if (inEvent == RsResourceLoadEvent.ERROR)
-		{
-			UtDebug.LogError("UiBuddyList: can't load " + inURL);
-		}
+		RsResourceManager.InstantiateFromBundle(resourceName);
 	}
 
 	public override void Start()

@@ -22,11 +22,6 @@ public class UiCursorManager : UiInterface
 		get { return mInstance; }
 	}
 
-	public static string pCursorName
-	{
-		get { return mCursor; }
-	}
-
 	public override void Awake()
 	{
 		base.Awake();
@@ -63,22 +58,9 @@ public class UiCursorManager : UiInterface
 	}
 
 	/// <summary>
-	/// Back to the arrow.
+	/// Makes name (the arrow if none) the default cursor; showNow shows it at once.
 	/// </summary>
-	public static void SetDefaultCursor()
-	{
-		SetDefaultCursor(DEFAULT_CURSOR, true);
-	}
-
-	public static void SetDefaultCursor(string name)
-	{
-		SetDefaultCursor(name, true);
-	}
-
-	/// <summary>
-	/// Makes name the default cursor; showNow shows it at once.
-	/// </summary>
-	public static void SetDefaultCursor(string name, bool showNow)
+	public static void SetDefaultCursor(string name = DEFAULT_CURSOR, bool showNow = true)
 	{
 		mDefaultCursor = name;
 		if(showNow)

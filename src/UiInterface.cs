@@ -26,12 +26,10 @@ public class UiInterface : MonoBehaviour
 	/// <summary>The interface that alone takes input (null = all do).</summary>
 	public static UiInterface		_GlobalExclusiveInt			= null;
 	public static Texture2D			_GlobalExclusiveMaskTexture	= null;
-	private static Color			mGlobalExclusiveMaskColor	= Color.clear;
 	private static int				mInputProcessedFrame		= -1;
 
 	protected List<UiItem>			mItems				= new List<UiItem>();
 	protected UiMenu				mSelectedMenu		= null;
-	protected bool					mInitialized		= false;
 
 	private int						mGUIPass			= 0;
 	private List<UiItem>			mPressedItems		= new List<UiItem>();
@@ -49,8 +47,7 @@ public class UiInterface : MonoBehaviour
 					AddItem(UiItem.Create(info));
 			}
 		}
-		if(!mInitialized)
-			Initialize();
+		Initialize();
 	}
 
 	/// <summary>
@@ -58,7 +55,6 @@ public class UiInterface : MonoBehaviour
 	/// </summary>
 	public virtual void Initialize()
 	{
-		mInitialized = true;
 	}
 
 	/// <summary>
@@ -230,32 +226,22 @@ public class UiInterface : MonoBehaviour
 
 	#region Exclusive input
 
-	public static void SetExclusive()
-	{
-		SetExclusive(null, (Texture2D)null);
-	}
-
-	public static void SetExclusive(UiInterface ui)
-	{
-		SetExclusive(ui, (Texture2D)null);
-	}
-
 	/// <summary>
 	/// Only ui takes input from now on (null: every interface does again); the others are masked
 	/// with the mask texture.
 	/// </summary>
-	public static void SetExclusive(UiInterface ui, Texture2D maskTexture)
+	public static void SetExclusive(UiInterface ui = null, Texture2D maskTexture = null)
 	{
 		_GlobalExclusiveInt			= ui;
 		_GlobalExclusiveMaskTexture	= ui != null ? maskTexture : null;
-		mGlobalExclusiveMaskColor	= Color.clear;
 	}
 
+	/// <summary>
+	/// Masked with a plain colour instead (the host draws no mask).
+	/// </summary>
 	public static void SetExclusive(UiInterface ui, Color maskColor)
 	{
-		_GlobalExclusiveInt			= ui;
-		_GlobalExclusiveMaskTexture	= null;
-		mGlobalExclusiveMaskColor	= ui != null ? maskColor : Color.clear;
+		SetExclusive(ui);
 	}
 
 	/// <summary>
@@ -412,9 +398,7 @@ public class UiInterface : MonoBehaviour
 		{
 			item.mPressed = false;
 			mPressedItems.Remove(item);
-			UiToggleButton toggle = item as UiToggleButton;
-			if(toggle != null)
-				toggle.Toggle();
+			item.OnClicked();
 			ProcessClicked(item);
 		}
 	}

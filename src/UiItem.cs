@@ -71,19 +71,8 @@ public class UiItem
 	{
 	}
 
-	public UiItem(Texture texture, float x, float y, int priority)
-		: this(new UiItemInfo())
-	{
-		mItemInfo._Bitmap	= texture;
-		mItemInfo._Position	= new Vector2(x, y);
-		mItemInfo._Priority	= priority;
-		mTexture			= texture;
-		mPosition			= mItemInfo._Position;
-		mPriority			= priority;
-	}
-
-	public UiItem(Texture texture, float x, float y)
-		: this(texture, x, y, 0)
+	public UiItem(Texture texture, float x, float y, int priority = 0)
+		: this(new UiItemInfo { _Bitmap = texture, _Position = new Vector2(x, y), _Priority = priority })
 	{
 	}
 
@@ -454,30 +443,27 @@ public class UiItem
 	/// </summary>
 	public virtual void UpdateItem()
 	{
-		if(mMoveTimer >= 0)
-		{
-			mMoveTimer += Time.deltaTime;
-			mPosition = Vector2.Lerp(mMoveFrom, mMoveTo, mMoveTime > 0 ? mMoveTimer / mMoveTime : 1);
-			if(mMoveTimer >= mMoveTime)
-			{
-				mMoveTimer = -1;
-				if(pInterface != null)
-					pInterface.EndMoveTo(this);
-			}
-		}
-		if(mScaleTimer >= 0)
-		{
-			mScaleTimer += Time.deltaTime;
-			mScale = Vector2.Lerp(mScaleFrom, mScaleTo, mScaleTime > 0 ? mScaleTimer / mScaleTime : 1);
-			if(mScaleTimer >= mScaleTime)
-			{
-				mScaleTimer = -1;
-				if(pInterface != null)
-					pInterface.EndScaleTo(this);
-			}
-		}
+		if(Tween(ref mMoveTimer, mMoveTime, mMoveFrom, mMoveTo, ref mPosition))
+			pInterface.EndMoveTo(this);
+		if(Tween(ref mScaleTimer, mScaleTime, mScaleFrom, mScaleTo, ref mScale))
+			pInterface.EndScaleTo(this);
 		foreach(UiItem child in mChildren.ToArray())
 			child.UpdateItem();
+	}
+
+	/// <summary>
+	/// One frame of a running tween (timer -1 = none); true when it ended and there is an interface to tell.
+	/// </summary>
+	private bool Tween(ref float timer, float time, Vector2 from, Vector2 to, ref Vector2 value)
+	{
+		if(timer < 0)
+			return false;
+		timer += Time.deltaTime;
+		value = Vector2.Lerp(from, to, time > 0 ? timer / time : 1);
+		if(timer < time)
+			return false;
+		timer = -1;
+		return pInterface != null;
 	}
 
 	/// <summary>
@@ -489,9 +475,21 @@ public class UiItem
 		GUI.enabled = inputEnabled && !mDisabled;
 		GUI.SetNextControlName(mName);
 		if(mInteractive)
-			ui.OnItemInput(this, GUI.RepeatButton(rect, mText ?? string.Empty));
+			ui.OnItemInput(this, GUI.RepeatButton(rect, GetDrawnText()));
 		else
-			GUI.Label(rect, mText ?? string.Empty);
+			GUI.Label(rect, GetDrawnText());
+	}
+
+	protected virtual string GetDrawnText()
+	{
+		return mText ?? string.Empty;
+	}
+
+	/// <summary>
+	/// A press was released on the item, just before the interface hears of the click.
+	/// </summary>
+	internal virtual void OnClicked()
+	{
 	}
 
 	#endregion

@@ -26,7 +26,6 @@ public class UiMenu : UiInterface, ITouchCallback
 	public virtual void Initialize(UiInterface parentInt)
 	{
 		mParentInterface	= parentInt;
-		mInitialized		= true;
 	}
 
 	UiInterface FindParentInterface()
@@ -54,7 +53,6 @@ public class UiMenu : UiInterface, ITouchCallback
 	{
 		foreach(UiItem item in mItems.ToArray())
 			item.Detach();
-		mItems.Clear();
 		mSelectedItem	= null;
 		mTopItemIdx		= 0;
 		pViewChanged	= true;

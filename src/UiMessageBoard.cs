@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -44,15 +43,7 @@ public class UiMessageBoard : UiInterface
 	public static void ShowBoard()
 	{
 		pUserID = (UiProfile.pInstance != null) ? UiProfile.pInstance.pUserID : UserInfo.pInstance.UserID;
-		string[] path = BOARD_RESOURCE_NAME.Split('/');
-		RsResourceManager.LoadAssetFromBundle(path[0] + "/" + path[1], path[2], delegate(string inURL, RsResourceLoadEvent inEvent, float inProgress, object inObject)
-		{
-			if (inEvent == RsResourceLoadEvent.COMPLETE)
-			{
-				GameObject go = (GameObject)Instantiate((GameObject)inObject);
-				go.name = ((GameObject)inObject).name;
-			}
-		}, typeof(GameObject));
+		RsResourceManager.InstantiateFromBundle(BOARD_RESOURCE_NAME);
 	}
 
 	public static void SetCallBackObject(GameObject callBackObject)

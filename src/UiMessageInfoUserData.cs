@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// User data of a row showing a MessageInfo (gifts list): Load shows the gift's message text.
 /// </summary>

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -65,21 +64,7 @@ public class UiProfile : UiInterface
 		mUserID = userID;
 		mCallBackObject = callBackObject;
 		mProfile = UserProfile.LoadUserProfile(userID);
-		string[] path = PROFILE_RESOURCE_NAME.Split('/');
-		RsResourceManager.LoadAssetFromBundle(path[0] + "/" + path[1], path[2], OnAssetLoadingEvent, typeof(GameObject));
-	}
-
-	private static void OnAssetLoadingEvent(string inURL, RsResourceLoadEvent inEvent, float inProgress, object inObject)
-	{
-		if (inEvent == RsResourceLoadEvent.COMPLETE)
-		{
-			GameObject go = (GameObject)Instantiate((GameObject)inObject);
-			go.name = ((GameObject)inObject).name;
-		}
-		else if (inEvent == RsResourceLoadEvent.ERROR)
-		{
-			UtDebug.LogError("UiProfile: can't load " + inURL);
-		}
+		RsResourceManager.InstantiateFromBundle(PROFILE_RESOURCE_NAME);
 	}
 
 	public static void SetCallBackObject(GameObject callBackObject)
@@ -157,8 +142,6 @@ public class UiProfile : UiInterface
 				break;
 			case "BtnMessageBoard":
 				UiMessageBoard.ShowBoard();
-				break;
-			case "OKBtn":
 				break;
 		}
 	}

@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// The favourites panel of a profile.
 /// </summary>

@@ -27,8 +27,6 @@ public class UiScrollMenu : UiMenu
 	public void DisableSwipe(bool t)
 	{
 		mSwipeDisabled = t;
-		if(t)
-			mDragging = false;
 	}
 
 	/// <summary>

@@ -11,16 +11,8 @@ public class UiText : UiItem
 	}
 
 	public UiText(GUISkin skin, string text, float x, float y, Rect textRect, int priority)
-		: base(new UiItemInfo())
+		: base(new UiItemInfo { _Type = UiItemType.TEXT, _Skin = skin, _Text = text, _TextRect = textRect,
+			_Position = new Vector2(x, y), _Priority = priority })
 	{
-		mItemInfo._Type		= UiItemType.TEXT;
-		mItemInfo._Skin		= skin;
-		mItemInfo._Text		= text;
-		mItemInfo._TextRect	= textRect;
-		mItemInfo._Position	= new Vector2(x, y);
-		mItemInfo._Priority	= priority;
-		mText				= text;
-		mPosition			= mItemInfo._Position;
-		mPriority			= priority;
 	}
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A two-state button (declared with _Type = UiItemType.TOGGLEBUTTON, _IsUp = starting state);
 /// a click flips it before the interface hears of the click. Drawn with its state in front of
@@ -25,19 +23,13 @@ public class UiToggleButton : UiButton
 		mIsUp = t;
 	}
 
-	internal void Toggle()
+	internal override void OnClicked()
 	{
 		mIsUp = !mIsUp;
 	}
 
-	public override void DrawItem(UiInterface ui, Rect rect, bool inputEnabled)
+	protected override string GetDrawnText()
 	{
-		GUI.enabled = inputEnabled && !mDisabled;
-		GUI.SetNextControlName(mName);
-		string text = (mIsUp ? "[x] " : "[ ] ") + mText;
-		if(mInteractive)
-			ui.OnItemInput(this, GUI.RepeatButton(rect, text));
-		else
-			GUI.Label(rect, text);
+		return (mIsUp ? "[x] " : "[ ] ") + mText;
 	}
 }

@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// The logged-in child's user info, as GetUserInfoByApiToken reports it. pInstance is null until a
 /// child has logged in.

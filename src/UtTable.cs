@@ -7,22 +7,16 @@ using System.Globalization;
 /// </summary>
 public class UtTable
 {
-	private List<string> mFields = new List<string>();
-	private List<string[]> mRecords = new List<string[]>();
+	private List<string> mFields;
+	private List<Dictionary<string, string>> mRecords;
 
+	/// <summary>
+	/// A field a record lacks is empty in it.
+	/// </summary>
 	public UtTable(List<string> inFields, List<Dictionary<string, string>> inRecords)
 	{
 		mFields = inFields;
-		foreach (Dictionary<string, string> record in inRecords)
-		{
-			string[] values = new string[mFields.Count];
-			for (int i = 0; i < mFields.Count; i++)
-			{
-				string value;
-				values[i] = record.TryGetValue(mFields[i], out value) ? value : string.Empty;
-			}
-			mRecords.Add(values);
-		}
+		mRecords = inRecords;
 	}
 
 	/// <summary>
@@ -43,7 +37,11 @@ public class UtTable
 	/// </summary>
 	public T GetValue<T>(int inFieldIndex, int inRecordIndex)
 	{
-		string value = mRecords[inRecordIndex][inFieldIndex];
+		string value;
+		if (!mRecords[inRecordIndex].TryGetValue(mFields[inFieldIndex], out value))
+		{
+			value = string.Empty;
+		}
 		if (typeof(T) == typeof(string))
 		{
 			return (T)(object)value;

@@ -16,27 +16,15 @@ public class UtTableXMLReader
 		mTables.Clear();
 		XmlDocument doc = new XmlDocument();
 		doc.LoadXml(inXml);
-		foreach (XmlNode tableNode in doc.DocumentElement.ChildNodes)
+		foreach (XmlNode tableNode in doc.DocumentElement.SelectNodes("*"))
 		{
-			if (tableNode.NodeType != XmlNodeType.Element)
-			{
-				continue;
-			}
 			List<string> fields = new List<string>();
 			List<Dictionary<string, string>> records = new List<Dictionary<string, string>>();
-			foreach (XmlNode recordNode in tableNode.ChildNodes)
+			foreach (XmlNode recordNode in tableNode.SelectNodes("*"))
 			{
-				if (recordNode.NodeType != XmlNodeType.Element)
-				{
-					continue;
-				}
 				Dictionary<string, string> record = new Dictionary<string, string>();
-				foreach (XmlNode fieldNode in recordNode.ChildNodes)
+				foreach (XmlNode fieldNode in recordNode.SelectNodes("*"))
 				{
-					if (fieldNode.NodeType != XmlNodeType.Element)
-					{
-						continue;
-					}
 					if (!fields.Contains(fieldNode.Name))
 					{
 						fields.Add(fieldNode.Name);

@@ -7,7 +7,6 @@ using UnityEngine;
 public static class UtUtilities
 {
 	private const string UNIQUE_ID_KEY = "UT_UNIQUE_DEVICE_ID";
-	private const string DEFAULT_LOCALE = "en-US";
 
 	public static bool IsConnectedToWWW()
 	{
@@ -20,7 +19,7 @@ public static class UtUtilities
 	public static string GetLocaleLanguageV2()
 	{
 		string name = CultureInfo.CurrentUICulture.Name;
-		return string.IsNullOrEmpty(name) ? DEFAULT_LOCALE : name;
+		return string.IsNullOrEmpty(name) ? LocaleData.DEFAULT_LOCALE : name;
 	}
 
 	/// <summary>

@@ -1,6 +1,6 @@
 /// <summary>
-/// The web service calls, as reported back to the handlers. The members after the first block are the
-/// calls whose answers the callers never test by type.
+/// The web service calls, as reported back to the handlers. The members after the first block are
+/// calls the first-commit files don't name.
 /// </summary>
 public enum WsServiceType
 {
@@ -10,7 +10,6 @@ public enum WsServiceType
 	AVATAR_SET,
 	CONVERT_GUEST,
 	DISPLAYNAME,
-	EXCHANGE_ITEM_CURRENCY,
 	GET_AVATAR,
 	GET_CHILDLIST,
 	GET_DISPLAYNAME,
@@ -20,7 +19,6 @@ public enum WsServiceType
 	GET_PRODUCT_DATA,
 	GET_STATUS_CONVERSATION,
 	IS_VALID_API_TOKEN_V2,
-	LOGIN_CHILD,
 	LOGIN_GUEST,
 	LOGIN_PARENT,
 	LOGIN_UI_CHILD,

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
-using System.Runtime.Loader;
 using Xunit;
 
 public class AccountsTests
@@ -24,8 +22,7 @@ public class AccountsTests
 	// A test's own setup on the server stand-in: a parent (activated or not) with one player, "Bob".
 	static dynamic Parent(TestHost t, bool activated)
 	{
-		AssemblyLoadContext.GetLoadContext(t.Type("Host").Assembly).LoadFromAssemblyName(new AssemblyName("GameServer"));
-		dynamic s = t.Get("GameServer.Server", "pInstance");
+		dynamic s = t.Server;
 		s.RegisterParent("app", "ann@example.com", "secret1", "Bob", "en-US", "", "false", "");
 		if (activated)
 			s.Activate("ann@example.com");
@@ -39,12 +36,6 @@ public class AccountsTests
 			if (u.UserName == "Bob")
 				u.DisplayName = "Captain StarRider";
 		s.Save();
-	}
-
-	static string LogIn(TestHost t, string email, string password, bool remember = false)
-	{
-		t.Run("click BtnLoginTab", "type TxtEditEmailLogin " + email, "type TxtEditPasswordLogin " + password);
-		return t.Run(remember ? "click BtnRememberMe" : "wait 0", "click BtnLogin", "wait 1");
 	}
 
 	static string Dialog(TestHost t)
@@ -93,7 +84,7 @@ public class AccountsTests
 		t.Run("click UiCycleOptions/BtnClose", "click BtnRegister");
 		Assert.Contains("[x] Register", t.Screen("UiRegister"));
 
-		LogIn(t, "ann@example.com", "secret1");
+		t.LogIn();
 		t.Run("click UiChildLogIn/BtnClose", "click UiRegister/BtnClose", "hold BtnParent 3.2", "click BtnDropDown", "click ChildItem_Cara");
 		parents = t.Screen("UiParents");
 		Assert.Contains("TxtPlayerName \"Cara\"", parents);
@@ -159,14 +150,14 @@ public class AccountsTests
 		TestHost t = new TestHost();
 		Parent(t, true);
 		t.Run("click BtnPlay");
-		LogIn(t, "ann@example.com", "wrong12");
+		t.LogIn("ann@example.com", "wrong12");
 		Assert.Contains("does not match our records", Dialog(t));
 		t.Run("click OKBtn");
-		LogIn(t, "nobody@example.com", "secret1");
+		t.LogIn("nobody@example.com", "secret1");
 		Assert.Contains("does not match our records", Dialog(t));
 		t.Run("click OKBtn");
 
-		LogIn(t, "ann@example.com", "secret1", true);
+		t.LogIn(remember: true);
 		Assert.Contains("ChildItem_Bob", t.Screen("UiChildLogIn"));
 		string prefs = File.ReadAllText(Path.Combine(t.Folder, "playerprefs.json"));
 		Assert.Contains("REM_PASSWORD", prefs);
@@ -203,7 +194,7 @@ public class AccountsTests
 		dynamic login = t.Get("LoginManager", "pInstance");
 		login._EnableGDPR = true;
 		t.Run("click BtnPlay");
-		LogIn(t, "ann@example.com", "secret1");
+		t.LogIn();
 		Assert.Null(t.Screen("UiChildLogIn"));
 		Assert.Contains("BtnOk \"OK\" (disabled)", t.Screen("PfUiUserAgreement(Clone)"));
 
@@ -218,7 +209,7 @@ public class AccountsTests
 		TestHost t = new TestHost();
 		dynamic s = Parent(t, true);
 		t.Run("click BtnPlay");
-		LogIn(t, "ann@example.com", "secret1");
+		t.LogIn();
 		t.Run("click UiChildLogIn/BtnClose", "click UiRegister/BtnClose", "hold BtnParent 3.2", "click BtnAddPlayer");
 		t.Run("click UiAuthorize/BtnSubmit");
 		Assert.Null(Dialog(t));
@@ -253,7 +244,7 @@ public class AccountsTests
 		dynamic s = Parent(t, true);
 		Named(s);
 		t.Run("click BtnPlay");
-		LogIn(t, "ann@example.com", "secret1");
+		t.LogIn();
 		Assert.DoesNotContain("BtnPlay", t.Screen("UiChildLogIn"));
 		t.Run("click ChildItem_Bob", "net off", "click UiChildLogIn/BtnPlay");
 		Assert.Contains("No internet connection", Dialog(t));
@@ -274,7 +265,7 @@ public class AccountsTests
 		TestHost t = new TestHost();
 		dynamic s = Parent(t, false);
 		t.Run("click BtnPlay");
-		LogIn(t, "ann@example.com", "secret1");
+		t.LogIn();
 		string screen = t.Screen("PfUiUsername(Clone)");
 		Assert.DoesNotContain("CloseBtn", screen);
 		t.Run("click BtnFirstName", "hold FirstScrollDownBtn 6", "click data3");
@@ -289,7 +280,7 @@ public class AccountsTests
 		t = new TestHost();
 		Parent(t, false);
 		t.Run("click BtnPlay");
-		LogIn(t, "ann@example.com", "secret1");
+		t.LogIn();
 		Assert.DoesNotContain("loading level SpaceCycle", t.Run("net off", "click CheckBtn", "wait 1"));
 		Assert.Contains("has not been saved", Dialog(t));
 	}
@@ -301,7 +292,7 @@ public class AccountsTests
 		dynamic s = Parent(t, false);
 		Named(s);
 		t.Run("click BtnPlay");
-		LogIn(t, "ann@example.com", "secret1");
+		t.LogIn();
 		dynamic game = t.Get("CycleGameManager", "pInstance");
 		game.CheckMultiLogin(null);
 		Assert.Contains("status = VALID", t.Run("wait 0.5"));

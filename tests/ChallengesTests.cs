@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static TestHost;
 
 /// <summary>Challenges between two players who are buddies: the inbox, playing one, the server's rules.</summary>
 public class ChallengesTests
@@ -9,7 +10,7 @@ public class ChallengesTests
 	// A test's own setup on the server: Bob (ann@, logged in by ToHub) and Cara, buddies of each other.
 	static dynamic Players(TestHost t)
 	{
-		dynamic s = t.Get("GameServer.Server", "pInstance");
+		dynamic s = t.Server;
 		s.RegisterParent("app", "ann@example.com", "secret1", "Bob", "en-US", "", "false", "");
 		s.RegisterParent("app", "cy@example.com", "secret1", "Cara", "en-US", "", "false", "");
 		foreach (dynamic u in s.State.Accounts.Users)
@@ -17,19 +18,6 @@ public class ChallengesTests
 		s.AddBuddy(Token(s, "Cara"), Id(s, "Bob"));
 		s.ApproveBuddy(Token(s, "Bob"), Id(s, "Cara"));
 		return s;
-	}
-
-	static string Id(dynamic s, string name)
-	{
-		foreach (dynamic u in s.State.Accounts.Users)
-			if (u.UserName == name)
-				return u.UserID;
-		return null;
-	}
-
-	static string Token(dynamic s, string name)
-	{
-		return s.NewToken(Id(s, name));
 	}
 
 	// Cara challenges Bob to beat the points in game 1, that lesson level, difficulty 1 (Easy).
@@ -48,8 +36,10 @@ public class ChallengesTests
 
 	static void ToHub(TestHost t)
 	{
-		t.Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
-		t.Run("click BtnPlay", "click BtnLoginTab", "type TxtEditEmailLogin ann@example.com", "type TxtEditPasswordLogin secret1", "click BtnLogin", "wait 4");
+		t.TutorialDone();
+		t.Run("click BtnPlay");
+		t.LogIn();
+		t.Run("wait 3");
 	}
 
 	// Plays the race: the first `right` questions answered right (the arm showing the sum), then rides

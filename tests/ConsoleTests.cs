@@ -13,6 +13,12 @@ public class ConsoleTests
 	static TestHost Open(string password)
 	{
 		TestHost t = new TestHost();
+		Open(t, password);
+		return t;
+	}
+
+	internal static void Open(TestHost t, string password)
+	{
 		if (password != null)
 		{
 			object config = t.Get("ProductConfig", "pInstance");
@@ -22,11 +28,10 @@ public class ConsoleTests
 		t.Run("key LeftControl+LeftShift+BackQuote", Corners);
 		if (password != null)
 			Assert.Contains("Console unlocked.", Enter(t, password));
-		return t;
 	}
 
 	// Types a line into the console's text field and presses Return; returns the console's lines.
-	static string Enter(TestHost t, string line)
+	internal static string Enter(TestHost t, string line)
 	{
 		t.Run("type COMMAND_ENTRY " + line, "key Return");
 		return t.Screen("Window Command Console");

@@ -11,15 +11,6 @@ public class GameTests
 {
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
-	static TestHost ToHub(bool tutorialDone)
-	{
-		TestHost t = new TestHost();
-		if (tutorialDone)
-			t.Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
-		t.Run("net off", "click BtnPlay", "wait 2");
-		return t;
-	}
-
 	static object Member(object o, string name)
 	{
 		FieldInfo f = o.GetType().GetField(name, All);
@@ -29,7 +20,7 @@ public class GameTests
 	[Fact]
 	public void OfflinePlayShowsTheHubAndBackReturnsToTheTitle()
 	{
-		TestHost t = ToHub(false);
+		TestHost t = TestHost.Offline(false);
 		string hub = t.Screen("UiHBSocial");
 		foreach (string button in new[] { "BtnPlay", "BtnInventory", "BtnStore", "BtnHighScores", "BtnBack" })
 			Assert.Contains(button, hub);
@@ -43,7 +34,7 @@ public class GameTests
 	[Fact]
 	public void LessonMenuPicksPacketLevelAndDifficultyAndLocksTheRest()
 	{
-		TestHost t = ToHub(true);
+		TestHost t = TestHost.Offline(true);
 		t.Run("click BtnPlay", "wait 2");
 		string packets = t.Screen("PacketMenu");
 		Assert.Contains("\"Addition\"", packets);
@@ -97,7 +88,7 @@ public class GameTests
 	[Fact]
 	public void RegistrationBonusCreditsTheRegisterMessageOnce()
 	{
-		TestHost t = ToHub(false);
+		TestHost t = TestHost.Offline(false);
 		object user = Activator.CreateInstance(t.Type("UserInfo"));
 		user.GetType().GetField("UserID").SetValue(user, "kid1");
 		t.Set("UserInfo", "mInstance", user);

@@ -7,8 +7,8 @@ public class RaceTests
 	// Offline to the hub, Play: the first ride is the tutorial.
 	static TestHost ToTutorial()
 	{
-		TestHost t = new TestHost();
-		t.Run("net off", "click BtnPlay", "wait 2", "click BtnPlay", "wait 1");
+		TestHost t = TestHost.Offline(false);
+		t.Run("click BtnPlay", "wait 1");
 		return t;
 	}
 

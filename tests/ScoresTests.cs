@@ -1,6 +1,4 @@
 using System;
-using System.Security.Cryptography;
-using System.Text;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -9,35 +7,14 @@ using Xunit;
 /// <summary>High scores, the leaderboard and achievements (with the console's achievement cheats).</summary>
 public class ScoresTests
 {
-	// Online as the device's guest (a logged-in player), name picked: the hub.
-	static TestHost ToHubAsGuest()
-	{
-		TestHost t = new TestHost();
-		t.Run("click BtnPlay", "click BtnGuest", "wait 3", "click CheckBtn", "wait 3");
-		return t;
-	}
-
-	// The console opened and unlocked (the test puts the password's hash where the shipped config has none).
-	static void UnlockConsole(TestHost t)
-	{
-		object config = t.Get("ProductConfig", "pInstance");
-		config.GetType().GetField("ConsolePassword").SetValue(config, Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("pw"))).ToLowerInvariant());
-		t.Run("key LeftControl+LeftShift+BackQuote", "touch 10,10 10,760 1014,10 1014,760", "type COMMAND_ENTRY pw", "key Return");
-	}
-
-	static string Cheat(TestHost t, string command)
-	{
-		return t.Run("type COMMAND_ENTRY " + command, "key Return");
-	}
-
 	[Fact]
 	public void ConsoleCheatsAwardAchievementsWithPopUpsTheBoardAndTheServer()
 	{
-		TestHost t = ToHubAsGuest();
-		UnlockConsole(t);
+		TestHost t = TestHost.Guest();
+		ConsoleTests.Open(t, "pw");
 		// Two levels reached: their pop-ups slide in one after the other; on the hub the board lists
 		// what has slid out (the first).
-		Cheat(t, "DodgeEnemies 100");
+		ConsoleTests.Enter(t, "DodgeEnemies 100");
 		t.Run("wait 0.5");
 		Assert.Contains("\"Dodge 20 enemies\"", t.Screen("PfUiPopUpAchieveMents(Clone)"));
 		t.Run("wait 3.5");
@@ -50,13 +27,13 @@ public class ScoresTests
 		t.Run("click OkBtn");
 		Assert.Null(t.Screen("PfUIAchievementBoard(Clone)"));
 		// A level done is not awarded again; a Beat cheat completes its group.
-		Cheat(t, "DodgeEnemies 20");
-		Cheat(t, "BeatAddition");
+		ConsoleTests.Enter(t, "DodgeEnemies 20");
+		ConsoleTests.Enter(t, "BeatAddition");
 		t.Run("wait 0.5");
 		Assert.Contains("\"Beat the Addition boss\"", t.Screen("PfUiPopUpAchieveMents(Clone)"));
 
 		// The server keeps them: a fresh load of the list marks them done.
-		dynamic s = t.Get("GameServer.Server", "pInstance");
+		dynamic s = t.Server;
 		Assert.Equal(3, (int)s.State.Scores.Tasks.Count);
 		t.Run("click BtnLeaderBoards", "wait 1", "click BtnAchieveMents", "wait 1", "click BtnAchieveMent#2", "wait 1");
 		string detail = t.Screen("PfUiAchievementDB(Clone)");
@@ -75,8 +52,8 @@ public class ScoresTests
 	[Fact]
 	public void OnlineTheHubShowsTheServersTopTenAndTheLeaderboardMyScores()
 	{
-		TestHost t = ToHubAsGuest();
-		dynamic s = t.Get("GameServer.Server", "pInstance");
+		TestHost t = TestHost.Guest();
+		dynamic s = t.Server;
 		for (int i = 1; i <= 11; i++)
 			ScoreOfAnotherPlayer(s, "device" + i, i * 100);
 		t.Run("click BtnHighScores", "wait 1");
@@ -113,7 +90,7 @@ public class ScoresTests
 		Assert.Null(t.Screen("PfUiLeaderBoard(Clone)"));
 
 		// Logged in and offline: the alert (the scores are online).
-		t = ToHubAsGuest();
+		t = TestHost.Guest();
 		t.Run("net off", "click BtnHighScores");
 		Assert.Contains("No internet connection", t.Run("show"));
 		Assert.Null(t.Screen("UiHighScoresOffline"));
@@ -139,9 +116,7 @@ public class ScoresTests
 	[Fact]
 	public void GameEndsPutTheScoreOnTheLocalTableOfflineAndOnTheServersTableOnline()
 	{
-		TestHost t = new TestHost();
-		t.Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
-		t.Run("net off", "click BtnPlay", "wait 2");
+		TestHost t = TestHost.Offline(true);
 		string first = PlayToGameOver(t, 0);
 		Assert.Contains("could not be reached", t.Screen("PfUiHighScores(Clone)"));
 		t.Run("click BtnClose", "wait 2");
@@ -152,15 +127,13 @@ public class ScoresTests
 		Array table = (Array)t.Type("HighScoreList").GetField("HighScoreData").GetValue(t.Type("HighScoreList").GetMethod("GetHighScores").Invoke(null, null));
 		Assert.Equal(new[] { first, second }.OrderByDescending(int.Parse), table.Cast<object>().Select(d => d.GetType().GetField("HighScore").GetValue(d).ToString()));
 
-		t = new TestHost();
-		t.Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
-		t.Run("click BtnPlay", "click BtnGuest", "wait 3", "click CheckBtn", "wait 3");
+		t = TestHost.Guest(true);
 		string score = PlayToGameOver(t, 0);
 		// The boss beaten on the way awarded its achievement: the board showed it at the end.
 		Assert.Contains("TxtAchieveMent \"Beat the Addition boss\"", mBoard);
 		Assert.Contains("TxtRank \"1\"", t.Screen("PfUiHighScores(Clone)"));
 		Assert.Contains("TxtScore \"" + score + "\"", t.Screen("PfUiHighScores(Clone)"));
-		dynamic s = t.Get("GameServer.Server", "pInstance");
+		dynamic s = t.Server;
 		Assert.Equal(int.Parse(score), (int)s.State.Scores.Entries[0].Score);
 	}
 }

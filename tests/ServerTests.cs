@@ -1,20 +1,10 @@
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Loader;
 using System.Xml.Linq;
 using Xunit;
 
 /// <summary>Rules of the server stand-in that the screens' tests don't reach.</summary>
 public class ServerTests
 {
-	/// <summary>The program's server (its assembly loaded into the program's context if no call has loaded it yet).</summary>
-	static dynamic Server(TestHost t)
-	{
-		Assembly game = t.Type("WsWebService").Assembly;
-		Assembly server = AssemblyLoadContext.GetLoadContext(game).LoadFromAssemblyName(new AssemblyName("GameServer"));
-		return server.GetType("GameServer.Server").GetProperty("pInstance").GetValue(null);
-	}
-
 	static string Text(dynamic reply)
 	{
 		Assert.Null((string)reply.Error);
@@ -41,7 +31,7 @@ public class ServerTests
 	{
 		TestHost t = new TestHost();
 		t.Run("click BtnPlay", "click BtnGuest", "wait 2");
-		dynamic s = Server(t);
+		dynamic s = t.Server;
 		string device;
 		Assert.Equal(1, Guests(s, out device));
 
@@ -55,7 +45,7 @@ public class ServerTests
 	public void ChildRegistrationRulesAndOneTokenPerUser()
 	{
 		TestHost t = new TestHost();
-		dynamic s = Server(t);
+		dynamic s = t.Server;
 		Text(s.Call("RegisterParent", "app", "ann@example.com", "secret1", "Bob", "en-US", "", "false", ""));
 		Assert.Contains("DuplicateEmail", Text(s.Call("RegisterParent", "app", "ANN@example.com", "secret2", "Al", "en-US", "", "false", "")));
 		string parent = XElement.Parse(Text(s.Call("LoginParent", "ann@example.com", "secret1", "", "en-US", ""))).Element("ApiToken").Value;

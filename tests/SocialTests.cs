@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using static TestHost;
 
 /// <summary>The social scene: buddy list, profile, status posts, message board, notifications, dashboard, quick launch, tutorials (players set up on the server stand-in).</summary>
 public class SocialTests
@@ -7,7 +8,7 @@ public class SocialTests
 	// A test's own setup: Bob (logged in below) and other players; returns the server.
 	static dynamic Players(TestHost t, params string[] others)
 	{
-		dynamic s = t.Get("GameServer.Server", "pInstance");
+		dynamic s = t.Server;
 		s.RegisterParent("app", "ann@example.com", "secret1", "Bob", "en-US", "", "false", "");
 		int i = 0;
 		foreach (string name in others)
@@ -19,22 +20,11 @@ public class SocialTests
 		return s;
 	}
 
-	static string Id(dynamic s, string name)
-	{
-		foreach (dynamic u in s.State.Accounts.Users)
-			if (u.UserName == name && u.ParentID != null)
-				return u.UserID;
-		return null;
-	}
-
-	static string Token(dynamic s, string name)
-	{
-		return s.NewToken(Id(s, name));
-	}
-
 	static void ToHub(TestHost t)
 	{
-		t.Run("click BtnPlay", "click BtnLoginTab", "type TxtEditEmailLogin ann@example.com", "type TxtEditPasswordLogin secret1", "click BtnLogin", "wait 3");
+		t.Run("click BtnPlay");
+		t.LogIn();
+		t.Run("wait 2");
 	}
 
 	[Fact]

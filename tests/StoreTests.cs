@@ -12,8 +12,7 @@ public class StoreTests
 
 	static TestHost ToHub()
 	{
-		TestHost t = new TestHost();
-		t.Run("click BtnPlay", "click BtnGuest", "wait 2", "click CheckBtn", "wait 3");
+		TestHost t = TestHost.Guest();
 		Assert.NotNull(t.Screen("UiHBSocial"));
 		return t;
 	}
@@ -136,7 +135,7 @@ public class StoreTests
 
 		ShowPrefab(t, "PfUiThemesInventory", "UiThemesInventoryMenu");
 		t.Run("click IconThemeIce", "wait 1");
-		dynamic server = t.Get("GameServer.Server", "pInstance");
+		dynamic server = t.Server;
 		string saved = null;
 		foreach (dynamic user in server.State.Accounts.Users)
 			if (user.Pairs.ContainsKey("12345"))

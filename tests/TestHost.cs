@@ -54,6 +54,56 @@ public class TestHost
 		return string.Join("\n", lines.Skip(start + 1).TakeWhile(l => l.StartsWith("  ")));
 	}
 
+	/// <summary>A fresh program on the hub, reached offline through the title's Play.</summary>
+	public static TestHost Offline(bool tutorialDone)
+	{
+		TestHost t = new TestHost();
+		if (tutorialDone)
+			t.TutorialDone();
+		t.Run("net off", "click BtnPlay", "wait 2");
+		return t;
+	}
+
+	/// <summary>A fresh program on the hub, online as the device's guest (a logged-in player), name picked.</summary>
+	public static TestHost Guest(bool tutorialDone = false)
+	{
+		TestHost t = new TestHost();
+		if (tutorialDone)
+			t.TutorialDone();
+		t.Run("click BtnPlay", "click BtnGuest", "wait 3", "click CheckBtn", "wait 3");
+		return t;
+	}
+
+	/// <summary>The first ride's tutorial recorded as done, as an earlier session would leave it.</summary>
+	public void TutorialDone()
+	{
+		Type("ProductData").GetMethod("AddTutorial").Invoke(null, new object[] { "BlasterCycle" });
+	}
+
+	/// <summary>Sends the login tab's form (by default the account of the tests' own server setups); returns the log.</summary>
+	public string LogIn(string email = "ann@example.com", string password = "secret1", bool remember = false)
+	{
+		Run("click BtnLoginTab", "type TxtEditEmailLogin " + email, "type TxtEditPasswordLogin " + password);
+		return Run(remember ? "click BtnRememberMe" : "wait 0", "click BtnLogin", "wait 1");
+	}
+
+	/// <summary>The program's server stand-in (its assembly is loaded on the first look-up).</summary>
+	public dynamic Server { get { return Get("GameServer.Server", "pInstance"); } }
+
+	/// <summary>The id of a child player of the server's state by name, and a fresh token of it.</summary>
+	public static string Id(dynamic s, string name)
+	{
+		foreach (dynamic u in s.State.Accounts.Users)
+			if (u.UserName == name && u.ParentID != null)
+				return u.UserID;
+		return null;
+	}
+
+	public static string Token(dynamic s, string name)
+	{
+		return s.NewToken(Id(s, name));
+	}
+
 	/// <summary>A type of this program's own copy of the assemblies (for a test's own setup calls).</summary>
 	public Type Type(string fullName)
 	{

@@ -47,7 +47,7 @@ namespace GameServer
 			List<string> made = new List<string>();
 			foreach (string to in (userIDs ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries))
 			{
-				if (to == me || !State.Accounts.Users.Any(u => u.UserID == to))
+				if (to == me || !Accounts.Users.Any(u => u.UserID == to))
 					throw new ServerFault("no such user to challenge: " + to);
 				Challenge c = new Challenge { ChallengeID = ++State.Challenges.LastChallengeID, FromUserID = me, ToUserID = to,
 					GameID = Int(gameID), GameLevelID = Int(gameLevelID), GameDifficultyID = Int(gameDifficultyID),

@@ -18,13 +18,6 @@ namespace GameServer
 
 	public partial class Server
 	{
-		/// <summary>Posts a message (the marketing team's side; a test's own call).</summary>
-		public void PostMarketingMessage(Dictionary<string, string> inFields)
-		{
-			State.MarketingMessages.Add(inFields);
-			Save();
-		}
-
 		[WebMethod]
 		public string GetMarketingMessages(string appInstallID, string byProductGroup)
 		{

@@ -134,16 +134,8 @@ namespace GameServer
 		private string ScoreList(IEnumerable<ScoreEntry> inEntries, int inCount)
 		{
 			return new XElement("ArrayOfScore", inEntries.OrderByDescending(e => e.Score).ThenBy(e => e.Date).Take(inCount).Select(e =>
-				new XElement("Score", new XElement("Name", NameOf(e.UserID)), new XElement("Value", e.Score),
+				new XElement("Score", new XElement("Name", DisplayNameOf(e.UserID)), new XElement("Value", e.Score),
 					new XElement("Date", e.Date.ToString("yyyy-MM-dd"))))).ToString();
-		}
-
-		private string NameOf(string inUserID)
-		{
-			Account user = State.Accounts.Users.Find(u => u.UserID == inUserID);
-			if (user == null)
-				return string.Empty;
-			return string.IsNullOrEmpty(user.DisplayName) ? user.UserName : user.DisplayName;
 		}
 	}
 }

@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -96,12 +97,7 @@ namespace GameServer
 				return reply;
 			}
 
-			ParameterInfo[] parameters = method.GetParameters();
-			object[] args = new object[parameters.Length];
-			for (int i = 0; i < args.Length; i++)
-			{
-				args[i] = (inParams != null && i < inParams.Length) ? inParams[i] : null;
-			}
+			object[] args = method.GetParameters().Select((p, i) => (inParams != null && i < inParams.Length) ? inParams[i] : null).ToArray();
 
 			try
 			{
@@ -118,15 +114,7 @@ namespace GameServer
 		/// <summary>A new token for the user; the user's older token stops being valid.</summary>
 		public string NewToken(string inUserID)
 		{
-			List<string> old = new List<string>();
-			foreach (KeyValuePair<string, string> pair in State.Tokens)
-			{
-				if (pair.Value == inUserID)
-				{
-					old.Add(pair.Key);
-				}
-			}
-			foreach (string token in old)
+			foreach (string token in State.Tokens.Where(p => p.Value == inUserID).Select(p => p.Key).ToList())
 			{
 				State.Tokens.Remove(token);
 			}

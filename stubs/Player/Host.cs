@@ -171,15 +171,14 @@ public class Host
 		StringBuilder sb = new StringBuilder();
 		List<string> order = new List<string>();
 		Dictionary<string, List<EngineHost.GuiEntry>> groups = new Dictionary<string, List<EngineHost.GuiEntry>>();
+		HashSet<string> windows = new HashSet<string>();
 		foreach (EngineHost.GuiEntry e in EngineHost.GuiRecord)
 		{
 			string key = e.Kind == "Window" ? Join(e.Group, e.Text) : e.Group;
 			if (!groups.ContainsKey(key)) { groups[key] = new List<EngineHost.GuiEntry>(); order.Add(key); }
-			if (e.Kind != "Window") groups[key].Add(e);
+			if (e.Kind == "Window") windows.Add(key);
+			else groups[key].Add(e);
 		}
-		HashSet<string> windows = new HashSet<string>();
-		foreach (EngineHost.GuiEntry e in EngineHost.GuiRecord)
-			if (e.Kind == "Window") windows.Add(Join(e.Group, e.Text));
 		if (order.Count == 0) sb.Append("(nothing on screen)\n");
 		foreach (string key in order)
 		{

@@ -9,7 +9,6 @@ public static partial class Scenes
 	{
 		EngineHost.RegisterAsset("PfUiUsername", UsernamePrefab);
 		EngineHost.RegisterAsset("PfUiUserAgreement", () => Ui<UiUserAgreement>("PfUiUserAgreement", true,
-			Text("TxtAgreement", "Please read and accept the terms to go on."),
 			Text("TxtTermsAndCondition", "Terms and Conditions", true, true),
 			Text("TxtPrivacyPolicy", "Privacy Policy", true, true),
 			Toggle("BtnPolicyAgree", "I agree"),
@@ -47,7 +46,6 @@ public static partial class Scenes
 			Button("BtnClose", "Close"));
 
 		UiChildLogIn childLogin = Ui<UiChildLogIn>("UiChildLogIn", false,
-			Text("TxtTitle", "Who is playing?"),
 			Text("TemplateName", "", false, true),
 			Button("BtnPlay", "Play"),
 			Button("BtnClose", "Close"));
@@ -78,7 +76,6 @@ public static partial class Scenes
 		parents.enabled = false;
 
 		UiAuthorize authorize = Ui<UiAuthorize>("UiAuthorize", false,
-			Text("TxtTitle", "Parent password"),
 			Edit("TxtAuthorize", UiItemType.PASSWORDBOX),
 			Button("BtnSubmit", "Submit"),
 			Button("BtnClose", "Close"));
@@ -112,7 +109,6 @@ public static partial class Scenes
 
 		// Nothing in the code opens it; a scene would enable it.
 		UiPasswordRecover recover = Ui<UiPasswordRecover>("UiPasswordRecover", true,
-			Text("TxtTitle", "Forgot your password?"),
 			Edit("TxtEmail", UiItemType.EDITBOX),
 			Button("BtnSubmit", "Submit"),
 			Button("BtnClose", "Close"));

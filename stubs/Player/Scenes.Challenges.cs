@@ -64,7 +64,6 @@ public static partial class Scenes
 	static UiCycleChallenges Inbox()
 	{
 		UiCycleChallenges inbox = Ui<UiCycleChallenges>("UiCycleChallenges", false,
-			Text("TxtTitle", "Challenges"),
 			Text("TxtNoChallenges", "", false),
 			Item("TempChallenge", false, false, Text("TxtChallenge", ""), Button("BtnYes", "Accept"), Button("BtnNo", "Reject")),
 			Button("BtnClose", "Close"));
@@ -113,7 +112,6 @@ public static partial class Scenes
 	static UnityEngine.Object ChallengesDialog()
 	{
 		UiChallenges dialog = Ui<UiChallenges>("PfUiChallengesMB", true,
-			Text("TxtTitle", "Challenges"),
 			Item("Challenge", false, false, Text("TxtMessage", ""), Text("TxtTimeRemaing", ""), Button("YesBtn", "Accept"), Button("NoBtn", "Reject")),
 			Button("CloseBtn", "Close"));
 		dialog._ChallengeMessage = InviteMessages();

@@ -29,7 +29,6 @@ public static partial class Scenes
 			title._UIParents._UiCycleOptions = options;
 
 		UiNotificationNews news = Ui<UiNotificationNews>("UiNotificationNews", true,
-			Text("TxtTitle", "News"),
 			Text("AniLoading", "Loading...", false),
 			Text("TxtNoMessages", "No news right now.", false),
 			Item("BtnNewsTemplate", false, false, Text("TxtMessage", "", true, true), Item("IconMessage")),
@@ -57,7 +56,6 @@ public static partial class Scenes
 	static Object MoreGamesScreen(string name)
 	{
 		UiMoreGamesScreen screen = Ui<UiMoreGamesScreen>(name, false,
-			Text("TxtTitle", "More Games"),
 			Item("BtnMoreGamesBanner", true, true),
 			new UiItemInfo { _Name = "MoreGamesIconTemplate", _Type = UiItemType.BUTTON, _Visible = false,
 				_Children = new UiItemInfo[] { Text("TxtBtnMoreGamesIconsText", "") } },

@@ -22,7 +22,6 @@ public static partial class Scenes
 		ObjRefManager refs = Add<ObjRefManager>("ObjRefManager");
 		UiExitGameDB exitDB = ExitDB();
 		UiConnectionError netError = Ui<UiConnectionError>("UiConnectionError", false,
-			Text("TxtTitle", "No connection"),
 			Button("BtnOk", "OK"));
 		UiTitle title = Ui<UiTitle>("UiTitle", false,
 			Item("Splash"),

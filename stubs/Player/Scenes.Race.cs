@@ -57,7 +57,7 @@ public static partial class Scenes
 			Anim("AniLoading", "Loading...", 1),
 			Anim("AniCountDown", "3 2 1 Go!", 3),
 			Text("AniGameOver", "Game Over", false),
-			Item("AniScGoalAreaBkg", false, false, Text("TxtGoal", "Blast the obstacles, answer the monsters!")),
+			Item("AniScGoalAreaBkg", false),
 			Group("ScoreGroup", Text("TxtScore", "0")),
 			Group("LivesGroup", Text("TxtLives", "")),
 			Group("HealthGroup", Text("HealthBkg", "Health"), Text("TxtHealth", "")),
@@ -97,7 +97,6 @@ public static partial class Scenes
 		game._GameModuleID = 1;
 
 		UiPauseDB pause = Ui<UiPauseDB>("UiPauseDB", false,
-			Text("TxtPaused", "Paused"),
 			Button("ContinueBtn", "Continue"),
 			Button("HelpBtn", "Help"),
 			Button("StoreBtn", "Store (hold)"),
@@ -111,7 +110,6 @@ public static partial class Scenes
 		hud._UiHelp = help;
 
 		UiInGameDB inGame = Ui<UiInGameDB>("UiInGameDB", false,
-			Text("TxtQuit", "Quit this game?"),
 			Button("BtnYes", "Yes"),
 			Button("BtnNo", "No"));
 		inGame._PauseDB = pause;
@@ -135,9 +133,9 @@ public static partial class Scenes
 
 		UiEndMonsterDB endMonster = Ui<UiEndMonsterDB>("UiEndMonsterDB", false,
 			Text("TxtTitle", ""),
-			Text("LblBlasts", "Blasts earned"), Text("TxtBlasts", ""),
-			Text("LblCorrectAns", "Correct answers"), Text("TxtCorrectAns", ""),
-			Text("LblBonusPoints", "Bonus points"), Text("TxtBonusPoints", ""));
+			Text("TxtBlasts", ""),
+			Text("TxtCorrectAns", ""),
+			Text("TxtBonusPoints", ""));
 		endMonster._VisibleTime = 3;
 		game._UiEndMonsterDB = endMonster;
 		game._ContentRewardSettings = new CycleContentRewardSettings[] {
@@ -159,8 +157,8 @@ public static partial class Scenes
 
 		UiEndGameDB endGame = Ui<UiEndGameDB>("UiEndGameDB", false,
 			Text("TxtGameOver", "Game over"),
-			Text("LblScore", "Score"), Text("TxtScoreNum", ""),
-			Text("LblAccuracy", "Accuracy"), Text("TxtAccuracyPct", ""),
+			Text("TxtScoreNum", ""),
+			Text("TxtAccuracyPct", ""),
 			Button("BtnOK", "OK"));
 		endGame._UiCycleHUD = hud;
 		game._UiEndGameDB = endGame;

@@ -37,7 +37,6 @@ public static partial class Scenes
 	static GameObject HighScoresPrefab()
 	{
 		UiHighScores scores = Ui<UiHighScores>("PfUiHighScores", false,
-			Text("TxtTitle", "High Scores"),
 			Text("TxtMessage", ""),
 			new UiItemInfo { _Name = "TxtRank", _Type = UiItemType.TEXT, _Visible = false, _Children = new UiItemInfo[] {
 				Text("TxtName", ""), Text("TxtScore", ""), Text("TxtDate", "") } },

@@ -104,7 +104,7 @@ public static partial class Scenes
 	{
 		UiItemInfo template = Item("TemplateItem", false, true, Item("Icon"), Text("TxtName", ""));
 		UiItemInfo featured = Item("TemplateFeaturedItem", false, true, Item("Icon"), Text("TxtName", ""));
-		UiQuickLaunch ql = Ui<UiQuickLaunch>("PfUiQuickLaunch", true, Text("TxtTitle", "Games"), Button("CloseBtn", "Close"), Text("Loading", "Loading..."), template, featured);
+		UiQuickLaunch ql = Ui<UiQuickLaunch>("PfUiQuickLaunch", true, Button("CloseBtn", "Close"), Text("Loading", "Loading..."), template, featured);
 		ql._AllGames.Add(Game(1, "Space Cycle", "SpaceCycle", "PfStartMarker", null, null));
 		ql._AllGames.Add(Game(2, "Friends", "CycleSocial", "PfStartMarker", null, null));
 		ql._AllGames.Add(Game(3, "Math Quiz", null, null, null, "market://details?id=com.example.mathquiz"));
@@ -126,9 +126,9 @@ public static partial class Scenes
 		dash._CameraObj = new GameObject("DashboardCamera");
 		dash._CameraObj.transform.parent = go.transform;
 		dash._WebServiceErrorText = new LocaleString("The profile can't be loaded now.");
-		UiDashboardFeatures features = Child<UiDashboardFeatures>(go, "Features", Text("TxtFeatures", "News"), Item("FeatureTemplate", false, true, Item("FeatureIcon")));
+		UiDashboardFeatures features = Child<UiDashboardFeatures>(go, "Features", Item("FeatureTemplate", false, true, Item("FeatureIcon")));
 		features.gameObject.AddComponent<UiDashboardFeaturesMenu>();
-		UiDashboardFriendsStatus status = Child<UiDashboardFriendsStatus>(go, "FriendsStatus", Text("TxtFriendsStatus", "Friends' status"),
+		UiDashboardFriendsStatus status = Child<UiDashboardFriendsStatus>(go, "FriendsStatus",
 			Item("FriendsTemplate", false, false, Item("FriendsIcon"), Text("TxtFriendName", "", true, true), Text("TxtFriendStatus", ""), Text("TxtFriendDate", "")));
 		status.gameObject.AddComponent<UiDashboardFriendsStatusMenu>()._GibberishToolTipText = new LocaleString("Only phrases are shown.");
 		UiDashboardMyFriends friends = Child<UiDashboardMyFriends>(go, "MyFriends", Button("FriendsBtn", "My friends"), Button("MessagesBtn", "Messages"),
@@ -137,7 +137,7 @@ public static partial class Scenes
 		Child<UiDashboardMyFriendsMessagesMenu>(friends.gameObject, "FriendsMessages");
 		Child<UiDashboardMyFriendsOnlineMenu>(friends.gameObject, "FriendsOnline");
 		Child<UiDashboardMyFriendsRequestsMenu>(friends.gameObject, "FriendsRequests");
-		UiDashboardQuickLaunch launch = Child<UiDashboardQuickLaunch>(go, "QuickLaunch", Text("TxtQuickLaunch", "Games"), Item("QuickLaunchTemplate", false, true, Item("GameIcon"), Text("TxtGameName", "")));
+		UiDashboardQuickLaunch launch = Child<UiDashboardQuickLaunch>(go, "QuickLaunch", Item("QuickLaunchTemplate", false, true, Item("GameIcon"), Text("TxtGameName", "")));
 		launch.gameObject.AddComponent<UiDashboardQuickLaunchMenu>();
 		return go;
 	}
@@ -149,16 +149,9 @@ public static partial class Scenes
 		return ui;
 	}
 
-	static UiItemInfo Hidden(UiItemInfo info)
-	{
-		info._Visible = false;
-		return info;
-	}
-
 	static Object BuddyListPrefab()
 	{
 		UiBuddyList list = Ui<UiBuddyList>("PfUiBuddyList", true,
-			Text("TxtTitle", "Friends"),
 			Button("BtnOnline", "Online"),
 			Button("BtnOffline", "Offline"),
 			Button("BtnRequests", "Requests"),
@@ -183,8 +176,8 @@ public static partial class Scenes
 			Button("BtnBlock", "Block", false),
 			Button("BtnMessageBoard", "Message board"),
 			Button("BtnClose", "Close"),
-			Hidden(Button("AnswerTemplate", "")),
-			Hidden(Text("GiftTemplate", "")));
+			Button("AnswerTemplate", "", false),
+			Text("GiftTemplate", "", false));
 		GameObject go = profile.gameObject;
 		string[] menus = { "GenderMenu", "CountryMenu", "MoodMenu" };
 		for (int i = 0; i < menus.Length; i++)
@@ -192,10 +185,10 @@ public static partial class Scenes
 			UiProfileMenuBase menu = i == 0 ? Child<UiProfileGenderMenu>(go, menus[i]) : i == 1 ? (UiProfileMenuBase)Child<UiProfileCountryMenu>(go, menus[i]) : Child<UiProfileMoodMenu>(go, menus[i]);
 			menu._QuestionID = i + 1;
 		}
-		UiProfileFav fav = Child<UiProfileFav>(go, "UiProfileFav", Text("TxtFavTitle", "Favourite track"), Hidden(Button("AnswerTemplate", "")));
+		UiProfileFav fav = Child<UiProfileFav>(go, "UiProfileFav", Button("AnswerTemplate", "", false));
 		Child<UiProfileFavSubMenu>(fav.gameObject, "FavMenu")._QuestionID = 4;
-		UiProfileGroup groups = Child<UiProfileGroup>(go, "UiProfileGroup", Text("TxtGroups", "Groups"),
-			Hidden(new UiItemInfo { _Name = "MenuTemplate", _Type = UiItemType.BUTTON, _Interactive = true, _Children = new[] { Text("TxtGroup", ""), Item("GroupIcon") } }));
+		UiProfileGroup groups = Child<UiProfileGroup>(go, "UiProfileGroup",
+			new UiItemInfo { _Name = "MenuTemplate", _Type = UiItemType.BUTTON, _Visible = false, _Interactive = true, _Children = new[] { Text("TxtGroup", ""), Item("GroupIcon") } });
 		groups.gameObject.AddComponent<UiProfileGroupMenu>();
 		Child<UiProfileGame>(go, "UiProfileGame", Text("TxtGame", "Cycle racing: math on wheels"));
 		Child<UiProfileGiftsMenu>(go, "GiftsMenu");
@@ -217,8 +210,8 @@ public static partial class Scenes
 	static void ProfileStatus(GameObject profile)
 	{
 		UiProfileStatus status = Child<UiProfileStatus>(profile, "UiProfileStatus", Button("Selection", "Replies"), Text("StatusTitle", "Status"),
-			Text("TxtCurrentStatus", ""), Hidden(Item("TxtMessageTemplate", true, true, Text("TxtMessage", ""), Text("TxtMessageDate", ""),
-				Text("TxtMessageName", "", true, true), Item("MessagePic", true, true), Item("IgnoredIcon", false))));
+			Text("TxtCurrentStatus", ""), Item("TxtMessageTemplate", false, true, Text("TxtMessage", ""), Text("TxtMessageDate", ""),
+				Text("TxtMessageName", "", true, true), Item("MessagePic", true, true), Item("IgnoredIcon", false)));
 		status._TitleMineText = new LocaleString("My status");
 		status._TitleOthersText = new LocaleString("Status");
 		status._GibberishToolTipText = new LocaleString("Only phrases are shown.");
@@ -233,7 +226,7 @@ public static partial class Scenes
 		UiUserStatusPost post = Child<UiUserStatusPost>(profile, name, Button("PhrasesBtn", "Phrases"), Button("PostBtn", "Post"), Button("ClearBtn", "Clear"),
 			Text("TxtCount", ""), new UiItemInfo { _Name = "EditMessagePhrase", _Type = UiItemType.EDITBOX, _Interactive = true },
 			new UiItemInfo { _Name = "EditMessageOpen", _Type = UiItemType.EDITBOX, _Interactive = true },
-			Hidden(Text("BkgPhraseList", "", true, true)), Hidden(Text("TxtPhrase", "", true, true)));
+			Text("BkgPhraseList", "", false, true), Text("TxtPhrase", "", false, true));
 		post._StatusUI = status;
 		post._PhraseList = new TextAsset(PhraseListXml);
 		GameObject go = post.gameObject;
@@ -248,12 +241,11 @@ public static partial class Scenes
 	static Object MessageBoardPrefab()
 	{
 		UiMessageBoard board = Ui<UiMessageBoard>("PfUiMessageBoard", true,
-			Text("TxtTitle", "Message board"),
 			new UiItemInfo { _Name = "EditPost", _Type = UiItemType.EDITBOX, _Interactive = true, _MaxNumCharacters = 80 },
 			Button("BtnPost", "Post"),
 			Button("BtnReply", "Reply"),
 			Button("BtnClose", "Close"),
-			Hidden(Text("MessageTemplate", "", true, true)));
+			Text("MessageTemplate", "", false, true));
 		GameObject go = board.gameObject;
 		Child<UiMessageThreadMenu>(go, "ThreadMenu");
 		Child<UiMessageBoardTabMenu>(go, "TabMenu",

@@ -23,8 +23,8 @@ public static partial class Scenes
 		EngineHost.RegisterAsset("PfUiIAP", StorePrefab);
 		EngineHost.RegisterAsset("RS_DATA/PfUiCycleInventory.unity3d/PfUiCycleInventory", InventoryPrefab);
 		EngineHost.RegisterAsset("PfUiCycleInventoryPromptDB", InventoryPromptPrefab);
-		EngineHost.RegisterAsset("PfUiWeaponInventory", () => SelectInventory<UiWeaponInventory, UiWeaponInventoryMenu>("PfUiWeaponInventory", "Weapons", 78));
-		EngineHost.RegisterAsset("PfUiThemesInventory", () => SelectInventory<UiThemesInventory, UiThemesInventoryMenu>("PfUiThemesInventory", "Themes", 79));
+		EngineHost.RegisterAsset("PfUiWeaponInventory", () => SelectInventory<UiWeaponInventory, UiWeaponInventoryMenu>("PfUiWeaponInventory", 78));
+		EngineHost.RegisterAsset("PfUiThemesInventory", () => SelectInventory<UiThemesInventory, UiThemesInventoryMenu>("PfUiThemesInventory", 79));
 	}
 
 	static UiItemInfo Toggle(string name, string text, bool visible = true, params UiItemInfo[] children)
@@ -37,7 +37,6 @@ public static partial class Scenes
 	static Object StorePrefab()
 	{
 		UiIAP iap = Ui<UiIAP>("PfUiIAP", true,
-			Text("TxtTitle", "Store"),
 			Text("TxtGemConter", "0"),
 			Toggle("BtnTabGems", "Gems"),
 			Toggle("BtnTabCharacters", "Characters"),
@@ -69,7 +68,6 @@ public static partial class Scenes
 	static Object InventoryPrefab()
 	{
 		UiCycleInventory inv = Ui<UiCycleInventory>("PfUiCycleInventory", false,
-			Text("TxtTitle", "Inventory"),
 			new UiItemInfo { _Name = "TemplateWeapon", _Visible = false, _Children = new UiItemInfo[] {
 				Item("AniWeapon"),
 				Text("BtnBuy", "Buy", false),
@@ -111,9 +109,9 @@ public static partial class Scenes
 	}
 
 	// A select inventory: the screen (UiSelect) with its list (UiSelectMenu) of one store's items.
-	static Object SelectInventory<TScreen, TMenu>(string name, string title, int storeID) where TScreen : UiSelect where TMenu : UiSelectMenu
+	static Object SelectInventory<TScreen, TMenu>(string name, int storeID) where TScreen : UiSelect where TMenu : UiSelectMenu
 	{
-		TScreen screen = Ui<TScreen>(name, true, Text("TxtTitle", title));
+		TScreen screen = Ui<TScreen>(name, true);
 		TMenu menu = screen.gameObject.AddComponent<TMenu>();
 		menu._StoreIDs = new int[] { storeID };
 		menu._LockedIcon = Blank("Lock");

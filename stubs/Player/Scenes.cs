@@ -131,7 +131,6 @@ public static partial class Scenes
 	static UiExitGameDB ExitDB()
 	{
 		return Ui<UiExitGameDB>("UiExitGameDB", false,
-			Text("TxtTitle", "Are you sure you want to exit?"),
 			Button("BtnYes", "Yes"),
 			Button("BtnNo", "No"));
 	}

@@ -10,18 +10,15 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return mGameObject; } }
 		public Transform transform { get { return mGameObject != null ? mGameObject.transform : null; } }
-		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
 
 		internal override string NameGet() { return mGameObject != null ? mGameObject.name : base.NameGet(); }
 		internal override void NameSet(string value) { if (mGameObject != null) mGameObject.name = value; else base.NameSet(value); }
 
-		public bool CompareTag(string t) { return mGameObject.CompareTag(t); }
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return mGameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
 
@@ -29,10 +26,10 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { mGameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { mGameObject.BroadcastMessage(methodName, parameter); }
+		public void BroadcastMessage(string methodName) { EngineHost.BroadcastMessage(mGameObject, methodName, null, false, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, object parameter) { EngineHost.BroadcastMessage(mGameObject, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, parameter, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, options); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { EngineHost.BroadcastMessage(mGameObject, methodName, null, false, options); }
 	}
 
 	public class Behaviour : Component

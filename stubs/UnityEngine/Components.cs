@@ -29,11 +29,6 @@ namespace UnityEngine
 			set { mMaterials = (Material[])value.Clone(); mInstanced = true; }
 		}
 
-		public Material sharedMaterial
-		{
-			get { return mMaterials.Length > 0 ? mMaterials[0] : null; }
-			set { mMaterials = new[] { value }; }
-		}
 
 		private void Instance()
 		{
@@ -73,8 +68,6 @@ namespace UnityEngine
 			}
 			if (near < 0f || near > far || near > maxDistance) return false;
 			hitInfo.m_Collider = this;
-			hitInfo.m_Point = ray.GetPoint(near);
-			hitInfo.m_Distance = near;
 			return true;
 		}
 	}

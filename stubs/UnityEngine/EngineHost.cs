@@ -160,10 +160,7 @@ namespace UnityEngine
 		// ---- input feeding ------------------------------------------------------------------
 
 		public static void PressKeys(params KeyCode[] keys) { Input.Feed(keys); }
-		public static void PressMouse(int button) { Input.FeedMouse(button); }
-		public static void SetMousePosition(Vector2 position) { Input.mMousePosition = new Vector3(position.x, position.y, 0f); }
 		public static void SetTouches(params Touch[] touches) { Input.mTouches = touches ?? new Touch[0]; }
-		public static void SetAcceleration(Vector3 acceleration) { Input.mAcceleration = acceleration; }
 
 		// Touches a scene object: the next frame has the mouse pressed, and the raycasts of that
 		// frame hit it.
@@ -512,7 +509,6 @@ namespace UnityEngine
 			}
 			Coroutine co = new Coroutine();
 			co.mOwner = mb;
-			co.mRoutine = routine;
 			co.mStack.Push(routine);
 			mb.mCoroutines.Add(co);
 			Step(co);

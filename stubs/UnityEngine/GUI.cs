@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor;
 	}
 
 	public class GUIStyle
@@ -21,11 +20,7 @@ namespace UnityEngine
 
 	public sealed class GUISkin : Object
 	{
-		public GUIStyle box = new GUIStyle();
-		public GUIStyle label = new GUIStyle();
 		public GUIStyle button = new GUIStyle();
-		public GUIStyle textField = new GUIStyle();
-		public GUIStyle window = new GUIStyle();
 	}
 
 	public static class GUI
@@ -47,11 +42,9 @@ namespace UnityEngine
 
 		public static bool enabled { get; set; } = true;
 		public static bool changed { get; set; }
-		public static Color color { get; set; } = Color.white;
 		public static Color contentColor { get; set; } = Color.white;
 		public static Color backgroundColor { get; set; } = Color.white;
 		public static GUISkin skin { get; set; } = new GUISkin();
-		public static int depth { get; set; }
 
 		// ---- host side ----
 
@@ -156,15 +149,9 @@ namespace UnityEngine
 		// ---- controls ----
 
 		public static void Label(Rect position, string text) { Draw("Label", text); }
-		public static void Label(Rect position, string text, GUIStyle style) { Draw("Label", text); }
-		public static void Label(Rect position, Texture image) { Draw("Label", image != null ? image.name : ""); }
-		public static void Box(Rect position, string text) { Draw("Box", text); }
-		public static void DrawTexture(Rect position, Texture image) { Draw("Texture", image != null ? image.name : ""); }
 
 		public static bool Button(Rect position, string text) { return Pressed(Draw("Button", text), true); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(Draw("Button", text), true); }
 		public static bool RepeatButton(Rect position, string text) { return Pressed(Draw("RepeatButton", text), false); }
-		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return Pressed(Draw("RepeatButton", text), false); }
 
 		public static bool Toggle(Rect position, bool value, string text)
 		{
@@ -201,7 +188,6 @@ namespace UnityEngine
 			return result != null && maxLength > 0 && result.Length > maxLength ? result.Substring(0, maxLength) : result;
 		}
 
-		public static void BeginGroup(Rect position) { sGroups.Add(""); }
 		public static void BeginGroup(Rect position, string text) { sGroups.Add(text ?? ""); }
 		public static void EndGroup() { if (sGroups.Count > 0) sGroups.RemoveAt(sGroups.Count - 1); }
 
@@ -223,6 +209,5 @@ namespace UnityEngine
 
 		public static void SetNextControlName(string name) { sNextName = name; }
 		public static void FocusControl(string name) { sFocused = name ?? ""; }
-		public static string GetNameOfFocusedControl() { return sFocused; }
 	}
 }

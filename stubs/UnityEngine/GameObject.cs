@@ -16,7 +16,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -27,14 +26,8 @@ namespace UnityEngine
 			EngineHost.OnGameObjectCreated(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		public Transform transform { get { return mTransform; } }
-		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return mActiveSelf; } }
 		public bool activeInHierarchy { get { return !mIsAsset && !mDestroyed && ActiveChain; } }
 
 		internal bool ActiveChain
@@ -56,7 +49,6 @@ namespace UnityEngine
 			if (was != now) EngineHost.OnActiveChanged(this, now);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -64,8 +56,7 @@ namespace UnityEngine
 		{
 			if (componentType == typeof(Transform)) return mTransform;
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.mGameObject = this;
 			mComponents.Add(c);
@@ -136,10 +127,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { EngineHost.SendMessage(this, methodName, value, true, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { EngineHost.SendMessage(this, methodName, null, false, options); }
 
-		public void BroadcastMessage(string methodName) { EngineHost.BroadcastMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { EngineHost.BroadcastMessage(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { EngineHost.BroadcastMessage(this, methodName, parameter, true, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { EngineHost.BroadcastMessage(this, methodName, null, false, options); }
 
 		// Unity: a name finds an active object anywhere; a name with '/' is a path from a root object.
 		public static GameObject Find(string name)
@@ -164,12 +152,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in EngineHost.SceneObjects())
-				if (go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
 
 		internal override void DestroyNow()
 		{

@@ -65,7 +65,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return sDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return sUp.Contains(key); }
 
-		public static bool GetMouseButton(int button) { return sHeld.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return sDown.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return sUp.Contains(KeyCode.Mouse0 + button); }
 

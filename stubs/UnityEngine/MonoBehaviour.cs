@@ -18,13 +18,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in mCoroutines.ToArray())
-				if (c.mRoutine == routine) EngineHost.StopCoroutine(c);
-		}
 
-		public void StopCoroutine(Coroutine routine) { if (routine != null) EngineHost.StopCoroutine(routine); }
 
 		public void StopAllCoroutines()
 		{
@@ -35,9 +29,7 @@ namespace UnityEngine
 
 		public void CancelInvoke() { mInvokes.Clear(); }
 
-		public void CancelInvoke(string methodName) { mInvokes.RemoveAll(e => e.mMethod == methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction
@@ -55,7 +47,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour mOwner;
-		internal IEnumerator mRoutine;
 		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
 		internal bool mDone;
 		internal int mWaitFrame = -1;

@@ -77,12 +77,11 @@ namespace UnityEngine.Purchasing
 
 	public class StandardPurchasingModule : IPurchasingModule
 	{
-		private StandardPurchasingModule(AppStore store) { appStore = store; }
+		private StandardPurchasingModule() { }
 
-		public AppStore appStore { get; }
 		public FakeStoreUIMode useFakeStoreUIMode { get; set; }
 
-		public static StandardPurchasingModule Instance(AppStore androidStore) { return new StandardPurchasingModule(androidStore); }
+		public static StandardPurchasingModule Instance(AppStore androidStore) { return new StandardPurchasingModule(); }
 	}
 
 	public class ConfigurationBuilder
@@ -117,18 +116,14 @@ namespace UnityEngine.Purchasing
 	// The stand-in store answers like Unity IAP's own fake store.
 	public class ProductMetadata
 	{
-		public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+		public ProductMetadata(string priceString, string currencyCode, decimal localizedPrice)
 		{
 			localizedPriceString = priceString;
-			localizedTitle = title;
-			localizedDescription = description;
 			isoCurrencyCode = currencyCode;
 			this.localizedPrice = localizedPrice;
 		}
 
 		public string localizedPriceString { get; }
-		public string localizedTitle { get; }
-		public string localizedDescription { get; }
 		public string isoCurrencyCode { get; }
 		public decimal localizedPrice { get; }
 	}
@@ -142,7 +137,6 @@ namespace UnityEngine.Purchasing
 		public bool availableToPurchase { get; internal set; }
 		public string transactionID { get; internal set; }
 		public string receipt { get; internal set; }
-		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 	}
 
 	public class ProductCollection
@@ -195,7 +189,7 @@ namespace UnityEngine.Purchasing
 			List<Product> list = new List<Product>();
 			foreach (ProductDefinition d in definitions)
 			{
-				Product p = new Product(d, new ProductMetadata("$0.01", "Fake title for " + d.id, "Fake description", "USD", 0.01m));
+				Product p = new Product(d, new ProductMetadata("$0.01", "USD", 0.01m));
 				p.availableToPurchase = true;
 				list.Add(p);
 			}
@@ -217,7 +211,7 @@ namespace UnityEngine.Purchasing
 			if (p == null)
 			{
 				Debug.LogError("Unable to purchase unknown product with id: " + productId);
-				p = new Product(new ProductDefinition(productId, productId, ProductType.Consumable), new ProductMetadata("", "", "", "", 0m));
+				p = new Product(new ProductDefinition(productId, productId, ProductType.Consumable), new ProductMetadata("", "", 0m));
 				EngineHost.Post(() => mListener.OnPurchaseFailed(p, PurchaseFailureReason.ProductUnavailable));
 				return;
 			}

@@ -73,7 +73,6 @@ namespace UnityEngine
 
 		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static string loadedLevelName { get { return EngineHost.LoadedScene; } }
 
 		public static NetworkReachability internetReachability
 		{
@@ -146,11 +145,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine("[Log] " + message); Application.Logged(message, null, LogType.Log); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.Out.WriteLine("[Warning] " + message); Application.Logged(message, null, LogType.Warning); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Out.WriteLine("[Error] " + message); Application.Logged(message, null, LogType.Error); }
-		public static void LogError(object message, Object context) { LogError(message); }
 
 		// As Unity's console shows it: type and message, then the top stack frames.
 		public static void LogException(Exception exception)
@@ -168,7 +164,6 @@ namespace UnityEngine
 			Application.Logged(exception.GetType().Name + ": " + exception.Message, trace, LogType.Exception);
 		}
 
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 	}
 
 	public static class Screen
@@ -192,25 +187,20 @@ namespace UnityEngine
 			if (EngineHost.FrameCount != sTapFrame || sTapTarget == null || !sTapTarget.activeInHierarchy) return false;
 			Collider c = sTapTarget.GetComponentInChildren<Collider>();
 			hitInfo.m_Collider = c;
-			hitInfo.m_Point = sTapTarget.transform.position;
-			hitInfo.m_Distance = Vector3.Distance(ray.origin, hitInfo.m_Point);
-			return hitInfo.m_Distance <= maxDistance;
+			return Vector3.Distance(ray.origin, sTapTarget.transform.position) <= maxDistance;
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
 	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 	}
 
 	public static class Resources
 	{
 		public static Object Load(string path) { return EngineHost.LoadAsset(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance) { return EngineHost.LoadAsset(path, systemTypeInstance); }
-		public static T Load<T>(string path) where T : Object { return (T)EngineHost.LoadAsset(path, typeof(T)); }
 
 		public static Object[] FindObjectsOfTypeAll(Type type)
 		{
@@ -249,7 +239,6 @@ namespace UnityEngine
 
 		public Object LoadAsset(string name) { return EngineHost.LoadAsset(this.name + "/" + name, typeof(Object)); }
 		public Object LoadAsset(string name, Type type) { return EngineHost.LoadAsset(this.name + "/" + name, type); }
-		public T LoadAsset<T>(string name) where T : Object { return (T)EngineHost.LoadAsset(this.name + "/" + name, typeof(T)); }
 
 		public void Unload(bool unloadAllLoadedObjects) { Destroy(this); }
 	}

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine.Transform): parent/children, local and world position,
-// rotation and scale, Find by child name or path, enumeration of the children.
-using System.Collections;
+// rotation and scale, Find by child name or path.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform mParent;
 		internal readonly List<Transform> mChildren = new List<Transform>();
@@ -44,12 +43,10 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return mParent; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		private void SetParent(Transform newParent)
 		{
 			if (newParent == mParent) return;
 			Vector3 pos = position;
@@ -59,13 +56,10 @@ namespace UnityEngine
 			if (mParent != null) mParent.mChildren.Remove(this);
 			mParent = newParent;
 			if (mParent != null) mParent.mChildren.Add(this);
-			if (worldPositionStays)
-			{
-				position = pos;
-				rotation = rot;
-				Vector3 ps = mParent == null ? Vector3.one : mParent.lossyScale;
-				mLocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-			}
+			position = pos;
+			rotation = rot;
+			Vector3 ps = mParent == null ? Vector3.one : mParent.lossyScale;
+			mLocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			bool isActive = gameObject.activeInHierarchy;
 			if (wasActive != isActive) EngineHost.OnActiveChanged(gameObject, isActive);
 		}
@@ -73,8 +67,6 @@ namespace UnityEngine
 		private static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
 		public Transform root { get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; } }
-		public int childCount { get { return mChildren.Count; } }
-		public Transform GetChild(int index) { return mChildren[index]; }
 
 		// A name finds a direct child; "a/b" walks down the path.
 		public Transform Find(string name)
@@ -118,6 +110,5 @@ namespace UnityEngine
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Translate(Vector3 translation) { position = position + TransformDirection(translation); }
 
-		public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
 	}
 }
