@@ -6,7 +6,6 @@ public enum BuddyStatus
 	UNKNOWN,
 	ACCEPTED,
 	APPROVING,
-	Active,
 	BlockedByUser,
 	IGNORED,
 	ONLINE,

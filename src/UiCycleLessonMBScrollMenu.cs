@@ -22,7 +22,6 @@ public class UiCycleLessonMBScrollMenu : UiLessonMBScrollMenu {
 
 	public override void ProcessSelected( UiItem item, int idx )
 	{
-		if (item.GetName () == "BtnBuy") return;
 		// A locked item is still marked as selected in the packet menu so the message refers to
 		// it.
 		if (mMainUI.CheckLocked (item, true ) ) {

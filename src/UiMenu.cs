@@ -5,7 +5,8 @@ using UnityEngine;
 /// A list of items (a page of them at a time) beside an interface: a component on the interface's
 /// GameObject (or a child of it). Its items are declared like an interface's (_ItemInfo) or added
 /// at run time (AddItem, usually a DuplicateItem of a template of the parent interface). A click
-/// on one of its items selects it (ProcessSelected) and is passed on to the parent interface.
+/// on one of its items selects it (ProcessSelected) and is passed on to the parent interface; a
+/// row's own plain button (Buy, Accept, Details) is passed on only.
 /// Scene data: _ItemInfo, _Visible, _NumItemsPerPage (0 = all items on one page).
 /// </summary>
 public class UiMenu : UiInterface, ITouchCallback
@@ -169,7 +170,7 @@ public class UiMenu : UiInterface, ITouchCallback
 	{
 		base.ProcessClicked(item);
 		int idx = GetTopLevelIndex(item);
-		if(idx >= 0)
+		if(idx >= 0 && (item.GetParentItem() == null || item.GetType() != typeof(UiButton)))
 			ProcessSelected(item, idx);
 		if(mParentInterface != null)
 			mParentInterface.ProcessClicked(item);

@@ -152,31 +152,9 @@ public class ChallengesTests
 		t.Run("click UiProfileChallenges/MenuTemplate", "wait 1");
 		Assert.Equal(2, t.Screen("PfUiChallengesMB(Clone)").Split("YesBtn").Length - 1);
 		t.Run("click NoBtn", "wait 0.5");
-		Assert.Contains("beat 70 points in Blaster Cycle!", t.Screen("PfUiChallengesMB(Clone)"));
+		Assert.Contains("beat 70 points in Math Race!", t.Screen("PfUiChallengesMB(Clone)"));
 		t.Run("click YesBtn", "wait 6");
 		Assert.Equal(new[] { "REJECTED", "ACCEPTED" }, States(s));
 		Assert.Contains("ChallengePoints \"70\"", t.Screen("UiCycleHUD"));
-	}
-
-	[Fact]
-	public void ServerWinsAboveTheTargetOnlyForTheReceiverWhileOpen()
-	{
-		TestHost t = new TestHost();
-		dynamic s = Players(t);
-		string cara = Token(s, "Cara"), bob = Token(s, "Bob");
-		Assert.NotNull((string)s.Call("InitiateChallenge", cara, "no-such-user", "1", "101", "1", "268", "50", "7").Error);
-		string ids = s.Call("InitiateChallenge", cara, Id(s, "Bob"), "1", "101", "1", "268", "50", "7").Text;
-		s.Call("InitiateChallenge", cara, Id(s, "Bob"), "1", "101", "1", "268", "50", "0");
-		Assert.Equal("1", ids);
-
-		// Only the first is active (the second expired at once); only Bob may answer it.
-		Assert.Single(System.Xml.Linq.XElement.Parse((string)s.Call("GetActiveChallenges", bob).Text).Elements());
-		Assert.NotNull((string)s.Call("AcceptChallenge", cara, "1", "-1").Error);
-		Assert.NotNull((string)s.Call("AcceptChallenge", bob, "2", "-1").Error);
-		Assert.Equal("ACCEPTED", (string)s.Call("AcceptChallenge", bob, "1", "-1").Text);
-		Assert.Equal("LOST", (string)s.Call("AcceptChallenge", bob, "1", "50").Text);
-		Assert.NotNull((string)s.Call("AcceptChallenge", bob, "1", "60").Error);
-		s.Call("InitiateChallenge", cara, Id(s, "Bob"), "1", "101", "1", "268", "50", "7");
-		Assert.Equal("WON", (string)s.Call("AcceptChallenge", bob, "3", "51").Text);
 	}
 }

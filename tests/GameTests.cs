@@ -4,8 +4,8 @@ using System.Reflection;
 using Xunit;
 
 /// <summary>
-/// The "SpaceCycle" hub, the lesson cube menu with its content, and the registration bonus,
-/// reached offline from the title's Play.
+/// The "SpaceCycle" hub and the lesson cube menu with its content, reached offline from the title's Play,
+/// and the registration bonus of a player logged in as the device's guest.
 /// </summary>
 public class GameTests
 {
@@ -88,21 +88,19 @@ public class GameTests
 	[Fact]
 	public void RegistrationBonusCreditsTheRegisterMessageOnce()
 	{
-		TestHost t = TestHost.Offline(false);
-		object user = Activator.CreateInstance(t.Type("UserInfo"));
-		user.GetType().GetField("UserID").SetValue(user, "kid1");
-		t.Set("UserInfo", "mInstance", user);
+		TestHost t = TestHost.Guest();
+		string coinsKey = (string)((dynamic)t.Get("UserInfo", "pInstance")).UserID + "Coins";
 		object game = t.Get("CycleGameManager", "pInstance");
 		MethodInfo bonus = game.GetType().GetMethod("GiveRegistrationBonus");
 		MethodInfo coins = t.Type("UnityEngine.PlayerPrefs").GetMethod("GetInt", new[] { typeof(string) });
 
 		string message = (string)bonus.Invoke(game, null);
-		int credited = (int)coins.Invoke(null, new object[] { "kid1Coins" });
+		int credited = (int)coins.Invoke(null, new object[] { coinsKey });
 		Assert.True(credited > 0);
 		Assert.Contains("Coins: " + credited, message);
 
 		// Only once per user.
 		Assert.Null(bonus.Invoke(game, null));
-		Assert.Equal(credited, (int)coins.Invoke(null, new object[] { "kid1Coins" }));
+		Assert.Equal(credited, (int)coins.Invoke(null, new object[] { coinsKey }));
 	}
 }

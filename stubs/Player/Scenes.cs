@@ -115,11 +115,11 @@ public static partial class Scenes
 			Item("Hyperblast Logo", false),
 			Button("BtnPlay", "Play", false),
 			Button("BtnParent", "Parents (hold)", false),
-			Button("BtnMonsterMutts", "Monster Mutts", false),
-			Button("MathBlasterTitle", "Math Blaster"),
+			Button("BtnMonsterMutts", "Pets", false),
+			Button("MathBlasterTitle", "About the game"),
 			Item("BkgMathBlasterPage", false, true),
 			Button("BtnExit", "Exit"));
-		title._MathBlasterLink = "http://www.kidsgames.example/en-US/mathblaster";
+		title._MathBlasterLink = "http://www.kidsgames.example/en-US/about";
 		title._UiExitGameDB = exitDB;
 		refs._UiTitle = title;
 		TitleAccounts(refs, title);
