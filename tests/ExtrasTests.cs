@@ -42,8 +42,8 @@ public class ExtrasTests
 		Assert.DoesNotContain("AdManager", t.Run("wait 1"));
 
 		t.Run("wait 60");
-		t.Set("UiTitle", "mAdShown", false);
-		Assert.Contains("AdManager: RE_ENTER -> FLURRY", t.Run("wait 1"));
+		Assert.DoesNotContain("AdManager", t.Run("net off", "click BtnPlay", "wait 3"));
+		Assert.Contains("AdManager: RE_ENTER -> FLURRY", t.Run("click BtnBack", "wait 1"));
 	}
 
 	[Fact]

@@ -18,7 +18,8 @@ public static partial class Scenes
 	static void SpaceCycle()
 	{
 		// The Title set: the game registers through the title's screens (PushToRegister) and the back
-		// key reads the title; hidden here, and ready from the start (nothing of it is shown).
+		// key reads the title; hidden here, ready from the start (nothing of it is shown) and its
+		// component disabled, so the title's per-frame work (ads, prompts) does not run here.
 		ObjRefManager refs = Add<ObjRefManager>("ObjRefManager");
 		UiExitGameDB exitDB = ExitDB();
 		UiConnectionError netError = Ui<UiConnectionError>("UiConnectionError", false,
@@ -31,6 +32,7 @@ public static partial class Scenes
 			Item("BkgMathBlasterPage", false, true),
 			Button("BtnExit", "Exit", false));
 		title._Ready = true;
+		title.enabled = false;
 		title._UiExitGameDB = exitDB;
 		title._UiNetError = netError;
 		refs._UiTitle = title;
