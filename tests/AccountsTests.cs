@@ -191,8 +191,6 @@ public class AccountsTests
 		dynamic s = Parent(t, true);
 		s.State.Accounts.TermsVersion = 1;
 		s.Save();
-		dynamic login = t.Get("LoginManager", "pInstance");
-		login._EnableGDPR = true;
 		t.Run("click BtnPlay");
 		t.LogIn();
 		Assert.Null(t.Screen("UiChildLogIn"));

@@ -55,7 +55,7 @@ public class ConsoleTests
 		Enter(t, "Set Console Size 600 300");
 		Assert.Contains("Debug Level = 15", Enter(t, "Debug 15"));
 		Assert.Contains("DebugMask is 4294967289", Enter(t, "DebugMask 6 0"));
-		Assert.Contains("GDPR Set to True", Enter(t, "GDPR 1"));
+		Assert.Contains("GDPR Set to False", Enter(t, "GDPR 0"));
 		Assert.Contains("!!!ERROR!!! Invalid command.", Enter(t, "Teleport 3"));
 
 		dynamic rect = t.Get("UiConsole", "_Rect");
@@ -63,7 +63,7 @@ public class ConsoleTests
 		Assert.Equal(300f, (float)rect.height);
 		Assert.Equal(15, t.Get("UtDebug", "_Level"));
 		dynamic login = t.Get("LoginManager", "pInstance");
-		Assert.True((bool)login._EnableGDPR);
+		Assert.False((bool)login._EnableGDPR);
 	}
 
 	[Fact]

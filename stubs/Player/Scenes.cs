@@ -84,7 +84,9 @@ public static partial class Scenes
 
 		Ui<UiStartupSplash>("UiStartupSplash", true);
 
-		Add<LoginManager>("LoginManager")._Strings = new LoginStrings();
+		LoginManager login = Add<LoginManager>("LoginManager");
+		login._Strings = new LoginStrings();
+		login._EnableGDPR = true;
 		Add<AdManager>("AdManager");
 
 		IAPInfo iapInfo = Add<IAPInfo>("IAPInfo");
