@@ -282,6 +282,7 @@ public class UiCycleOptions : UiInterface
 			mTxtCredits.SetText ("" + 0);
 			if(UserInfo.pInstance != null && UserInfo.pInstance.UserID != null)
 				PairDataPlayerPrefs.SetInt(UserInfo.pInstance.UserID + "Coins", 0);
+			ObjRefManager.pInstance._UiParents.UpdatedCreditsEarned();
 			break;
 		case WsServiceEvent.ERROR:
 			UtDebug.LogError("WEB SERVICE CALL SetGameCurrency FAILED!!!");

@@ -255,6 +255,13 @@ public class AccountsTests
 		foreach (dynamic u in s.State.Accounts.Users)
 			if (u.UserName == "Bob")
 				Assert.Contains("<Id>", (string)u.Avatar);
+
+		// Coins sent from the parent area's options are gone from the parent area too.
+		t.Type("PairDataPlayerPrefs").GetMethod("SetInt").Invoke(null, new object[] { TestHost.Id(s, "Bob") + "Coins", 443 });
+		t.Run("click BtnBack", "wait 1", "hold BtnParent 3.5");
+		Assert.Contains("TxtCoins \"443\"", t.Screen("UiParents"));
+		Assert.Contains("SetGameCurrency +443 = 443", t.Run("click BtnSettings", "click BtnSyncCredits", "wait 1", "click UiCycleOptions/BtnClose"));
+		Assert.Contains("TxtCoins \"0\"\n  RepeatButton BtnSync \"Send coins to the account\" (disabled)", t.Screen("UiParents"));
 	}
 
 	[Fact]
