@@ -100,6 +100,7 @@ public class UiTitle : UiInterface
 		mBkgMathBlasterPage			= FindItem("BkgMathBlasterPage");
 		mBtnExit					= FindItem("BtnExit");
 		mBtnProfile					= FindItem("BtnProfile");
+		mBtnNews					= FindItem("BtnNews");
 
 		RsResourceManager.DestroyLoadScreen();
 		

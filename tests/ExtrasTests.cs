@@ -91,9 +91,7 @@ public class ExtrasTests
 	public void NewsListsTheMessagesAndShowsADescription()
 	{
 		TestHost t = new TestHost();
-		dynamic refs = t.Get("ObjRefManager", "pInstance");
-		refs._UiTitle._UiNotificationNews.enabled = true;
-		t.Run("wait 0.5");
+		t.Run("click BtnNews", "wait 0.5");
 		Assert.Contains("Weekend challenge", t.Screen("UiNotificationNews"));
 
 		t.Run("click TxtMessage#2");
@@ -102,9 +100,11 @@ public class ExtrasTests
 		Assert.Null(t.Screen("PfUiNotificationDescription(Clone)"));
 		Assert.Null(t.Screen("UiNotificationNews"));
 
-		t.Run("net off");
-		refs._UiTitle._UiNotificationNews.enabled = true;
-		t.Run("wait 0.5");
+		t.Run("net off", "click BtnNews");
+		Assert.Contains("You need to be online to view the news", t.Screen("Hyper Blaster"));
+		t.Run("click OKBtn", "net on");
+		t.Server.State.MarketingMessages.Clear();
+		t.Run("click BtnNews", "wait 0.5");
 		Assert.Contains("No news right now.", t.Screen("UiNotificationNews"));
 		t.Run("click UiNotificationNews/BtnClose");
 		Assert.DoesNotContain("(disabled)", t.Screen("UiTitle"));

@@ -1,5 +1,5 @@
 // Stand-in for the scene and prefab data of the title-screen extras (issue 9): the options panel and
-// the news screen in the Title scene, the news description dialog (Resources), and the more-games
+// the news screen (the title's BtnNews) in the Title scene, the news description dialog (Resources), and the more-games
 // bundle's screens (RS_DATA/MoreGames.unity3d; its icons and banners are blank images). No art.
 using UnityEngine;
 
@@ -12,9 +12,10 @@ public static partial class Scenes
 		EngineHost.RegisterAsset("PfUiNotificationDescription", NewsDescription);
 	}
 
-	// Both are opened by `enabled = true` (options: UiParents' BtnSettings; news: nothing in the files).
+	// Both are opened by `enabled = true` (options: UiParents' BtnSettings; news: the title's BtnNews).
 	static partial void TitleExtras(ObjRefManager refs, UiTitle title)
 	{
+		title._ItemInfo = With(title._ItemInfo, Button("BtnNews", "News"));
 		UiCycleOptions options = Ui<UiCycleOptions>("UiCycleOptions", true,
 			OptionToggle("BtnSFX", "Sound effects"),
 			OptionToggle("BtnMusic", "Music"),
