@@ -248,9 +248,20 @@ public class UiItem
 		mItemInfo._Bitmap = texture;
 	}
 
+	/// <summary>
+	/// Texture loaded from a content path through RsResourceManager (a frame later); an empty URL
+	/// leaves the item without a texture.
+	/// </summary>
 	public void SetTextureFromURL(string url)
 	{
-		throw new NotImplementedException();
+		SetTexture(null);
+		if(string.IsNullOrEmpty(url))
+			return;
+		RsResourceManager.Load(url, (string inURL, RsResourceLoadEvent inEvent, float inProgress, object inObject) =>
+		{
+			if(inEvent == RsResourceLoadEvent.COMPLETE)
+				SetTexture(inObject as Texture);
+		});
 	}
 
 	public bool IsVisible()
