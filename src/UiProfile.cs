@@ -78,11 +78,6 @@ public class UiProfile : UiInterface
 		Disable();
 		BroadcastMessage("OnSetVisibility", false, SendMessageOptions.DontRequireReceiver);
 		BroadcastMessage("OnOpenUI", mUserID, SendMessageOptions.DontRequireReceiver);
-		// The status panel keeps itself inactive (it is read through its post boxes): told directly.
-		foreach (UiProfileStatus status in GetComponentsInChildren<UiProfileStatus>(true))
-		{
-			status.OnOpenUI(mUserID);
-		}
 	}
 
 	public override void Update()
@@ -109,11 +104,6 @@ public class UiProfile : UiInterface
 			BroadcastMessage("EnableEdit", own, SendMessageOptions.DontRequireReceiver);
 			BroadcastMessage("ProfileDataReady", mProfile, SendMessageOptions.DontRequireReceiver);
 			BroadcastMessage("OnSetVisibility", true, SendMessageOptions.DontRequireReceiver);
-			foreach (UiProfileStatus status in GetComponentsInChildren<UiProfileStatus>(true))
-			{
-				status.EnableEdit(own);
-				status.ProfileDataReady(mProfile);
-			}
 			// The gifts panel lists the gifts among the player's own messages (nobody else's are readable).
 			UiProfileGiftsMenu gifts = GetComponentInChildren<UiProfileGiftsMenu>();
 			if (own && gifts != null)

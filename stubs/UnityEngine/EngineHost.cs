@@ -271,9 +271,21 @@ namespace UnityEngine
 			if (--sDeferDepth > 0) return;
 			MonoBehaviour[] list = sDeferred.ToArray();
 			sDeferred.Clear();
+			// An object wakes whole, as in Unity: each of its components gets Awake and OnEnable in order,
+			// and while it wakes a script can't deactivate it (Unity refuses, logging an error).
+			GameObject outer = sWaking;
 			foreach (MonoBehaviour mb in list)
-				if (!mb.mDestroyed && mb.gameObject.activeInHierarchy) Wake(mb);
+				if (!mb.mDestroyed && mb.gameObject.activeInHierarchy)
+				{
+					sWaking = mb.gameObject;
+					Wake(mb);
+				}
+			sWaking = outer;
 		}
+
+		private static GameObject sWaking;
+
+		internal static bool IsWaking(GameObject go) { return go == sWaking; }
 
 		private static void Wake(MonoBehaviour mb)
 		{

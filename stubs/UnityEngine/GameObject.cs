@@ -43,6 +43,7 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			if (mActiveSelf == value) return;
+			if (EngineHost.IsWaking(this)) { Debug.LogError("GameObject is already being activated or deactivated."); return; }
 			bool was = activeInHierarchy;
 			mActiveSelf = value;
 			bool now = activeInHierarchy;
