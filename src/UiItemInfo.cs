@@ -36,6 +36,8 @@ public class UiItemInfo
 	public bool			_Disabled		= false;
 	public bool			_Interactive	= false;
 	public bool			_IsUp			= true;
+	/// <summary>A toggle whose art shows the check in the up state (most show it pressed, down).</summary>
+	public bool			_CheckedWhenUp	= false;
 	public int			_MaxNumCharacters = 0;
 	public UiAnimInfo[]	_AnimInfo		= null;
 	public UiItemInfo[]	_Children		= null;

@@ -4,8 +4,9 @@ using UnityEngine;
 /// The message board screen. pInstance is null while no board is open. It shows the board of the
 /// open profile's user (or the player's own): rows ("MessageTemplate") in its UiMessageThreadMenu,
 /// the tabs of its UiMessageBoardTabMenu (All: every message; Chat: the player's own), a post box
-/// ("EditPost", "BtnPost") and, for the selected message, a reply ("BtnReply" posts the box's text as
-/// a reply to it). "BtnClose" closes it and reports "OnMessageBoardClose" to the callback object.
+/// ("EditPost", "BtnPost"; without open chat, the phrase picked in its UiUserStatusPost pPostUI, whose
+/// own "PostBtn" is hidden) and, for the selected message, a reply ("BtnReply" posts the box's text
+/// as a reply to it). "BtnClose" closes it and reports "OnMessageBoardClose" to the callback object.
 /// </summary>
 public class UiMessageBoard : UiInterface
 {
@@ -62,9 +63,17 @@ public class UiMessageBoard : UiInterface
 		}
 	}
 
+	/// <summary>
+	/// Without open chat the box for free text is hidden and the post box (pPostUI) offers its phrases.
+	/// </summary>
 	public override void Start()
 	{
 		base.Start();
+		FindItem("EditPost").SetVisibility(UserInfo.pOpenChat);
+		if (!UserInfo.pOpenChat)
+		{
+			ShowPostUI();
+		}
 		Reload();
 	}
 
@@ -88,7 +97,7 @@ public class UiMessageBoard : UiInterface
 			}
 			UiItem row = mThreadMenu.DuplicateItem(FindItem("MessageTemplate"));
 			row.SetVisibility(true);
-			row.SetText(message.Content);
+			row.SetText((message.MessageLevel == MessageLevel.PHRASE) ? pPostUI.GetPhrase(message.Content) : message.Content);
 			MessageUserData data = new MessageUserData();
 			data._Data = message;
 			row.SetUserData(data);
@@ -124,7 +133,7 @@ public class UiMessageBoard : UiInterface
 	public override void ProcessClicked(UiItem item)
 	{
 		base.ProcessClicked(item);
-		string text = FindItem("EditPost").GetText().Trim();
+		string text = UserInfo.pOpenChat ? FindItem("EditPost").GetText().Trim() : PickedPhraseID();
 		MessageLevel level = UserInfo.pOpenChat ? MessageLevel.NORMAL : MessageLevel.PHRASE;
 		switch (item.GetName())
 		{
@@ -148,6 +157,7 @@ public class UiMessageBoard : UiInterface
 				if (text.Length > 0 && !pFakeMessageBoard)
 				{
 					FindItem("EditPost").SetText(string.Empty);
+					pPostUI.OnOpenUI();
 					WsWebService.PostNewMessageToList(text, (int)level, 1, tag, delegate { Reload(); }, null);
 				}
 				break;
@@ -155,6 +165,15 @@ public class UiMessageBoard : UiInterface
 				Close();
 				break;
 		}
+	}
+
+	/// <summary>
+	/// The ID of the phrase picked in the post box (empty while none is).
+	/// </summary>
+	private string PickedPhraseID()
+	{
+		MessagePhrase phrase = System.Array.Find(pPostUI.mPhraseList.Phrases, p => p.Text == pPostUI.GetPhrase());
+		return (phrase != null) ? phrase.ID.ToString() : string.Empty;
 	}
 
 	public void Close()

@@ -1,7 +1,8 @@
 /// <summary>
 /// A two-state button (declared with _Type = UiItemType.TOGGLEBUTTON, _IsUp = starting state);
 /// a click flips it before the interface hears of the click. Drawn with its state in front of
-/// its text: "[x] " when up (on), "[ ] " when down.
+/// its text: "[x] " when down (pressed, on), "[ ] " when up; the other way round for an item whose
+/// art shows the check in the up state (_CheckedWhenUp).
 /// </summary>
 public class UiToggleButton : UiButton
 {
@@ -30,6 +31,6 @@ public class UiToggleButton : UiButton
 
 	protected override string GetDrawnText()
 	{
-		return (mIsUp ? "[x] " : "[ ] ") + mText;
+		return ((mIsUp == mItemInfo._CheckedWhenUp) ? "[x] " : "[ ] ") + mText;
 	}
 }

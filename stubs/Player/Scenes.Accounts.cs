@@ -157,7 +157,7 @@ public static partial class Scenes
 
 	static UiItemInfo Toggle(string name, string text)
 	{
-		return new UiItemInfo { _Name = name, _Type = UiItemType.TOGGLEBUTTON, _Text = text, _IsUp = false };
+		return new UiItemInfo { _Name = name, _Type = UiItemType.TOGGLEBUTTON, _Text = text, _IsUp = false, _CheckedWhenUp = true };
 	}
 
 	static UiItemInfo Edit(string name, UiItemType type)

@@ -41,7 +41,7 @@ public static partial class Scenes
 
 	static UiItemInfo OptionToggle(string name, string text)
 	{
-		return new UiItemInfo { _Name = name, _Type = UiItemType.TOGGLEBUTTON, _Text = text, _Interactive = true };
+		return new UiItemInfo { _Name = name, _Type = UiItemType.TOGGLEBUTTON, _Text = text, _Interactive = true, _CheckedWhenUp = true };
 	}
 
 	static Object NewsDescription()

@@ -31,7 +31,7 @@ public static partial class Scenes
 
 	static UiItemInfo Tab(string name, string text)
 	{
-		return new UiItemInfo { _Name = name, _Type = UiItemType.TOGGLEBUTTON, _Text = text };
+		return new UiItemInfo { _Name = name, _Type = UiItemType.TOGGLEBUTTON, _Text = text, _CheckedWhenUp = true };
 	}
 
 	static GameObject HighScoresPrefab()

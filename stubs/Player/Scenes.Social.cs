@@ -249,8 +249,12 @@ public static partial class Scenes
 		GameObject go = board.gameObject;
 		Child<UiMessageThreadMenu>(go, "ThreadMenu");
 		Child<UiMessageBoardTabMenu>(go, "TabMenu",
-			new UiItemInfo { _Name = "AllMessages", _Type = UiItemType.TOGGLEBUTTON, _Text = "All messages", _Interactive = true },
-			new UiItemInfo { _Name = "Messages", _Type = UiItemType.TOGGLEBUTTON, _Text = "My messages", _Interactive = true });
+			new UiItemInfo { _Name = "AllMessages", _Type = UiItemType.TOGGLEBUTTON, _Text = "All messages", _Interactive = true, _CheckedWhenUp = true },
+			new UiItemInfo { _Name = "Messages", _Type = UiItemType.TOGGLEBUTTON, _Text = "My messages", _Interactive = true, _CheckedWhenUp = true });
+		// The post box with the phrases (shown without open chat); the board's buttons post.
+		UiUserStatusPost post = StatusPost(go, "PostUI", null);
+		post._Visible = false;
+		post._ItemInfo[1]._Visible = false;
 		return go;
 	}
 }
