@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using UnityEngine;
 
 public delegate void ItemDataEventHandler(int inItemID, ItemData inItem, object inUserData);
 
@@ -35,9 +37,32 @@ public class ItemData
 	/// </summary>
 	public int ParentItemID;
 
+	/// <summary>
+	/// Looks the item up among the items of the item server's stores (content
+	/// RS_CONTENT/ItemsInStore&lt;id&gt;.xml) and calls back with it once they are read (null: no store has it).
+	/// </summary>
 	public static void Load(int inItemID, ItemDataEventHandler inCallback, object inUserData)
 	{
-		throw new NotImplementedException("ItemData.Load: items of the item server (later job)");
+		string[] stores = Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "RS_CONTENT"), "ItemsInStore*.xml");
+		int left = stores.Length;
+		ItemData found = null;
+		foreach (string store in stores)
+		{
+			RsResourceManager.Load("RS_CONTENT/" + Path.GetFileName(store), (string inURL, RsResourceLoadEvent inEvent, float inProgress, object inFile) =>
+			{
+				if (inEvent == RsResourceLoadEvent.COMPLETE)
+				{
+					foreach (StoreCategoryData category in WsWebService.ServiceCall.ProcessResultValue<StoreData>((string)inFile).mCategories)
+					{
+						found = found ?? Array.Find(category.mItems, item => item.ItemID == inItemID);
+					}
+				}
+				if (--left == 0)
+				{
+					inCallback(inItemID, found, inUserData);
+				}
+			});
+		}
 	}
 
 	public bool IsSubPart()
