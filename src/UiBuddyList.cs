@@ -56,7 +56,7 @@ public class UiBuddyList : UiInterface
 	/// <summary>
 	/// Loads the buddy list, requests and random players afresh; Update fills the pages when they are in.
 	/// </summary>
-	private void Refresh()
+	public void Refresh()
 	{
 		mLoading = true;
 		mRandom = null;

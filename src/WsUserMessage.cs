@@ -81,7 +81,15 @@ public class WsUserMessage : MonoBehaviour
 		}
 		else if (inType == WsServiceType.APPROVE_BUDDY || inType == WsServiceType.REJECT_BUDDY)
 		{
-			BuddyList.ReInit();
+			// An open buddy list loads the list afresh and shows it.
+			if (UiBuddyList.pInstance != null)
+			{
+				UiBuddyList.pInstance.Refresh();
+			}
+			else
+			{
+				BuddyList.ReInit();
+			}
 		}
 	}
 
