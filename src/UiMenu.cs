@@ -114,6 +114,17 @@ public class UiMenu : UiInterface, ITouchCallback
 	}
 
 	/// <summary>
+	/// While the menu is drawn, the items on its page go to LoadItem each frame: they load lazily
+	/// and try again until what they need (a list, a name) is ready.
+	/// </summary>
+	public override void Update()
+	{
+		base.Update();
+		if(IsDrawn())
+			LoadItemsInView();
+	}
+
+	/// <summary>
 	/// Gives each item on the current page to LoadItem (subclasses fill items lazily there).
 	/// </summary>
 	public virtual void LoadItemsInView()

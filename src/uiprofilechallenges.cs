@@ -125,11 +125,7 @@ public class UiProfileChallenges : UiInterface
 
 			mMenu.SetTopItemIdx(topItemIdx < count ? topItemIdx : count-1);
 		}
-		else
-		{
-			// Only reached with an empty menu, so the label shows 0.
-			UpdateChallengeCount();
-		}
+		UpdateChallengeCount();
 	}
 
 	public void AddChallenge(ChallengeInfo challenge)
