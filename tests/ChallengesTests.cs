@@ -99,10 +99,13 @@ public class ChallengesTests
 		string picker = t.Screen("PfUiSelectFriend(Clone)");
 		Assert.Contains("TxtPlayerName \"Captain Cara\"", picker);
 		Assert.Contains("BtnOK \"OK\" (disabled)", picker);
+		Assert.Contains("AniCheckBox \"[ ] Pick\"", picker);
 
 		t.Run("click BtnOK", "wait 1");
 		Assert.Empty(s.State.Challenges.List);
-		t.Run("click AniCheckBox", "click BtnOK", "wait 1");
+		t.Run("click AniCheckBox");
+		Assert.Contains("AniCheckBox \"[x] Pick\"", t.Screen("PfUiSelectFriend(Clone)"));
+		t.Run("click BtnOK", "wait 1");
 		dynamic sent = s.State.Challenges.List[0];
 		Assert.Equal(Id(s, "Cara"), (string)sent.ToUserID);
 		Assert.Equal(Regex.Match(end, "TxtScore \"(\\d+)\"").Groups[1].Value, ((int)sent.Points).ToString());
@@ -148,9 +151,11 @@ public class ChallengesTests
 		t.Run("click BtnBack", "wait 2", "click BtnProfile", "wait 3");
 		Assert.Contains("TxtChallenge \"Captain Cara challenged you!\"", t.Screen("UiProfileChallenges"));
 		Assert.Contains("TxtChallengeTime \"7 days left\"", t.Screen("UiProfileChallenges"));
+		Assert.Contains("TxtChallengeCount \"1\"", t.Screen("UiProfileChallenges"));
 
 		t.Run("click UiProfileChallenges/MenuTemplate", "wait 1");
 		Assert.Equal(2, t.Screen("PfUiChallengesMB(Clone)").Split("YesBtn").Length - 1);
+		Assert.Contains("beat 50 points in Blaster Cycle!", t.Screen("PfUiChallengesMB(Clone)"));
 		t.Run("click NoBtn", "wait 0.5");
 		Assert.Contains("beat 70 points in Blaster Cycle!", t.Screen("PfUiChallengesMB(Clone)"));
 		t.Run("click YesBtn", "wait 6");

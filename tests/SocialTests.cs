@@ -59,26 +59,30 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void MessageBoardPostsAndRepliesButNotEmptyPosts()
+	public void MessageBoardShowsPhrasesAndPostsAndRepliesPickedOnesNotEmptyPosts()
 	{
 		TestHost t = new TestHost();
 		dynamic s = Players(t, "Di");
 		string bob = Token(s, "Bob");
 		s.AddBuddy(bob, Id(s, "Di"));
 		s.ApproveBuddy(Token(s, "Di"), Id(s, "Bob"));
-		s.PostNewMessageToList(Token(s, "Di"), "Race me!", "0", "1", "");
+		s.PostNewMessageToList(Token(s, "Di"), "3", "1", "2", "");
 		s.Save();
 		ToHub(t);
-		t.Run("click BtnSocial", "wait 2", "click " + Id(s, "Di"), "wait 2", "click BtnMessageBoard", "wait 2");
-		Assert.Contains("\"Race me!\"", t.Screen("ThreadMenu"));
+		t.Run("click BtnSocial", "wait 2", "click " + Id(s, "Di"), "wait 2");
+		Assert.Contains("TxtCurrentStatus \"Math is fun!\"", t.Screen("UiProfileStatus"));
+		t.Run("click BtnMessageBoard", "wait 2");
+		// A phrase shows as its text; without open chat the board offers the phrases, no free text.
+		Assert.Contains("\"Math is fun!\"", t.Screen("ThreadMenu"));
+		Assert.DoesNotContain("EditPost", t.Screen("PfUiMessageBoard"));
 
-		// An empty post is not sent.
-		t.Run("type EditPost   ", "click BtnPost", "wait 1");
+		// Nothing picked: nothing is sent.
+		t.Run("click BtnPost", "wait 1");
 		Assert.Single(((System.Collections.IEnumerable)s.State.Social.Posts).Cast<object>());
-		t.Run("type EditPost Hello Di", "click BtnPost", "wait 2");
-		Assert.Contains("\"Hello Di\"", t.Screen("ThreadMenu"));
-		t.Run("click MessageTemplate#2", "type EditPost You are on", "click BtnReply", "wait 2");
-		Assert.Contains("\"You are on\"", t.Screen("ThreadMenu"));
+		t.Run("click PostUI/PhrasesBtn", "click PostUI/TxtPhrase", "click BtnPost", "wait 2");
+		Assert.Contains("\"Good game!\"", t.Screen("ThreadMenu"));
+		t.Run("click MessageTemplate#2", "click PostUI/PhrasesBtn", "click PostUI/TxtPhrase#2", "click BtnReply", "wait 2");
+		Assert.Contains("\"Let's race!\"", t.Screen("ThreadMenu"));
 		Assert.Equal((int)s.State.Social.Posts[0].MessageID, (int)s.State.Social.Posts[2].ReplyTo);
 
 		// Another player's board has no tabs (all / my messages are the own board's).
@@ -95,11 +99,12 @@ public class SocialTests
 		s.SendUserMessage(bob, "", 0, "[SubType]Medal[/SubType][Message]You earned a medal![/Message]");
 		s.SendUserMessage(bob, Id(s, "Di"), 3, "[ItemID]1001[/ItemID][Message]A gift from Di[/Message]");
 		ToHub(t);
-		t.Run("click BtnSocial", "wait 2");
+		Assert.DoesNotContain("[Exception]", t.Run("click BtnSocial", "wait 2"));
 		Assert.Contains("\"Cy wants to be your friend.\"", t.Screen("PfUiBuddyInvite(Clone)"));
 		Assert.Contains("\"A gift from Di\"", t.Screen("PfUiGiftMessage(Clone)"));
 		Assert.Contains("\"You earned a medal!\"", t.Screen("PfUiAchievementAlert(Clone)"));
 		t.Run("click YesBtn", "click DeleteBtn", "click TxtAchievement", "wait 2");
+		Assert.Contains("\"Cy\"", t.Screen("OnlineMenu"));
 		Assert.Null(t.Screen("PfUiBuddyInvite(Clone)") ?? t.Screen("PfUiGiftMessage(Clone)") ?? t.Screen("PfUiAchievementAlert(Clone)"));
 		Assert.True((bool)s.State.Social.Messages[1].Deleted); // the gift (the accepted request is gone)
 		// Cy is a friend now; shown messages are read: they don't come again.
@@ -193,6 +198,7 @@ public class SocialTests
 		t.Type("UiProfile").GetMethod("ShowProfile", new[] { typeof(string) }).Invoke(null, new object[] { bob });
 		t.Run("wait 2");
 		Assert.Contains("\"Wheels from Di\"", t.Screen("GiftsMenu"));
+		Assert.Contains("\"Math Whizzes\"", t.Screen("UiProfileGroup"));
 		Assert.Contains("\"Girl\"", t.Screen("GenderMenu"));
 		Assert.Contains("\"Cycle racing: math on wheels\"", t.Screen("UiProfileGame"));
 		t.Run("click MoodMenu/AnswerTemplate", "wait 1");
