@@ -37,6 +37,7 @@ public class UiGameHUD : UiInterface
 
 	private bool mTimerPaused;
 	private int mLives;
+	private GmGameManager mGame;
 
 	public override void Initialize()
 	{
@@ -52,9 +53,9 @@ public class UiGameHUD : UiInterface
 		mLivesGroup = FindItem("LivesGroup");
 		mHealthGroup = FindItem("HealthGroup");
 		mHealthItem = mHealthGroup.FindChildItem("TxtHealth");
-		GmGameManager game = _EventObject != null ? _EventObject.GetComponent<GmGameManager>() : null;
-		if(game != null)
-			ResetHUD(game._InitHealthNum, game._Lives);
+		mGame = _EventObject != null ? _EventObject.GetComponent<GmGameManager>() : null;
+		if(mGame != null)
+			ResetHUD(mGame._InitHealthNum, mGame._Lives);
 	}
 
 	/// <summary>
@@ -78,7 +79,8 @@ public class UiGameHUD : UiInterface
 	public override void Update()
 	{
 		base.Update();
-		if(mTimerOn && !mTimerPaused)
+		// The timer stands still while the game is paused.
+		if(mTimerOn && !mTimerPaused && !(mGame != null && mGame._Paused))
 		{
 			mTimer -= Time.deltaTime;
 			if(mTimer <= 0)

@@ -74,6 +74,8 @@ public class RaceTests
 		for (int i = 0; i < 40 && !Hud(t, "TxtQuestion").Contains("="); i++)
 			t.Run("wait 1");
 		Assert.Matches("\\d+ \\+ \\d+ =", Hud(t, "TxtQuestion"));
+		// Paused, the question's timer stands still.
+		t.Run("click BtnScPause", "wait 45", "click ContinueBtn");
 		Answer(t, true);
 		Assert.Equal("100", Hud(t, "TxtScore"));
 		Assert.Contains("\"1/4\"", t.Screen("UiCycleHUD"));
