@@ -384,7 +384,7 @@ public static partial class Scenes
 		t._WeaponIdToUnlock = 1002 + theme;
 		t._CurThemeItemId = 100 + theme;
 		t._EasySettings = Settings(CycleDifficultyMode.EASY, 20, 3);
-		t._MediumSettings = Settings(CycleDifficultyMode.MEDIUM, 25, 2);
+		t._MediumSettings = Settings(CycleDifficultyMode.MEDIUM, 25, 3);
 		t._HardSettings = Settings(CycleDifficultyMode.HARD, 30, 3);
 		t._HyperSettings = Settings(CycleDifficultyMode.HYPER, 35, 3);
 		return go;
