@@ -2547,7 +2547,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
         {
             if (mState != CycleGameState.CONTENT_APPROACH && mMonster != null)
             {
-                if (mMonster.getCurrentAction() != CycleMonsterActions.RAPID_FIRE)
+                if (mMonster.getCurrentAction() != CycleMonsterActions.RAPID_FIRE && !mWaitForMath)
                 {
                     ProcessBigBossGameModeChange();
                 }

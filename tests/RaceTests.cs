@@ -117,10 +117,10 @@ public class RaceTests
 		return t.Screen(ui);
 	}
 
-	static string State(TestHost t)
+	static object Field(TestHost t, string name)
 	{
 		object game = t.Get("CycleGameManager", "pInstance");
-		return game.GetType().GetField("mState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(game).ToString();
+		return game.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(game);
 	}
 
 	[Fact]
@@ -143,6 +143,17 @@ public class RaceTests
 	public void BigBossRunsItsActionsUnlocksTheWeaponAndOkRidesOnThroughTheTunnel()
 	{
 		TestHost t = ToRace();
+		// The boss's first math answered; its time running out while the boss comes back for the
+		// second math does not skip that math.
+		for (int i = 0; i < 200 && !(t.Run("show").Contains("PfBossGalaxy") && Hud(t, "TxtQuestion").Contains("=")); i++)
+			t.Run("wait 1");
+		for (int i = 0; i < 10; i++)
+			Answer(t, true);
+		for (int i = 0; i < 300 && !(bool)Field(t, "mWaitForMath"); i++)
+			t.Run("wait 0.1");
+		dynamic hud = ((dynamic)t.Get("CycleGameManager", "pInstance")).pCycleHUD;
+		hud.SetTimer(0.1f);
+		hud.StartTimer();
 		string unlocked = RideUntil(t, "UiUnlocked");
 		Assert.Contains("TxtUnlockedWeapon \"", unlocked);
 		object inventory = t.Get("CommonInventoryDataOffline", "pInstance");
@@ -163,6 +174,6 @@ public class RaceTests
 		Assert.Matches("TxtScoreNum \"-?\\d+\"", end);
 		Assert.Matches("TxtAccuracyPct \"\\d+%\"", end);
 		Assert.Contains("TxtLives \"0\"", t.Screen("UiCycleHUD"));
-		Assert.Equal("GAME_OVER", State(t));
+		Assert.Equal("GAME_OVER", Field(t, "mState").ToString());
 	}
 }
