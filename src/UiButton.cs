@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,6 +5,13 @@ using UnityEngine;
 /// </summary>
 public class UiButton : UiItem
 {
+	// Flashing (StartFlashing): seconds between toggles, time since the last one (-1: not
+	// flashing), blinks left (-1: until stopped) and the visibility it ends with.
+	private float	mFlashInterval;
+	private float	mFlashTimer			= -1;
+	private int		mFlashCount;
+	private bool	mFlashVisibleAtEnd;
+
 	public UiButton(UiItemInfo info)
 		: base(info)
 	{
@@ -26,13 +32,36 @@ public class UiButton : UiItem
 		mItemInfo._Skin = skin;
 	}
 
+	/// <summary>
+	/// Blinks the button: its visibility toggles every interval seconds for count blinks (-1: until
+	/// StopFlashing), then it is left visible or hidden as visibleAtEnd says.
+	/// </summary>
 	public void StartFlashing(float interval, int count, bool visibleAtEnd)
 	{
-		throw new NotImplementedException();
+		mFlashInterval		= interval;
+		mFlashTimer			= 0;
+		mFlashCount			= count;
+		mFlashVisibleAtEnd	= visibleAtEnd;
 	}
 
 	public void StopFlashing()
 	{
-		throw new NotImplementedException();
+		mFlashTimer = -1;
+		SetVisibility(mFlashVisibleAtEnd);
+	}
+
+	public override void UpdateItem()
+	{
+		base.UpdateItem();
+		if(mFlashTimer < 0)
+			return;
+		mFlashTimer += Time.deltaTime;
+		if(mFlashTimer < mFlashInterval)
+			return;
+		mFlashTimer = 0;
+		SetVisibility(!IsVisible());
+		// A blink ends when the button shows again.
+		if(IsVisible() && mFlashCount > 0 && --mFlashCount == 0)
+			StopFlashing();
 	}
 }

@@ -44,8 +44,13 @@ public class RaceTests
 		Assert.Contains("(disabled)", t.Screen("UiCycleHUD"));
 		t.Run("click BtnOK", "wait 8");
 		Assert.Contains("Press Space to fire", t.Screen("UiTutorialDB"));
+		// The fire button the stage names blinks while the stage shows, and stays after.
+		bool shown = t.Screen("UiCycleHUD").Contains("BtnShoot");
+		t.Run("wait 0.5");
+		Assert.NotEqual(shown, t.Screen("UiCycleHUD").Contains("BtnShoot"));
 		t.Run("click BtnOK", "wait 1");
 		Assert.Null(t.Screen("UiTutorialDB"));
+		Assert.Contains("BtnShoot", t.Screen("UiCycleHUD"));
 		t.Run("click BtnSkip", "wait 2");
 		Assert.Contains("\"Addition\"", t.Screen("PacketMenu"));
 		Assert.True((bool)t.Type("ProductData").GetMethod("TutorialComplete").Invoke(null, new object[] { "BlasterCycle" }));

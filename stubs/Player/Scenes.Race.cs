@@ -60,7 +60,9 @@ public static partial class Scenes
 			Item("AniScGoalAreaBkg", false),
 			Group("ScoreGroup", Text("TxtScore", "0")),
 			Group("LivesGroup", Text("TxtLives", "")),
-			Group("HealthGroup", Text("HealthBkg", "Health"), Text("TxtHealth", "")),
+			// A button: the tutorial flashes it (flash items are buttons).
+			new UiItemInfo { _Name = "HealthGroup", _Type = UiItemType.BUTTON, _Visible = true, _Children = new UiItemInfo[] {
+				Text("HealthBkg", "Health"), Text("TxtHealth", "") } },
 			Group("TimerGroup", Text("TxtTimer", "")),
 			Group("QuestionGroup", Text("TxtQuestion", ""), Text("ImageQuestion", ""), Text("AnswerHighlight", "Right answer", false)),
 			Item("BtnNumQuestsAnswered", false, false, Text("TxtQuestion", "")),
@@ -77,7 +79,7 @@ public static partial class Scenes
 			Item("AniScBlastsBkg", true, false, Text("AniScBlasts01", "Blast"), Text("AniScBlasts02", "Blast"), Text("AniScBlasts03", "Blast")),
 			Item("BtnBlasts", true, false, Text("AniReloadingBar", "Blast: UpArrow")),
 			Text("BtnBlastsDisabled", "No blasts", false),
-			Text("BtnShoot", "Fire: Space"),
+			Button("BtnShoot", "Fire: Space"),
 			Text("AniScRapidFireInfo", "Rapid fire! Dodge the boss's shots and blast back!", false),
 			Text("AniScHelpScreen", "", false, true),
 			Item("ChallengeGroup", false, false, Text("ChallengePoints", "")),
@@ -223,10 +225,11 @@ public static partial class Scenes
 			Item("IcoUnlockable"), Text("TxtBuy", "Buy") } };
 	}
 
-	static CycleTutorialStage Stage(string text, float distance, string uiItem, int settings)
+	// A stage's text, the distance it rides, the HUD button its text names (flashed while it shows).
+	static CycleTutorialStage Stage(string text, float distance, string flashItem, int settings)
 	{
-		return new CycleTutorialStage { _Description = text, _Distance = distance, _UiItem = uiItem,
-			_FlashItems = new string[0], _Settings = TutorialSettings(settings) };
+		return new CycleTutorialStage { _Description = text, _Distance = distance,
+			_FlashItems = flashItem == null ? new string[0] : new string[] { flashItem }, _Settings = TutorialSettings(settings) };
 	}
 
 	// A prefab the scene refers to (built as an asset: no scripts run until it is instantiated).
