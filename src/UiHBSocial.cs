@@ -206,7 +206,6 @@ public class UiHBSocial : UiInterface
                 if (!LoginManager.pInstance.pIsLoggedIn)
                 {
                     SetVisibility(false);
-                    CycleGameManager.pInstance.pHighscoreNavigateFromRewards = true;
                     CycleGameManager.pInstance._UiHighScoresOffline.SetVisibility(gameObject, true);
                     // Clears input left from this click so the newly shown table does not react to
                     // it.

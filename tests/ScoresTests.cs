@@ -117,6 +117,8 @@ public class ScoresTests
 	public void GameEndsPutTheScoreOnTheLocalTableOfflineAndOnTheServersTableOnline()
 	{
 		TestHost t = TestHost.Offline(true);
+		// The hub's own table seen first does not keep the game's end from going back to the hub.
+		t.Run("click BtnHighScores", "click BtnOK");
 		string first = PlayToGameOver(t, 0);
 		Assert.Contains("could not be reached", t.Screen("PfUiHighScores(Clone)"));
 		t.Run("click BtnClose", "wait 2");
