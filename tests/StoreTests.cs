@@ -98,6 +98,9 @@ public class StoreTests
 		Assert.Contains("TxtTheme \"Comet Cycle\"", prompt);
 		Assert.Contains("TxtCost \"200\"", prompt);
 		Assert.Contains("BtnBuy \"Buy\" (disabled)", prompt);
+		// The first theme is owned from the start: its weapon is won from a boss, not bought.
+		t.Run("click BtnOK", "click BtnWeapon#6", "wait 1");
+		Assert.Contains("TxtMessage \"Beat a boss to unlock the Plasma gun.\"", t.Screen("PfUiCycleInventoryPromptDB(Clone)"));
 		t.Run("click BtnOK", "click BtnWeapon#7", "wait 1");
 		Assert.Contains("TxtMessage \"Buy the Ice cannon in the store.\"", t.Screen("PfUiCycleInventoryPromptDB(Clone)"));
 		t.Run("click BtnOK");
