@@ -193,11 +193,10 @@ public class UiLessonMB : UiInterface
 		{
 			if ((Application.internetReachability != NetworkReachability.NotReachable))	//if Net is available
 			{
-				if (userAchievement.IsAchieveMentListReady)				//S, if local achievement list is ready 
+				if (userAchievement.IsAchieveMentListReady && mMenuReady)				//S, if local achievement list is ready 
 				{
-					// Medal groups 5 to 12 map to PacketList entries 0 to 7. Group 7, for example,
-					// lights PacketList[2]. The packet table needs at least 8 records, or indexing
-					// throws.
+					// Medal groups 5 to 12 map to PacketList entries 0 to 7 (the packet table's eight
+					// records, built once the menu is ready). Group 7, for example, lights PacketList[2].
 					for (int groupIndex = 5; groupIndex <= 12; groupIndex++)	//K12 packet group has Index range from 5 to 12
 					{
 						for (int itemIndex = 0; itemIndex < userAchievement._AchGrp[groupIndex]._Info.Length; itemIndex++)

@@ -117,6 +117,8 @@ public class ChallengesTests
 		dynamic s = Players(t);
 		Challenge(s, "101", "50");
 		Challenge(s, "201", "80");
+		// Bob holds the Addition boss's medal.
+		s.Call("SetAchievementTask", Token(s, "Bob"), "1050", "1", "");
 		ToHub(t);
 		t.Run("click BtnChallenges", "wait 1");
 		string inbox = t.Screen("UiCycleChallenges");
@@ -130,7 +132,7 @@ public class ChallengesTests
 		Assert.DoesNotContain("Times 2 to 5", t.Screen("UiCycleChallenges"));
 		Assert.Equal(new[] { "INVITED", "REJECTED" }, States(s));
 
-		t.Run("click BtnYes", "wait 6");
+		Assert.DoesNotContain("[Exception]", t.Run("click BtnYes", "wait 6"));
 		Assert.Equal(new[] { "ACCEPTED", "REJECTED" }, States(s));
 		Assert.Contains("ChallengePoints \"50\"", t.Screen("UiCycleHUD"));
 		Assert.Equal(1, t.Get("CmLessonData", "pLessonID"));

@@ -11,7 +11,9 @@ public static partial class Scenes
 	static readonly string[] StoreIcons = {
 		"IconGems100", "IconGems350", "IconGems700", "IconChar01", "IconChar02", "IconCycle01", "IconCycle02",
 		"IconThemeGalaxy", "IconThemeIce", "IconThemeLava", "IconThemeAll", "IconContentAddition",
-		"IconContentMultiplication", "IconContentAll", "IconWeapon1001", "IconWeapon1002", "IconWeapon1003", "IconWeapon1004" };
+		"IconContentMultiplication", "IconContentAll", "IconContentSubtraction", "IconContentAdditionSubtraction",
+		"IconContentDivision", "IconContentMultiplicationDivision", "IconContentFractions", "IconContentStandardForm",
+		"IconWeapon1001", "IconWeapon1002", "IconWeapon1003", "IconWeapon1004" };
 
 	static partial void RegisterStore()
 	{
