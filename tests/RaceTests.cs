@@ -44,8 +44,13 @@ public class RaceTests
 		Assert.Contains("(disabled)", t.Screen("UiCycleHUD"));
 		t.Run("click BtnOK", "wait 8");
 		Assert.Contains("Press Space to fire", t.Screen("UiTutorialDB"));
+		// The fire button the stage names blinks while the stage shows, and stays after.
+		bool shown = t.Screen("UiCycleHUD").Contains("BtnShoot");
+		t.Run("wait 0.5");
+		Assert.NotEqual(shown, t.Screen("UiCycleHUD").Contains("BtnShoot"));
 		t.Run("click BtnOK", "wait 1");
 		Assert.Null(t.Screen("UiTutorialDB"));
+		Assert.Contains("BtnShoot", t.Screen("UiCycleHUD"));
 		t.Run("click BtnSkip", "wait 2");
 		Assert.Contains("\"Addition\"", t.Screen("PacketMenu"));
 		Assert.True((bool)t.Type("ProductData").GetMethod("TutorialComplete").Invoke(null, new object[] { "BlasterCycle" }));
@@ -74,6 +79,8 @@ public class RaceTests
 		for (int i = 0; i < 40 && !Hud(t, "TxtQuestion").Contains("="); i++)
 			t.Run("wait 1");
 		Assert.Matches("\\d+ \\+ \\d+ =", Hud(t, "TxtQuestion"));
+		// Paused, the question's timer stands still.
+		t.Run("click BtnScPause", "wait 45", "click ContinueBtn");
 		Answer(t, true);
 		Assert.Equal("100", Hud(t, "TxtScore"));
 		Assert.Contains("\"1/4\"", t.Screen("UiCycleHUD"));
@@ -115,10 +122,10 @@ public class RaceTests
 		return t.Screen(ui);
 	}
 
-	static string State(TestHost t)
+	static object Field(TestHost t, string name)
 	{
 		object game = t.Get("CycleGameManager", "pInstance");
-		return game.GetType().GetField("mState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(game).ToString();
+		return game.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(game);
 	}
 
 	[Fact]
@@ -141,6 +148,17 @@ public class RaceTests
 	public void BigBossRunsItsActionsUnlocksTheWeaponAndOkRidesOnThroughTheTunnel()
 	{
 		TestHost t = ToRace();
+		// The boss's first math answered; its time running out while the boss comes back for the
+		// second math does not skip that math.
+		for (int i = 0; i < 200 && !(t.Run("show").Contains("PfBossGalaxy") && Hud(t, "TxtQuestion").Contains("=")); i++)
+			t.Run("wait 1");
+		for (int i = 0; i < 10; i++)
+			Answer(t, true);
+		for (int i = 0; i < 300 && !(bool)Field(t, "mWaitForMath"); i++)
+			t.Run("wait 0.1");
+		dynamic hud = ((dynamic)t.Get("CycleGameManager", "pInstance")).pCycleHUD;
+		hud.SetTimer(0.1f);
+		hud.StartTimer();
 		string unlocked = RideUntil(t, "UiUnlocked");
 		Assert.Contains("TxtUnlockedWeapon \"", unlocked);
 		object inventory = t.Get("CommonInventoryDataOffline", "pInstance");
@@ -161,6 +179,6 @@ public class RaceTests
 		Assert.Matches("TxtScoreNum \"-?\\d+\"", end);
 		Assert.Matches("TxtAccuracyPct \"\\d+%\"", end);
 		Assert.Contains("TxtLives \"0\"", t.Screen("UiCycleHUD"));
-		Assert.Equal("GAME_OVER", State(t));
+		Assert.Equal("GAME_OVER", Field(t, "mState").ToString());
 	}
 }
