@@ -157,7 +157,7 @@ public class ChallengesTests
 
 		t.Run("click UiProfileChallenges/MenuTemplate", "wait 1");
 		Assert.Equal(2, t.Screen("PfUiChallengesMB(Clone)").Split("YesBtn").Length - 1);
-		Assert.Contains("beat 50 points in Blaster Cycle!", t.Screen("PfUiChallengesMB(Clone)"));
+		Assert.Contains("beat 50 points in Math Race!", t.Screen("PfUiChallengesMB(Clone)"));
 		t.Run("click NoBtn", "wait 0.5");
 		Assert.Contains("beat 70 points in Math Race!", t.Screen("PfUiChallengesMB(Clone)"));
 		t.Run("click YesBtn", "wait 6");

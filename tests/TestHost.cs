@@ -29,7 +29,7 @@ public class TestHost
 		Environment.SetEnvironmentVariable("GAME_SEED", "1");
 		mContext = new ProgramContext();
 		mHost = Activator.CreateInstance(Type("Host"));
-		mHost.Start();
+		NoException((string)mHost.Start());
 	}
 
 	static string SourceRoot([CallerFilePath] string file = "")
@@ -41,7 +41,16 @@ public class TestHost
 
 	public string Run(params string[] commands)
 	{
-		return string.Concat(commands.Select(c => (string)mHost.Run(c)));
+		return NoException(string.Concat(commands.Select(c => (string)mHost.Run(c))));
+	}
+
+	/// <summary>Fails the test when the program logged an exception (but the crash reporter's own test one).</summary>
+	static string NoException(string log)
+	{
+		foreach (string line in log.Split('\n'))
+			if (line.StartsWith("[Exception]") && !line.Contains("NRE Exception to test HockeyApp"))
+				Assert.Fail("the program logged an exception:\n" + log);
+		return log;
 	}
 
 	/// <summary>The lines `show` prints under one interface, or null when it is not on screen.</summary>
