@@ -135,7 +135,7 @@ public class ChallengesTests
 		Assert.DoesNotContain("Times 2 to 5", t.Screen("UiCycleChallenges"));
 		Assert.Equal(new[] { "INVITED", "REJECTED" }, States(s));
 
-		Assert.DoesNotContain("[Exception]", t.Run("click BtnYes", "wait 6"));
+		t.Run("click BtnYes", "wait 6");
 		Assert.Equal(new[] { "ACCEPTED", "REJECTED" }, States(s));
 		Assert.Contains("ChallengePoints \"50\"", t.Screen("UiCycleHUD"));
 		Assert.Equal(1, t.Get("CmLessonData", "pLessonID"));

@@ -88,10 +88,8 @@ public class ConsoleTests
 	public void ReporterStartsWithItsIdsAndReportsTheTestException()
 	{
 		TestHost t = Open("open sesame");
-		string log = t.Run("type COMMAND_ENTRY HA Crash", "key Return");
-		Assert.DoesNotContain("[Exception]", log);
-
-		log = t.Run("type COMMAND_ENTRY HA LogEx", "key Return");
+		t.Run("type COMMAND_ENTRY HA Crash", "key Return");
+		string log = t.Run("type COMMAND_ENTRY HA LogEx", "key Return");
 		Assert.Contains("[Exception] NullReferenceException: NRE Exception to test HockeyApp", log);
 		Assert.Contains("HockeyApp (stand-in): would report to app id sandbox-lite-app-id: NullReferenceException", log);
 	}

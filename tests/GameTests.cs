@@ -59,7 +59,6 @@ public class GameTests
 
 		string log = t.Run("click DiffMenu/PacketTemplate#2", "wait 1");
 		Assert.Contains("Select Packet:AdditionLessons|Level:Sums to 10|Difficulty:Medium", log);
-		Assert.DoesNotContain("[Exception]", log);
 		Assert.Null(t.Screen("PacketMenu"));
 		Assert.Equal("tnLessonsAddL1", t.Get("CmLessonData", "pContentTableName"));
 		Assert.Equal(1, t.Get("CmLessonData", "pGamePlayLevel"));

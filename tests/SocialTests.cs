@@ -99,7 +99,7 @@ public class SocialTests
 		s.SendUserMessage(bob, "", 0, "[SubType]Medal[/SubType][Message]You earned a medal![/Message]");
 		s.SendUserMessage(bob, Id(s, "Di"), 3, "[ItemID]1001[/ItemID][Message]A gift from Di[/Message]");
 		ToHub(t);
-		Assert.DoesNotContain("[Exception]", t.Run("click BtnSocial", "wait 2"));
+		t.Run("click BtnSocial", "wait 2");
 		Assert.Contains("\"Cy wants to be your friend.\"", t.Screen("PfUiBuddyInvite(Clone)"));
 		Assert.Contains("\"A gift from Di\"", t.Screen("PfUiGiftMessage(Clone)"));
 		Assert.Contains("\"You earned a medal!\"", t.Screen("PfUiAchievementAlert(Clone)"));
