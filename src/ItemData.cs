@@ -39,30 +39,19 @@ public class ItemData
 
 	/// <summary>
 	/// Looks the item up among the items of the item server's stores (content
-	/// RS_CONTENT/ItemsInStore&lt;id&gt;.xml) and calls back with it once they are read (null: no store has it).
+	/// RS_CONTENT/ItemsInStore&lt;id&gt;.xml) and calls back with it (null: no store has it).
 	/// </summary>
 	public static void Load(int inItemID, ItemDataEventHandler inCallback, object inUserData)
 	{
-		string[] stores = Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "RS_CONTENT"), "ItemsInStore*.xml");
-		int left = stores.Length;
 		ItemData found = null;
-		foreach (string store in stores)
+		foreach (string store in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "RS_CONTENT"), "ItemsInStore*.xml"))
 		{
-			RsResourceManager.Load("RS_CONTENT/" + Path.GetFileName(store), (string inURL, RsResourceLoadEvent inEvent, float inProgress, object inFile) =>
+			foreach (StoreCategoryData category in WsWebService.ServiceCall.ProcessResultValue<StoreData>(RsResourceManager.ReadContent("RS_CONTENT/" + Path.GetFileName(store))).mCategories)
 			{
-				if (inEvent == RsResourceLoadEvent.COMPLETE)
-				{
-					foreach (StoreCategoryData category in WsWebService.ServiceCall.ProcessResultValue<StoreData>((string)inFile).mCategories)
-					{
-						found = found ?? Array.Find(category.mItems, item => item.ItemID == inItemID);
-					}
-				}
-				if (--left == 0)
-				{
-					inCallback(inItemID, found, inUserData);
-				}
-			});
+				found = found ?? Array.Find(category.mItems, item => item.ItemID == inItemID);
+			}
 		}
+		inCallback(inItemID, found, inUserData);
 	}
 
 	public bool IsSubPart()
