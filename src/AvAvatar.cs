@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -53,13 +52,23 @@ public static class AvAvatar
 			pToolbar.SetActive(inActive);
 	}
 
+	/// <summary>
+	/// Shows or hides the name over the avatar (its TextMesh, where the avatar has one).
+	/// </summary>
 	public static void SetDisplayNameVisible(bool inVisible)
 	{
-		throw new NotImplementedException();
+		if (pObject == null)
+			return;
+		foreach (TextMesh displayName in pObject.GetComponentsInChildren<TextMesh>(true))
+			displayName.gameObject.SetActive(inVisible);
 	}
 
+	/// <summary>
+	/// Puts the avatar (where the scene has one) at the object, e.g. a game's start marker.
+	/// </summary>
 	public static void TeleportToObject(GameObject inObject)
 	{
-		throw new NotImplementedException();
+		if (pObject != null)
+			SetPosition(inObject.transform);
 	}
 }

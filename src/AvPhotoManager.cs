@@ -19,21 +19,25 @@ public class AvPhotoManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes the user's photo (into inTexture when given) and hands it to the callback.
+	/// Gets the user's avatar (cached as "<UserID>_AvatarData"), takes the user's photo (into
+	/// inTexture when given) and hands it to the callback.
 	/// </summary>
 	public void TakePhoto(string inUserID, Texture inTexture, AvPhotoCallback inCallback, object inUserData)
 	{
-		Texture photo = inTexture;
-		if (photo == null)
+		WsWebService.GetAvatarByUserID(inUserID, delegate(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inAvatarUserData)
 		{
-			photo = new Texture2D(64, 64);
-			mPhotos.Add(photo);
-		}
-		photo.name = "Photo_" + inUserID;
-		if (inCallback != null)
-		{
-			inCallback(photo, inUserData);
-		}
+			Texture photo = inTexture;
+			if (photo == null)
+			{
+				photo = new Texture2D(64, 64);
+				mPhotos.Add(photo);
+			}
+			photo.name = "Photo_" + inUserID;
+			if (inCallback != null)
+			{
+				inCallback(photo, inUserData);
+			}
+		}, null);
 	}
 
 	public void TakePhotoUI(string inUserID, AvPhotoCallback inCallback, UiItem inItem)

@@ -626,6 +626,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
             Destroy(mMonster.gameObject);
             mMonster = null;
         }
+        Destroy(mDynamicLoadedMonster);
         mDynamicLoadedMonster = null;
         mNumMonsters = 0;
         mNumMonstersPerLevel = 0;

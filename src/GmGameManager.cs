@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -33,7 +32,6 @@ public class GmGameManager : MonoBehaviour
 
 	public virtual void OnLevelReady()
 	{
-		throw new NotImplementedException();
 	}
 
 	/// <summary>
@@ -46,12 +44,10 @@ public class GmGameManager : MonoBehaviour
 
 	public virtual void OnHealthUpdate(int health)
 	{
-		throw new NotImplementedException();
 	}
 
 	public virtual void OnTimeUp()
 	{
-		throw new NotImplementedException();
 	}
 
 	public virtual void PauseGame(bool t)
@@ -61,6 +57,5 @@ public class GmGameManager : MonoBehaviour
 
 	public virtual void OnExit()
 	{
-		throw new NotImplementedException();
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +7,6 @@ public class GrScrollUV : MonoBehaviour
 {
 	public Material pMaterial
 	{
-		get { throw new NotImplementedException(); }
+		get { return GetComponent<Renderer>().material; }
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +7,5 @@ public class LtAnimBase : MonoBehaviour
 {
 	public virtual void UpdateValue(float f)
 	{
-		throw new NotImplementedException();
 	}
 }

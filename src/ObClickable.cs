@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -14,6 +13,6 @@ public class ObClickable : MonoBehaviour
 
 	public virtual bool IsActive()
 	{
-		throw new NotImplementedException();
+		return _Active && (!_UseGlobalActive || pGlobalActive);
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,11 +29,11 @@ public class Orientation : MonoBehaviour
 
 	public void SetPortrait()
 	{
-		throw new NotImplementedException("Orientation.SetPortrait: more-games screen (later job)");
+		Screen.orientation = ScreenOrientation.Portrait;
 	}
 
 	public void SetLandscape()
 	{
-		throw new NotImplementedException("Orientation.SetLandscape: more-games screen (later job)");
+		Screen.orientation = ScreenOrientation.LandscapeLeft;
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using UnityEngine;
 
 public enum RsResourceLoadEvent
@@ -86,13 +87,23 @@ public static class RsResourceManager
 
 	/// <summary>
 	/// A bundle URL (".unity3d") gives the AssetBundle, an image (".png", ".jpg") the Texture (art is
-	/// blank), any other local URL the text of the data file; ERROR when it does not exist.
+	/// blank), any other local URL the text of the data file; ERROR when it does not exist. A web
+	/// URL is fetched (UtWWWAsync): an image gives the Texture, anything else the text; ERROR when it
+	/// can't be had.
 	/// </summary>
 	public static void Load(string inURL, RsResourceEventHandler inCallback)
 	{
 		if (IsWebURL(inURL))
 		{
-			throw new NotImplementedException("RsResourceManager.Load of a web URL (later job): " + inURL);
+			GetLoader();
+			UtWWWAsync.Load(inURL, delegate(byte[] inData)
+			{
+				object fetched = null;
+				if (inData != null)
+					fetched = IsImageURL(inURL) ? (object)new Texture2D(0, 0) { name = inURL } : Encoding.UTF8.GetString(inData);
+				Post(inCallback, inURL, (fetched != null) ? RsResourceLoadEvent.COMPLETE : RsResourceLoadEvent.ERROR, fetched);
+			});
+			return;
 		}
 
 		if (inURL.EndsWith(BUNDLE_EXT, StringComparison.OrdinalIgnoreCase))
@@ -298,6 +309,7 @@ public static class RsResourceManager
 
 		private void Update()
 		{
+			UtWWWAsync.Update();
 			List<Request> due = mRequests.FindAll(r => r.mFrame < Time.frameCount);
 			if (due.Count == 0)
 			{

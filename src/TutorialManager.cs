@@ -18,7 +18,7 @@ public static class TutorialManager
 		{
 			return false;
 		}
-		throw new NotImplementedException("TutorialManager.StartTutorial: running a tutorial (later job)");
+		throw new NotImplementedException("TutorialManager.StartTutorial: no tutorial text ships and nothing sets UiDashboard._TutorialTextAsset, so there are no steps to run");
 	}
 
 	/// <summary>

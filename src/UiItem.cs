@@ -38,6 +38,8 @@ public class UiItem
 	private Vector2			mMoveFrom, mMoveTo, mScaleFrom, mScaleTo;
 	private float			mMoveTime, mMoveTimer = -1, mScaleTime, mScaleTimer = -1;
 	private Color			mColor				= Color.white;
+	// The item's offset from the pointer while it follows it (AttachToCursor); null when it does not.
+	private Vector2?		mCursorOffset;
 
 	// Input bookkeeping of the interface that draws this item.
 	internal bool			mPressed;
@@ -437,12 +439,12 @@ public class UiItem
 
 	public void AttachToCursor(float offsetX, float offsetY)
 	{
-		throw new NotImplementedException();
+		mCursorOffset = new Vector2(offsetX, offsetY);
 	}
 
 	public void DetachFromCursor()
 	{
-		throw new NotImplementedException();
+		mCursorOffset = null;
 	}
 
 	#endregion
@@ -454,6 +456,8 @@ public class UiItem
 	/// </summary>
 	public virtual void UpdateItem()
 	{
+		if(mCursorOffset.HasValue)
+			mPosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) + mCursorOffset.Value;
 		if(Tween(ref mMoveTimer, mMoveTime, mMoveFrom, mMoveTo, ref mPosition))
 			pInterface.EndMoveTo(this);
 		if(Tween(ref mScaleTimer, mScaleTime, mScaleFrom, mScaleTo, ref mScale))

@@ -451,7 +451,7 @@ public class UiParents : UiInterface
 			{
 				string empty = "Coins";
 				empty = UiLogIn.pCurrentChildData._Info.UserID + empty;
-				PlayerPrefs.SetInt(empty, 0);
+				PairDataPlayerPrefs.SetInt(empty, 0);
 			}
 			ShowLoadingGears(visible: false);
 			break;

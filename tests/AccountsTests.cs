@@ -262,6 +262,13 @@ public class AccountsTests
 		Assert.Contains("TxtCoins \"443\"", t.Screen("UiParents"));
 		Assert.Contains("SetGameCurrency +443 = 443", t.Run("click BtnSettings", "click BtnSyncCredits", "wait 1", "click UiCycleOptions/BtnClose"));
 		Assert.Contains("TxtCoins \"0\"\n  RepeatButton BtnSync \"Send coins to the account\" (disabled)", t.Screen("UiParents"));
+
+		// So are those sent by the parent area's own Sync.
+		t.Type("PairDataPlayerPrefs").GetMethod("SetInt").Invoke(null, new object[] { TestHost.Id(s, "Bob") + "Coins", 20 });
+		t.Run("click BtnBack", "wait 1", "hold BtnParent 3.5");
+		Assert.Contains("SetGameCurrency +20 = 463", t.Run("click BtnSync", "wait 1"));
+		t.Run("click BtnBack", "wait 1", "hold BtnParent 3.5");
+		Assert.Contains("TxtCoins \"0\"", t.Screen("UiParents"));
 	}
 
 	[Fact]

@@ -1,3 +1,8 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 public class ExtrasTests
@@ -108,6 +113,40 @@ public class ExtrasTests
 		Assert.Contains("No news right now.", t.Screen("UiNotificationNews"));
 		t.Run("click UiNotificationNews/BtnClose");
 		Assert.DoesNotContain("(disabled)", t.Screen("UiTitle"));
+	}
+
+	[Fact]
+	public void NewsImagesFromTheWebAreFetchedAndAMissingOneIsReported()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		string site = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+		free.Stop();
+		HttpListener http = new HttpListener();
+		http.Prefixes.Add(site);
+		http.Start();
+		Task.Run(() =>
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				HttpListenerContext c = http.GetContext();
+				c.Response.StatusCode = c.Request.Url.AbsolutePath == "/News.png" ? 200 : 404;
+				c.Response.Close();
+			}
+		});
+		TestHost t = new TestHost();
+		t.Server.State.MarketingMessages[0]["ImageUrl"] = site + "News.png";
+		t.Server.State.MarketingMessages[1]["ImageUrl"] = site + "Missing.png";
+		string log = t.Run("click BtnNews", "wait 0.5");
+		dynamic go = t.Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { "UiNotificationNews" });
+		object news = go.GetComponent(t.Type("UiNotificationNews"));
+		dynamic rows = news.GetType().GetField("mNewsItems", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(news);
+		// The fetches run on their own; each comes back in a frame after it is done.
+		for (int i = 0; i < 100 && !(log.Contains("Failed to load Marketing Message Image") && rows[0].FindChildItem("IconMessage").GetTexture() != null); i++, Thread.Sleep(20))
+			log += t.Run("wait 0.1");
+		http.Stop();
+		Assert.Equal(2, log.Split("Failed to load Marketing Message Image").Length);
+		Assert.Equal(site + "News.png", (string)rows[0].FindChildItem("IconMessage").GetTexture().name);
 	}
 
 	[Fact]

@@ -110,6 +110,18 @@ public class RaceTests
 		Assert.Contains("BtnPlay", t.Screen("UiHBSocial"));
 	}
 
+	[Fact]
+	public void AGameQuitAfterTheNextMonsterLoadedLeavesNoneInTheNext()
+	{
+		TestHost t = ToRace();
+		// The next monster is loaded (shown) some seconds before the game places it.
+		t.Run("wait 9");
+		Assert.Contains("PfMonsterGalaxy(Clone)(Clone)/TargetL1/", t.Run("show"));
+		t.Run("click BtnScPause", "click QuitBtn", "wait 1", "click BtnPlay", "wait 1",
+			"click PacketName0", "wait 1", "click LevelName0", "click DiffMenu/PacketTemplate#1", "wait 1");
+		Assert.DoesNotContain("/TargetL1/", t.Run("show"));
+	}
+
 	// Rides on without input (a defeated big boss's UiUnlocked is closed with OK) until `ui` shows.
 	public static string RideUntil(TestHost t, string ui)
 	{

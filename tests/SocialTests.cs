@@ -139,6 +139,26 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void OtherPlayersNamesShowInFriendRequestsAndStatusReplies()
+	{
+		TestHost t = new TestHost();
+		dynamic s = Players(t, "Cy", "Di");
+		string cy = Token(s, "Cy"), di = Token(s, "Di");
+		s.SetAvatarData(cy, "<AvatarData />");
+		s.AddBuddy(cy, Id(s, "Bob"));
+		s.PostNewMessageToList(di, "3", "1", "2", "");
+		s.PostNewMessageToList(cy, "2", "1", "2", "rtm=" + s.State.Social.Posts[0].MessageID);
+		ToHub(t);
+		t.Type("UiDashboard").GetMethod("ShowDashboard", System.Type.EmptyTypes).Invoke(null, null);
+		t.Run("wait 3");
+		Assert.Contains("RequestsBtn \"Cy\"", t.Screen("FriendsRequests"));
+		t.Run("click btnExit", "wait 1", "click BtnSocial", "wait 2");
+		t.Type("UiProfile").GetMethod("ShowProfile", new[] { typeof(string) }).Invoke(null, new object[] { Id(s, "Di") });
+		t.Run("wait 2");
+		Assert.Contains("TxtMessageName \"Cy\"", t.Screen("UiProfileStatus"));
+	}
+
+	[Fact]
 	public void QuickLaunchListsGamesAndLaunchesOne()
 	{
 		TestHost t = new TestHost();
@@ -154,6 +174,10 @@ public class SocialTests
 		Assert.Null(t.Screen("PfUiQuickLaunch(Clone)"));
 		open();
 		Assert.Contains("OpenURL market://", t.Run("click PfUiQuickLaunch(Clone)/Math Quiz", "wait 1"));
+		// The game of this scene: the avatar goes to its start marker.
+		open();
+		Assert.DoesNotContain("loading level", t.Run("click PfUiQuickLaunch(Clone)/Space Cycle", "wait 1"));
+		Assert.Equal("(0.0, 0.0, 0.0)", ((dynamic)t.Get("AvAvatar", "pObject")).transform.position.ToString());
 		open();
 		Assert.Contains("loading level CycleSocial", t.Run("click PfUiQuickLaunch(Clone)/Friends", "wait 2"));
 	}

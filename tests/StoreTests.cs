@@ -100,9 +100,9 @@ public class StoreTests
 		Assert.Contains("BtnBuy \"Buy\" (disabled)", prompt);
 		// The first theme is owned from the start: its weapon is won from a boss, not bought.
 		t.Run("click BtnOK", "click BtnWeapon#6", "wait 1");
-		Assert.Contains("TxtMessage \"Beat a boss to unlock the Plasma gun.\"", t.Screen("PfUiCycleInventoryPromptDB(Clone)"));
+		Assert.Contains("TxtMessage \"Beat a boss to unlock the Star Cannon.\"", t.Screen("PfUiCycleInventoryPromptDB(Clone)"));
 		t.Run("click BtnOK", "click BtnWeapon#7", "wait 1");
-		Assert.Contains("TxtMessage \"Buy the Ice cannon in the store.\"", t.Screen("PfUiCycleInventoryPromptDB(Clone)"));
+		Assert.Contains("TxtMessage \"Buy the Frost Ray in the store.\"", t.Screen("PfUiCycleInventoryPromptDB(Clone)"));
 		t.Run("click BtnOK");
 
 		string log = t.Run("click BtnWeapon#3", "wait 1", "click BtnWeapon#1", "wait 1", "click BtnWeapon#5", "click BtnClose", "wait 1");

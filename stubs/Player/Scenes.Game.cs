@@ -49,6 +49,8 @@ public static partial class Scenes
 			Button("BtnAchievementsCheats", "Cheats"),
 			Text("TxtNotifications", "0", false),
 			Button("BtnBack", "Back"));
+		// Where the quick launch puts the avatar (the games' start marker).
+		new GameObject("PfStartMarker");
 
 		// The lesson cube menu: rows are copies of PacketTemplate (label txtPacketMenuItem, the medal
 		// of a packet whose boss achievement is done, buy button of a locked packet).

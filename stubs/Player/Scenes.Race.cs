@@ -317,10 +317,10 @@ public static partial class Scenes
 		c._ActiveWeaponIDPairKey = "ActiveWeaponID";
 		c._WeaponShotIDPairKey = "WeaponShotID";
 		c._WeaponsData = new CycleShooting[] {
-			Weapon(WEAPON_TYPE.NORMAL_SHOOTING, 1001, true, Shot<CycleProjectile>("PfShot", speed * 3, 4, 1.5f), 5, "Laser"),
-			Weapon(WEAPON_TYPE.NORMAL_SHOOTING, 1002, false, Shot<CycleProjectile>("PfShotPlasma", speed * 3, 4, 2.5f), 6, "Plasma gun"),
-			Weapon(WEAPON_TYPE.NORMAL_SHOOTING, 1003, false, Shot<CycleProjectile>("PfShotIce", speed * 3, 4, 2.5f), 7, "Ice cannon"),
-			Weapon(WEAPON_TYPE.NORMAL_SHOOTING, 1004, false, Shot<CycleProjectile>("PfShotFire", speed * 3, 4, 3f), 8, "Fire cannon"),
+			Weapon(WEAPON_TYPE.NORMAL_SHOOTING, 1001, true, Shot<CycleProjectile>("PfShot", speed * 3, 4, 1.5f), 5, "Blaster"),
+			Weapon(WEAPON_TYPE.NORMAL_SHOOTING, 1002, false, Shot<CycleProjectile>("PfShotPlasma", speed * 3, 4, 2.5f), 6, "Star Cannon"),
+			Weapon(WEAPON_TYPE.NORMAL_SHOOTING, 1003, false, Shot<CycleProjectile>("PfShotIce", speed * 3, 4, 2.5f), 7, "Frost Ray"),
+			Weapon(WEAPON_TYPE.NORMAL_SHOOTING, 1004, false, Shot<CycleProjectile>("PfShotFire", speed * 3, 4, 3f), 8, "Magma Gun"),
 			Weapon(WEAPON_TYPE.BLAST, 2001, true, Blast(), 0.5f, "Blast") };
 		c._WeaponModeUnlockData = new CycleWeaponModeUnlockData[] {
 			new CycleWeaponModeUnlockData { _NumProjectiles = 1, _ProjectileSpeed = speed * 3, _ShotName = "Single shot" },
@@ -377,6 +377,7 @@ public static partial class Scenes
 		t._SplinePoints = new Vector3[] { Vector3.zero, new Vector3(0, 0, length) };
 		Child(go, "BlasterMarker", new Vector3(0, -TubeRadius + 1, 2));
 		go.AddComponent<MeshRenderer>();
+		go.AddComponent<GrScrollUV>();
 		return go;
 	}
 

@@ -166,10 +166,14 @@ namespace UnityEngine
 
 	}
 
+	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
+
 	public static class Screen
 	{
-		public static int width { get { return 1024; } }
-		public static int height { get { return 768; } }
+		// Turned to portrait, the screen's width and height swap.
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+		public static int width { get { return orientation == ScreenOrientation.Portrait ? 768 : 1024; } }
+		public static int height { get { return orientation == ScreenOrientation.Portrait ? 1024 : 768; } }
 		// The stand-in device: a 1024x768 tablet at 160 dots per inch (an 8-inch screen).
 		public static float dpi { get { return 160f; } }
 		public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
