@@ -16,9 +16,8 @@ public static class UtWWWAsync
 
 	public static void Load(string inURL, Action<byte[]> inCallback)
 	{
-		string url = inURL.StartsWith("www.", StringComparison.OrdinalIgnoreCase) ? "http://" + inURL : inURL;
 		CancellationToken cancel = mCancel.Token;
-		mLoads.Add(Task.Run(() => mClient.GetByteArrayAsync(url, cancel)), inCallback);
+		mLoads.Add(Task.Run(() => mClient.GetByteArrayAsync(inURL, cancel)), inCallback);
 	}
 
 	public static void Update()
