@@ -281,7 +281,10 @@ public class UiCycleOptions : UiInterface
 		case WsServiceEvent.COMPLETE:
 			mTxtCredits.SetText ("" + 0);
 			if(UserInfo.pInstance != null && UserInfo.pInstance.UserID != null)
+			{
 				PairDataPlayerPrefs.SetInt(UserInfo.pInstance.UserID + "Coins", 0);
+				PairDataPlayerPrefs.Save();
+			}
 			ObjRefManager.pInstance._UiParents.UpdatedCreditsEarned();
 			break;
 		case WsServiceEvent.ERROR:

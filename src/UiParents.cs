@@ -452,6 +452,7 @@ public class UiParents : UiInterface
 				string empty = "Coins";
 				empty = UiLogIn.pCurrentChildData._Info.UserID + empty;
 				PairDataPlayerPrefs.SetInt(empty, 0);
+				PairDataPlayerPrefs.Save();
 			}
 			ShowLoadingGears(visible: false);
 			break;

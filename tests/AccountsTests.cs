@@ -256,17 +256,28 @@ public class AccountsTests
 			if (u.UserName == "Bob")
 				Assert.Contains("<Id>", (string)u.Avatar);
 
-		// Coins sent from the parent area's options are gone from the parent area too.
+		// Coins sent from the parent area's options are gone from the parent area too, and from
+		// the saved pair data that the next session reads.
+		System.Func<string> savedCoins = () =>
+		{
+			foreach (dynamic u in s.State.Accounts.Users)
+				if (u.UserName == "Bob")
+					return u.Pairs["491"][TestHost.Id(s, "Bob") + "Coins"];
+			return null;
+		};
 		t.Type("PairDataPlayerPrefs").GetMethod("SetInt").Invoke(null, new object[] { TestHost.Id(s, "Bob") + "Coins", 443 });
 		t.Run("click BtnBack", "wait 1", "hold BtnParent 3.5");
 		Assert.Contains("TxtCoins \"443\"", t.Screen("UiParents"));
 		Assert.Contains("SetGameCurrency +443 = 443", t.Run("click BtnSettings", "click BtnSyncCredits", "wait 1", "click UiCycleOptions/BtnClose"));
 		Assert.Contains("TxtCoins \"0\"\n  RepeatButton BtnSync \"Send coins to the account\" (disabled)", t.Screen("UiParents"));
+		Assert.Equal("0", savedCoins());
 
 		// So are those sent by the parent area's own Sync.
 		t.Type("PairDataPlayerPrefs").GetMethod("SetInt").Invoke(null, new object[] { TestHost.Id(s, "Bob") + "Coins", 20 });
+		t.Type("PairDataPlayerPrefs").GetMethod("Save").Invoke(null, new object[] { null });
 		t.Run("click BtnBack", "wait 1", "hold BtnParent 3.5");
 		Assert.Contains("SetGameCurrency +20 = 463", t.Run("click BtnSync", "wait 1"));
+		Assert.Equal("0", savedCoins());
 		t.Run("click BtnBack", "wait 1", "hold BtnParent 3.5");
 		Assert.Contains("TxtCoins \"0\"", t.Screen("UiParents"));
 	}

@@ -122,14 +122,14 @@ public class SocialTests
 		s.AddBuddy(bob, Id(s, "Di"));
 		s.ApproveBuddy(di, Id(s, "Bob"));
 		s.AddBuddy(Token(s, "Cy"), Id(s, "Bob"));
-		s.PostNewMessageToList(di, "Racing today", "0", "2", "");
+		s.PostNewMessageToList(di, "3", "2", "2", "");
 		s.PostNewMessageToList(di, "Hi Bob", "0", "1", Id(s, "Bob"));
 		ToHub(t);
 		t.Type("UiDashboard").GetMethod("ShowDashboard", System.Type.EmptyTypes).Invoke(null, null);
 		t.Run("wait 3");
 		Assert.Contains("txtName \"Captain StarRider\"", t.Screen("PfUiDashboard"));
 		Assert.Contains("\"Welcome\"", t.Screen("Features"));
-		Assert.Contains("\"Racing today\"", t.Screen("FriendsStatus"));
+		Assert.Contains("\"Math is fun!\"", t.Screen("FriendsStatus"));
 		Assert.Contains("\"Hi Bob\"", t.Screen("FriendsMessages"));
 		Assert.Contains("\"Di\"", t.Screen("FriendsOnline"));
 		Assert.Contains("TxtRequestCount \"1\"", t.Screen("MyFriends"));

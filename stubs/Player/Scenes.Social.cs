@@ -139,6 +139,7 @@ public static partial class Scenes
 		Child<UiDashboardMyFriendsRequestsMenu>(friends.gameObject, "FriendsRequests");
 		UiDashboardQuickLaunch launch = Child<UiDashboardQuickLaunch>(go, "QuickLaunch", Item("QuickLaunchTemplate", false, true, Item("GameIcon"), Text("TxtGameName", "")));
 		launch.gameObject.AddComponent<UiDashboardQuickLaunchMenu>();
+		ProfileStatus(go);
 		return go;
 	}
 
