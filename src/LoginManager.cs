@@ -491,10 +491,9 @@ public class LoginManager : MonoBehaviour
 			{
 				case WsServiceEvent.COMPLETE:
 				{
+					mParentInfo = (ParentLoginInfo)inObject;
 					if (mMessageObject != null)
 					{
-                        mParentInfo = (ParentLoginInfo)inObject;
-
 						if (mMessageObject != null)
 						{
 							mMessageObject.SendMessage("OnServiceEvent_LoginParent_Complete", data, SendMessageOptions.DontRequireReceiver);
@@ -856,7 +855,7 @@ public class LoginManager : MonoBehaviour
 	
 	private void SetGameCurrencyServiceEventHandler(WsServiceType inType, WsServiceEvent inEvent, float inProgress, object inObject, object inUserData)
 	{
-		if (inEvent != WsServiceEvent.COMPLETE)
+		if (inEvent != WsServiceEvent.COMPLETE && inEvent != WsServiceEvent.ERROR)
 			return;
 
 		if (inType == WsServiceType.SET_GAME_CURRENCY)

@@ -247,7 +247,7 @@ public class PairDataPlayerPrefs : MonoBehaviour {
 		} else if (LoginManager.pInstance._IsPlayAsGuestChecked) {
 			return true;
 		}
-		if (pInstance.pPairData.GetValue("Synced").Equals("___VALUE_NOT_FOUND___")) {
+		if (pInstance.pPairData == null || pInstance.pPairData.GetValue("Synced").Equals("___VALUE_NOT_FOUND___")) {
 			return true;
 		}
 		return false;

@@ -175,8 +175,8 @@ public class UiAddChild : UiInterface
     {
         // Runs only after both a year and a month are chosen; the date menu is rebuilt for that
         // month and the day text follows its selection.
-        if (!mTxtYear.GetText().Equals(mYearMenu._DefaultText._Text)
-            && (!mTxtMonth.GetText().Equals(mMonthMenu._DefaultText._Text)))
+        if (!mTxtYear.GetText().Equals(mYearMenu._DefaultText.GetLocalizedString())
+            && (!mTxtMonth.GetText().Equals(mMonthMenu._DefaultText.GetLocalizedString())))
         {
             int year = int.Parse(mYearMenu.GetSelectedItem().GetText());
             int month = mMonthMenu.GetCurrentMonth();
@@ -287,6 +287,7 @@ public class UiAddChild : UiInterface
                 Debug.LogWarning(" day : " + day + " month: " + month + " year: " + year + " childName: " + chlidName + " GEN: " + gender);
                 if (mBtnSync.IsUp())
                 {
+                    mAddedChildName = chlidName;
                     LoginManager.pInstance.ConvertGuest(LoginManager.pInstance.pProductName, chlidName, day, month, year, gender, null, gameObject);
                 }
                 else
@@ -403,6 +404,7 @@ public class UiAddChild : UiInterface
                 }
                 else
                 {
+                    SetDisabled(false);
                     GameUtilities.Alert(UiLogIn.GetStrings()._NoNetworkTitleMsg._Text, UiLogIn.GetStrings()._NoNetworkMsg._Text);
                 }
             }

@@ -338,7 +338,7 @@ public class UiParents : UiInterface
 			mBtnPlayerName.SetVisibility(isVisible: true);
 			mBtnGuestName.SetVisibility(isVisible: false);
 			mBtnAddPlayer.SetVisibility(isVisible: true);
-			if (LoginManager.pInstance._IsUnauthorizedUser || LoginManager.pInstance.pParentInfo.ChildList.Length >= LoginManager.pInstance._MaxNumChild)
+			if (LoginManager.pInstance._IsUnauthorizedUser || (LoginManager.pInstance.pParentInfo.ChildList != null && LoginManager.pInstance.pParentInfo.ChildList.Length >= LoginManager.pInstance._MaxNumChild))
 			{
 				mBtnAddPlayer.SetDisabled(isDisabled: true);
 			}

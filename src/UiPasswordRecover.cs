@@ -29,6 +29,7 @@ public class UiPasswordRecover : UiInterface
 
         if (itemName == "BtnSubmit")
         {
+            mResult = MembershipUserStatus.NoSelection;
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 if (UtUtilities.IsValidEmail(mTxtEmail.GetText()))
@@ -66,8 +67,8 @@ public class UiPasswordRecover : UiInterface
         switch (inType)
         {
             case WsServiceType.RECOVER_PASSWORD:
-            // An error event or a null result is ignored, so the screen stays disabled while it
-            // waits for an answer.
+            // An error event or a null result shows the failure dialog, whose close re-enables the
+            // screen.
             if (inEvent == WsServiceEvent.COMPLETE && inObject != null)
             {
                 mResult = (MembershipUserStatus)inObject;
@@ -81,6 +82,10 @@ public class UiPasswordRecover : UiInterface
                     UiLogIn.ShowDB(UiLogIn.GetStrings()._PasswodRecoverFailed.GetLocalizedString(), this.gameObject);
                 }
 
+            }
+            else
+            {
+                UiLogIn.ShowDB(UiLogIn.GetStrings()._PasswodRecoverFailed.GetLocalizedString(), this.gameObject);
             }
             break;
 

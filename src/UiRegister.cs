@@ -610,7 +610,7 @@ public class UiRegister : UiInterface
             }
             else
             {
-                // Statuses not listed leave the screen disabled with no dialog.
+                // Statuses not listed show the general error, whose close re-enables the screen.
                 switch ((MembershipUserStatus)LoginManager.pInstance.pParentInfo.LoginStatus)
                 {
                     case MembershipUserStatus.InvalidUserName:
@@ -645,6 +645,12 @@ public class UiRegister : UiInterface
                             ResetLoginInfo();
                             LoginManager.pInstance.DeleteUserCredentials(false);
                             LoginManager.pInstance.ShowOkMessageDialog(LoginManager.pInstance._Strings._AccountDeletedMsg.GetLocalizedString(), "OnLoginAccountDeleted", gameObject);
+                        }
+                        break;
+                    default:
+                        {
+                            ResetLoginInfo();
+                            LoginManager.pInstance.ShowOkMessageDialog(LoginManager.pInstance._Strings._Error.GetLocalizedString(), "OnDBClose", gameObject);
                         }
                         break;
                 }
@@ -735,8 +741,8 @@ public class UiRegister : UiInterface
     public void OnServiceEvent_AuthenticateUser_Error(object inObject)
     {
         Debug.LogError("Login Failed !!!");
-        // After an authentication error the screen stays non-interactive.
-        SetInteractive(false);
+        // After an authentication error the screen takes input again, so the user can retry.
+        SetDisabled(false);
     }
 
     public void OnServiceEvent_LoginChild_Complete(object inObject)

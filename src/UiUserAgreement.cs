@@ -57,7 +57,8 @@ public class UiUserAgreement : UiInterface {
                 // Destroy takes effect at the end of the frame, so the actions still run. Clearing
                 // them stops a second invoke.
                 Destroy(gameObject);
-                mActions.Invoke();
+                if (mActions != null)
+                    mActions.Invoke();
                 mActions = null;
             }
             else

@@ -93,7 +93,7 @@ public class UiUsernameMain : UiInterface
 	public void DisplayNamesBundleReady(string inURL, RsResourceLoadEvent inEvent, float inProgress, object inFile)
 	{
 		// The name list arrives both from this resource and from the web service; each arrival
-		// fills the menus again.
+		// fills the menus anew.
 		if(inEvent == RsResourceLoadEvent.COMPLETE && inURL == _DisplayNamesResName)
         {
 			string xmlStr = ((string)inFile);
@@ -171,6 +171,9 @@ public class UiUsernameMain : UiInterface
 	/// </summary>
 	public void PopulateDisplayNames(DisplayNameList NamesList)
 	{
+		mUiFirstnameMenu.ClearUserData();
+		mUiSecondnameMenu.ClearUserData();
+		mUiThirdnameMenu.ClearUserData();
 		AddBlankEntries(2);
 
 		DisplayName dn = new DisplayName();

@@ -145,7 +145,7 @@ public class UiUsernameMenuBase : UiScrollMenu
 		if(i == mParentInterface._ItemInfo.Length)
 			return;
 		
-		mParentInterface._ItemInfo[i]._TextRect = new Rect(_ItemRect.yMin,_ItemRect.xMin,
+		mParentInterface._ItemInfo[i]._TextRect = new Rect(_ItemRect.xMin,_ItemRect.yMin,
 		                                                   _ItemRect.width, _ItemRect.height);
 	}
 
@@ -163,6 +163,12 @@ public class UiUsernameMenuBase : UiScrollMenu
                 (mParentInterface as UiUsernameMain).SetSelection();
             }
 		}
+	}
+
+	public void ClearUserData()
+	{
+		mNames.Clear();
+		ClearItems();
 	}
 
 	public virtual void AddUserData(DisplayName userdata)

@@ -63,7 +63,7 @@ public class UserAgreement {
         mUserData = inUserData;
         WsWebService.LoginParent (username,
                                     password,
-                                    null,
+                                    childUserID,
                                     locale, 
                                     ServiceLoginEventHandler, null, null);
     }
@@ -93,12 +93,12 @@ public class UserAgreement {
                     } else {
                         // The caller's callback only runs once no terms are pending, so after
                         // acceptance it fires on the second login.
-                        mCallback(inType, inEvent, inProgress, inObject, inUserData);
+                        mCallback(inType, inEvent, inProgress, inObject, mUserData);
                     }
                 }
             } else if (inEvent == WsServiceEvent.ERROR) { // destroy cursor anim if failed at any point. 
                 UiCursorManager.SetDefaultCursor("Arrow", false);
-                mCallback(inType, inEvent, inProgress, inObject, inUserData);
+                mCallback(inType, inEvent, inProgress, inObject, mUserData);
             }
         }
     }

@@ -10,13 +10,20 @@ public class AccountsTests
 		t.Type("UnityEngine.PlayerPrefs").GetMethod("SetInt").Invoke(null, new object[] { key, value });
 	}
 
-	// Enables a component of the title scene, as a scene of the game would.
-	static void Enable(TestHost t, string objectName)
+	// A scene object's component of the given type.
+	static dynamic Component(TestHost t, string objectName, string typeName)
 	{
 		dynamic go = t.Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { objectName });
-		dynamic ui = go.GetComponent(t.Type(objectName));
+		return go.GetComponent(t.Type(typeName));
+	}
+
+	// Enables a component of the title scene, as a scene of the game would.
+	static dynamic Enable(TestHost t, string objectName)
+	{
+		dynamic ui = Component(t, objectName, objectName);
 		ui.enabled = true;
 		t.Run("wait 0.2");
+		return ui;
 	}
 
 	// A test's own setup on the server stand-in: a parent (activated or not) with one player, "Bob".
@@ -96,6 +103,14 @@ public class AccountsTests
 		t.Run("click BtnBack");
 		Assert.Null(t.Screen("UiParents"));
 		Assert.Contains("BtnPlay", t.Screen("UiTitle"));
+
+		// A parent whose login brought no child list.
+		t.Run("click BtnPlay");
+		t.LogIn();
+		t.Run("click UiChildLogIn/BtnClose", "click UiRegister/BtnClose");
+		((dynamic)t.Get("LoginManager", "pInstance")).pParentInfo.ChildList = null;
+		t.Run("hold BtnParent 3.2");
+		Assert.Contains("BtnAddPlayer \"Add Player\"\n", t.Screen("UiParents") + "\n");
 	}
 
 	[Fact]
@@ -113,6 +128,16 @@ public class AccountsTests
 		Assert.Equal(2, s.State.Accounts.Outbox.Count);
 		t.Run("click OKBtn");
 		Assert.Null(t.Screen("UiPasswordRecover"));
+
+		// The service's error answer to a request (the screen disabled meanwhile) says so, and its close lets the user retry.
+		t = new TestHost();
+		dynamic recover = Enable(t, "UiPasswordRecover");
+		recover.SetDisabled(true);
+		recover.ServiceEventHandler((dynamic)Enum.Parse(t.Type("WsServiceType"), "RECOVER_PASSWORD"), (dynamic)Enum.Parse(t.Type("WsServiceEvent"), "ERROR"), 1f, null, null);
+		t.Run("wait 0.2");
+		Assert.Contains("is not registered", Dialog(t));
+		t.Run("click OKBtn");
+		Assert.Contains("BtnSubmit \"Submit\"\n", t.Screen("UiPasswordRecover") + "\n");
 	}
 
 	[Fact]
@@ -142,6 +167,17 @@ public class AccountsTests
 			else
 				Assert.Contains("LoginParent status = Success", log);
 		}
+
+		// The duplicate e-mail's check fails (the server unreachable): the form takes input again.
+		t = new TestHost();
+		Parent(t, false);
+		t.Run("click BtnPlay", "type TxtEditParentName ann@example.com", "type TxtEditPassword secret1",
+			"type TxtEditPlayerFirstName Ann", "click BtnTermsAndCondition", "net off");
+		dynamic register = ((dynamic)t.Get("ObjRefManager", "pInstance"))._UiRegister;
+		register.SetDisabled(true);
+		((dynamic)t.Get("LoginManager", "pInstance")).AuthenticateUser("ann@example.com", "secret1", null, register.gameObject);
+		t.Run("wait 0.5", "net on");
+		Assert.Contains("BtnRegister \"Register\"\n", t.Screen("UiRegister") + "\n");
 	}
 
 	[Fact]
@@ -199,6 +235,19 @@ public class AccountsTests
 		t.Run("click BtnPolicyAgree", "click BtnOk", "wait 1");
 		Assert.Null(t.Screen("PfUiUserAgreement(Clone)"));
 		Assert.Contains("ChildItem_Bob", t.Screen("UiChildLogIn"));
+
+		// Without the agreement screen (LoginManager's default) the pending terms are an error that the user can close.
+		t = new TestHost();
+		s = Parent(t, true);
+		s.State.Accounts.TermsVersion = 1;
+		s.Save();
+		((dynamic)t.Get("LoginManager", "pInstance"))._EnableGDPR = false;
+		t.Run("click BtnPlay");
+		t.LogIn();
+		Assert.Contains("An error has occured", Dialog(t));
+		t.Run("click OKBtn");
+		Assert.Contains("BtnLogin \"Log In\"\n", t.Screen("UiRegister") + "\n");
+		Assert.False((bool)((dynamic)t.Get("LoginManager", "pInstance")).pIsParentLoggedIn);
 	}
 
 	[Fact]
@@ -252,6 +301,10 @@ public class AccountsTests
 		Assert.Contains("loading level SpaceCycle", log);
 		Assert.Equal("Captain StarRider", t.Get("UserInfo", "pDisplayName"));
 		Assert.True((bool)t.Get("PairDataPlayerPrefs", "pIsReady"));
+		// While the pair data loads again (as a child login starts it) a read gives the device's value.
+		((dynamic)t.Get("PairDataPlayerPrefs", "pInstance")).Init();
+		Assert.Equal(7, t.Type("PairDataPlayerPrefs").GetMethod("GetInt").Invoke(null, new object[] { "Laps", 7 }));
+		t.Run("wait 1");
 		foreach (dynamic u in s.State.Accounts.Users)
 			if (u.UserName == "Bob")
 				Assert.Contains("<Id>", (string)u.Avatar);
@@ -293,6 +346,10 @@ public class AccountsTests
 		Assert.DoesNotContain("CloseBtn", screen);
 		t.Run("click BtnFirstName", "hold FirstScrollDownBtn 6", "click data3");
 		Assert.Contains("TxtFirstName \"Captain\"", t.Screen("PfUiUsername(Clone)"));
+		// Shown again, the screen lists each name once (the list's last row is its last blank).
+		Component(t, "PfUiUsername(Clone)", "UiUsernameMain").SetVisibility(true);
+		t.Run("wait 1", "hold FirstScrollUpBtn 20");
+		Assert.Contains("data9\n", t.Screen("PfUiUsername(Clone)") + "\n");
 		t.Run("click RandomizeBtn");
 		string name = t.Run("show").Split("TxtUsername \"")[1].Split('"')[0];
 		Assert.Contains("loading level SpaceCycle", t.Run("click CheckBtn", "wait 1"));
