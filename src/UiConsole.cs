@@ -855,6 +855,8 @@ public class UiConsole : MonoBehaviour
             {
                 if (mKeyCode == KeyCode.Return)
                 {
+                    // Taken before the command runs, so a command that throws is not run again next frame.
+                    mKeyCode = KeyCode.None;
                     if (mUnlocked)
                     {
                         AddCommandHistory(mCommand);

@@ -57,6 +57,9 @@ public class ConsoleTests
 		Assert.Contains("DebugMask is 4294967289", Enter(t, "DebugMask 6 0"));
 		Assert.Contains("GDPR Set to False", Enter(t, "GDPR 0"));
 		Assert.Contains("!!!ERROR!!! Invalid command.", Enter(t, "Teleport 3"));
+		// A command that throws on its argument (the logged exception) runs once, not each frame after.
+		Assert.Throws<Xunit.Sdk.FailException>(() => Enter(t, "Debug x"));
+		Assert.Single(t.Run("wait 1", "show").Split('\n'), l => l == "  Label \"Debug x\"");
 
 		dynamic rect = t.Get("UiConsole", "_Rect");
 		Assert.Equal(600f, (float)rect.width);
