@@ -166,7 +166,7 @@ public class UiMoreGames : UiInterface
     {
         base.Update();
 
-         // Starts the bundle load once, on the first frame the data is ready.
+         // Starts the bundle load on the first frame the data is ready, and again after a failed load.
          if( KAMoreGamesData.pIsReady && !mBundleInitialized)
         {
             mBundleInitialized = true;
@@ -260,16 +260,21 @@ public class UiMoreGames : UiInterface
                 for (int i = 0; i < appCount; i++)
                 {
                     App app = appList[i];
+                    mMoreGamesInfo[i] = new MoreGameInfo();
                     if (app._AnimIcons != null)
                     {
                         int iconTextureCount = app._AnimIcons._IconNames.Length;
-                        mMoreGamesInfo[i] = new MoreGameInfo();
                         mMoreGamesInfo[i]._IconTex = new Texture[iconTextureCount];
 
                         for (int j = 0; j < iconTextureCount; j++)
                         {
                             mMoreGamesInfo[i]._IconTex[j] = (RsResourceManager.LoadAssetFromBundle(KAMoreGamesData.pMoreGamesData._MoreGamesAssetsPath + "/" + app._AnimIcons._IconNames[j])) as Texture;
                         }
+                    }
+                    else
+                    {
+                        // One empty icon, which Update passes over as it does an icon that did not load.
+                        mMoreGamesInfo[i]._IconTex = new Texture[1];
                     }
                     if (!string.IsNullOrEmpty(app._Banner))
                     {
@@ -338,8 +343,8 @@ public class UiMoreGames : UiInterface
     }
     
     /// <summary>
-    /// This is the callback for RsResourceManager.Load. On ERROR nothing is marked ready, so
-    /// mBundleReady stays false and clicks keep waiting.
+    /// This is the callback for RsResourceManager.Load. On ERROR nothing is marked ready: a click
+    /// that waited is let go with its loading gear, and Update starts the load again.
     /// </summary>
     public void MoreGamesAssetReady(string inURL, RsResourceLoadEvent inEvent, float inProgress, object inFile)
     {
@@ -357,6 +362,12 @@ public class UiMoreGames : UiInterface
         else if (inEvent == RsResourceLoadEvent.ERROR)
         {
             UtDebug.LogError("Failed to load Moregames asset bundle : " + inURL);
+            mBundleInitialized = false;
+            if (mWaitingForBundle)
+            {
+                mWaitingForBundle = false;
+                GameSettings.pInstance.DestroyLoadingGear();
+            }
         }
     }
 }

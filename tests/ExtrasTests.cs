@@ -93,6 +93,24 @@ public class ExtrasTests
 	}
 
 	[Fact]
+	public void MoreGamesTakesAGameWithoutIconsAndLoadsTheBundleAgainAfterAFailure()
+	{
+		TestHost t = new TestHost();
+		// Word Rocket has no animated icons; the bundle can't be had, so the waiting click lets go of its gear.
+		dynamic data = t.Get("KAMoreGamesData", "pMoreGamesData");
+		data._Game._AppsArray[1]._AnimIcons = null;
+		string bundle = data._MoreGamesAssetsPath;
+		data._MoreGamesAssetsPath = "RS_DATA/Missing.unity3d";
+		t.Type("RsResourceManager").GetMethod("LoadLevel").Invoke(null, new object[] { "Title" });
+		Assert.Contains("Loading Gear Destroyed", t.Run("wait 0.1", "click BtnMoreGames", "wait 0.2"));
+		Assert.Null(t.Screen("PfUiLoadingGear(Clone)"));
+
+		data._MoreGamesAssetsPath = bundle;
+		t.Run("wait 0.5", "click BtnMoreGames");
+		Assert.Contains("Word Rocket", t.Screen("PfUiMoreGamesScrollPage(Clone)"));
+	}
+
+	[Fact]
 	public void NewsListsTheMessagesAndShowsADescription()
 	{
 		TestHost t = new TestHost();
