@@ -55,6 +55,9 @@ public class UiQuickLaunch : UiInterface
 		else if (inEvent == RsResourceLoadEvent.ERROR)
 		{
 			UtDebug.LogError("Assest bundle could not be loaded from the given url : " + inURL);
+			UiCursorManager.SetDefaultCursor("Arrow");
+			AvAvatar.pState = AvAvatarState.IDLE;
+			AvAvatar.SetUIActive(true);
 		}
 	}
 	

@@ -165,6 +165,15 @@ public class SocialTests
 		Players(t);
 		ToHub(t);
 		System.Action open = () => { t.Type("UiQuickLaunch").GetMethod("Load").Invoke(null, null); t.Run("wait 1"); };
+		// The panel's bundle can't be had: the avatar and the cursor are given back.
+		dynamic assets = t.Get("UnityEngine.EngineHost", "sAssets");
+		const string panel = "RS_DATA/PfUiQuickLaunch.unity3d/PfUiQuickLaunch";
+		dynamic make = assets[panel];
+		assets.Remove(panel);
+		open();
+		Assert.Equal("IDLE", t.Get("AvAvatar", "pState").ToString());
+		Assert.Equal("Arrow", t.Get("UiCursorManager", "mCursor"));
+		assets[panel] = make;
 		open();
 		// All games, then the new (Math Quiz) and the featured (Space Cycle); no top games come.
 		string all = t.Screen("PfUiQuickLaunch(Clone)");
