@@ -43,6 +43,7 @@ public class ObjRefManager : MonoBehaviour
 		_UiLogIn = null;
 		_UiRegister = null;
 
-		mInstance = null;
+		if (mInstance == this)
+			mInstance = null;
 	}
 }

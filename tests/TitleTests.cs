@@ -11,6 +11,12 @@ public class TitleTests
 		Assert.Contains("BtnParent", title);
 		Assert.Contains("BtnExit", title);
 		Assert.DoesNotContain("(disabled)", title);
+
+		// A second registry removes itself; the first stays the one the screens look up.
+		dynamic extra = System.Activator.CreateInstance(t.Type("UnityEngine.GameObject"), "ObjRefManager");
+		extra.AddComponent(t.Type("ObjRefManager"));
+		t.Run("click BtnPlay");
+		Assert.NotNull(t.Screen("UiRegister"));
 	}
 
 	[Fact]
