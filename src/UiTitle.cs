@@ -667,6 +667,9 @@ public class UiTitle : UiInterface
 	/// </summary>
 	public static void ShowPromptMsgDB(string inMessage, GameObject inCallbackObj)
 	{
+		// A plain notice carries no promo action to its OK.
+		if(mPromptMsg != null && mPromptMsg.message != inMessage)
+			mPromptMsg = null;
 		mGenericDB = Instantiate(RsResourceManager.LoadAssetFromResources("PfUiGenericDB")) as GameObject;
 		mGenericDB.name = "Hyper Blaster";
 		UiGenericDB uiGenericDB = mGenericDB.GetComponent<UiGenericDB>();
@@ -687,8 +690,7 @@ public class UiTitle : UiInterface
 	}
 	
 	/// <summary>
-	/// Acts on the last promo message picked in Update; plain prompts shown while it is set also
-	/// reach these actions.
+	/// Acts on the promo message picked in Update; a plain prompt shown since has cleared it.
 	/// </summary>
 	public void OnPromptMsgDBOK()
 	{

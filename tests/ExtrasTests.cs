@@ -36,6 +36,10 @@ public class ExtrasTests
 		t.Run("net off");
 		BackFromGame(t);
 		Assert.Null(t.Screen("Hyper Blaster"));
+		// A plain notice's OK does no promo's action.
+		t.Run("click BtnNews");
+		Assert.Contains("You need to be online", t.Screen("Hyper Blaster"));
+		Assert.DoesNotContain("OpenURL", t.Run("click OKBtn"));
 	}
 
 	[Fact]
