@@ -17,8 +17,8 @@ public class FlurryAddWrapper : MonoBehaviour {
 	{
 		get {
 			if (mInstance == null) {
-				// Creating a MonoBehaviour with new leaves it detached from any GameObject.
-				mInstance = new FlurryAddWrapper();
+				// A MonoBehaviour lives on a GameObject; one made with new stays null to the engine.
+				mInstance = new GameObject("FlurryAddWrapper").AddComponent<FlurryAddWrapper>();
 				mInstance.Init();
 			}
 			return mInstance;
