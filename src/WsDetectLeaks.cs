@@ -126,7 +126,10 @@ public class WsDetectLeaks : MonoBehaviour {
         var ms = Resources.FindObjectsOfTypeAll(typeof(Mesh)) as Mesh[];
         mMeshes = ms.Length;
         foreach (Mesh m in ms)
+        {
+            Leaks += "**Mesh : " + m.name + "\n";
             Debug.Log("**Mesh : " + m.name );
+        }
         var mats = Resources.FindObjectsOfTypeAll(typeof(Material)) as Material[];
         mMaterials = mats.Length;
         foreach (Material mat in mats)
