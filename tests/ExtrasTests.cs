@@ -36,6 +36,10 @@ public class ExtrasTests
 		t.Run("net off");
 		BackFromGame(t);
 		Assert.Null(t.Screen("Hyper Blaster"));
+		// A plain notice's OK does no promo's action.
+		t.Run("click BtnNews");
+		Assert.Contains("You need to be online", t.Screen("Hyper Blaster"));
+		Assert.DoesNotContain("OpenURL", t.Run("click OKBtn"));
 	}
 
 	[Fact]
@@ -90,6 +94,24 @@ public class ExtrasTests
 		t.Run("click OKBtn", "net on", "click BtnMoreGamesClose");
 		Assert.Null(t.Screen("PfUiMoreGamesScrollPage(Clone)"));
 		Assert.NotNull(t.Screen("UiMoreGames"));
+	}
+
+	[Fact]
+	public void MoreGamesTakesAGameWithoutIconsAndLoadsTheBundleAgainAfterAFailure()
+	{
+		TestHost t = new TestHost();
+		// Word Rocket has no animated icons; the bundle can't be had, so the waiting click lets go of its gear.
+		dynamic data = t.Get("KAMoreGamesData", "pMoreGamesData");
+		data._Game._AppsArray[1]._AnimIcons = null;
+		string bundle = data._MoreGamesAssetsPath;
+		data._MoreGamesAssetsPath = "RS_DATA/Missing.unity3d";
+		t.Type("RsResourceManager").GetMethod("LoadLevel").Invoke(null, new object[] { "Title" });
+		Assert.Contains("Loading Gear Destroyed", t.Run("wait 0.1", "click BtnMoreGames", "wait 0.2"));
+		Assert.Null(t.Screen("PfUiLoadingGear(Clone)"));
+
+		data._MoreGamesAssetsPath = bundle;
+		t.Run("wait 0.5", "click BtnMoreGames");
+		Assert.Contains("Word Rocket", t.Screen("PfUiMoreGamesScrollPage(Clone)"));
 	}
 
 	[Fact]
