@@ -365,9 +365,6 @@ public class UiCycleInventory : UiInterface
 		if(inEvent == RsResourceLoadEvent.COMPLETE)
 		{
 			Debug.Log("Rider asset loaded is = "+inURL);
-			// The asset path is built from the current selection, not from inURL, so a fast second
-			// pick changes which prefab this callback reads.
-			string riderPath = "RS_DATA/"+_RiderDataList[mSelectedRide].prefabName+".unity3d/"+_RiderDataList[mSelectedRide].prefabName;
 
 			for(int i=0;i<_RiderDataList.Length;i++)
 			{
@@ -376,7 +373,8 @@ public class UiCycleInventory : UiInterface
 				// can fill more than one slot.
 				if(inURL.Contains(prefabName) && mRiderObjects[i]==null)
 				{
-					mRiderObjects[i] = RsResourceManager.LoadAssetFromBundle(riderPath) as GameObject;
+					// Each slot takes its own rider's prefab, whichever rider is picked by now.
+					mRiderObjects[i] = RsResourceManager.LoadAssetFromBundle("RS_DATA/"+prefabName+".unity3d/"+prefabName) as GameObject;
 				}
 			}
 
@@ -400,14 +398,13 @@ public class UiCycleInventory : UiInterface
 		if(inEvent == RsResourceLoadEvent.COMPLETE)
 		{
 			Debug.Log("Char asset loaded is = "+inURL);
-			string charPath = "RS_DATA/"+_CharacterDataList[mSelectedChar].prefabName+".unity3d/"+_CharacterDataList[mSelectedChar].prefabName;
 
 			for(int i=0;i<_CharacterDataList.Length;i++)
 			{
 				string prefabName = _CharacterDataList[i].prefabName;
 				if(inURL.Contains(prefabName)  && mCharacterObjects[i]==null)
 				{
-					mCharacterObjects[i] = RsResourceManager.LoadAssetFromBundle(charPath) as GameObject;
+					mCharacterObjects[i] = RsResourceManager.LoadAssetFromBundle("RS_DATA/"+prefabName+".unity3d/"+prefabName) as GameObject;
 				}
 			}
 			
@@ -492,12 +489,15 @@ public class UiCycleInventory : UiInterface
 	}
 	public void CloseInventory()
 	{
-		// Assumes a rider model exists; the controller picked here becomes the one the game uses
-		// after closing.
-		CycleController controller = mCurrentRider.GetComponent<CycleController>();
-		CycleGameManager.pInstance._CycleController = controller;
-		CycleGameManager.pInstance._CycleController.UpdateWeapons();
-		CycleGameManager.pInstance.ResetCycleController();
+		// The controller picked here becomes the one the game uses after closing; a rider still
+		// loading is handed to the game by RiderObjectLoaded once it is in.
+		if(mCurrentRider)
+		{
+			CycleController controller = mCurrentRider.GetComponent<CycleController>();
+			CycleGameManager.pInstance._CycleController = controller;
+			CycleGameManager.pInstance._CycleController.UpdateWeapons();
+			CycleGameManager.pInstance.ResetCycleController();
+		}
 		SetVisibility(false);
 
 		// Listeners learn of the close through a Unity message named OnCycleInventoryClose.

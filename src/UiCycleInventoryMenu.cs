@@ -294,6 +294,9 @@ public class UiCycleInventoryMenu : UiScrollMenu {
 				{
 					if (lb != null)
 						lb.SetVisibility(false);
+					UiItem bb = mItems[i].FindChildItem("BtnBuy");
+					if( bb != null)
+						bb.SetVisibility(false);
 				}
 				else
 				{

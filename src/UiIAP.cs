@@ -1178,6 +1178,8 @@ public class UiIAP : UiInterface
 
                 if (iapData != null && IAPManager.pInstance != null)
                     IAPManager.pInstance.PurchaseProduct(iapData, IAPStoreCategory.GEMS, gameObject);
+                else
+                    return;
             }
             else
             {
@@ -1234,7 +1236,7 @@ public class UiIAP : UiInterface
         }
         else
         {
-            string msg = StringTable.GetStringData(_TxtMsgUnlocked._ID, _TxtMsgUnlocked._Text);
+            string msg = StringTable.GetStringData(_TxtConfirmUnlock._ID, _TxtConfirmUnlock._Text);
             msg = string.Format(msg, itemName);
 
             // The name of the last purchased content or theme is stored before the player confirms

@@ -186,7 +186,9 @@ public class UiSelectMenu : UiMenu
 
     public void OnLoadItemDataReady(int itemID, ItemData dataItem, object inUserData)
     {
-        mDBItemList.Add(new DBItem(dataItem, 1));
+        // An item a store already listed is not added twice.
+        if (!IsInList(itemID))
+            mDBItemList.Add(new DBItem(dataItem, 1));
         mNumItemToBeLoaded--;
         // The menu finishes here only when this is the last pending item and the store chain has
         // already ended.

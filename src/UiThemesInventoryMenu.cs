@@ -20,6 +20,7 @@ public class UiThemesInventoryMenu : UiSelectMenu {
 	public string _LastSelectedItemDataPairKey;
 	
 	private PairData mLastSelectedPairData = null;
+	private bool mSavePending = false;
 	
 	public static UiThemesInventoryMenu pInstance
 	{
@@ -86,13 +87,16 @@ public class UiThemesInventoryMenu : UiSelectMenu {
 	{
 		mLastSelectedId = inTrackid;
 		// Saving needs the pair data to have loaded first; before that, or after a failed load,
-		// mLastSelectedPairData is null.
-		SaveLastSelectedItemData();
+		// mLastSelectedPairData is null and PairDataLoaded saves the theme once the data is in.
+		if (mLastSelectedPairData == null)
+			mSavePending = true;
+		else
+			SaveLastSelectedItemData();
 	}
 	
 	public void PairDataLoaded(PairData pData, object inUserData)
 	{
-		// Stored even when null, so a failed load leaves later saves with nothing to write to.
+		// Stored even when null, so a failed load leaves later saves pending until the next load.
 		mLastSelectedPairData = pData;
 		
 		if(pData == null)
@@ -101,7 +105,15 @@ public class UiThemesInventoryMenu : UiSelectMenu {
 			return;
 		}
 		
-		mLastSelectedId = mLastSelectedPairData.GetIntValue(_LastSelectedItemDataPairKey, -1);
+		// A theme chosen before the data loaded is saved now instead of being replaced by the
+		// saved one.
+		if (mSavePending)
+		{
+			mSavePending = false;
+			SaveLastSelectedItemData();
+		}
+		else
+			mLastSelectedId = mLastSelectedPairData.GetIntValue(_LastSelectedItemDataPairKey, -1);
 	}
 	
 	private void SaveLastSelectedItemData()

@@ -156,6 +156,11 @@ public class UiUnlocked : UiBaseAchievements
                         mTxtDescripUnlockedWeapon.GetAnchorOffset());
             }
         }
+        else
+        {
+            // A new weapon takes the weapon slot: the ammo UI goes back to its own place.
+            MoveAmmoUIToPos(mImgUnlockedAmmo.GetAnchorOffset(), mTxtUnlockedAmmo.GetAnchorOffset(), mTxtDescripUnlockedAmmo.GetAnchorOffset());
+        }
 
         // Must run last because it overrides the visibility set above whenever the player is
         // offline or unregistered.
@@ -226,12 +231,18 @@ public class UiUnlocked : UiBaseAchievements
             mImgUnlockedAmmo.SetVisibility(isVisible);
         }
 
+        if (mTxtUnlockedAmmo != null)
+        {
+            // Looks up the localized shot name and description by id, falling back to the given
+            // text.
+            mTxtUnlockedAmmo.SetText(StringTable.GetStringData(shotNameId, shotName));
+            mTxtUnlockedAmmo.SetVisibility(isVisible);
+        }
+
         if (mTxtDescripUnlockedAmmo != null)
         {
-            // Looks up the localized shot name by id, falling back to the given name. The
-            // description parameters are not used here.
             mTxtDescripUnlockedAmmo.SetText(
-                StringTable.GetStringData(shotNameId, shotName));
+                StringTable.GetStringData(shotDescpId, shotDescp));
             mTxtDescripUnlockedAmmo.SetVisibility(isVisible);
         }
     }
@@ -247,7 +258,7 @@ public class UiUnlocked : UiBaseAchievements
             mImgUnlockedWeapon.SetTexture(idata._IconTexture);
             mImgUnlockedWeapon.SetVisibility(true);
             mTxtUnlockedWeapon.SetVisibility(true);
-            mTxtDescripUnlockedWeapon.SetVisibility(false);
+            mTxtDescripUnlockedWeapon.SetVisibility(true);
         }
         DisplayOfflineUserMessage();
     }
@@ -290,8 +301,8 @@ public class UiUnlocked : UiBaseAchievements
     }
 
     /// <summary>
-    /// Runs again after the store closes so newly bought themes appear disabled. Unlike
-    /// AddUnlockableItem, it has no null check on theme data.
+    /// Runs again after the store closes so newly bought themes appear disabled. A slot with no
+    /// theme data stays hidden, as AddUnlockableItem left it.
     /// </summary>
     void RefreshUnlockableItemProperty()
     {
@@ -299,6 +310,8 @@ public class UiUnlocked : UiBaseAchievements
         for (int i = 0; i < mUnlockableItems.Count; ++i)
         {
             themeData = CycleGameManager.pInstance.GetThemeData(i + 1);
+            if (themeData == null)
+                continue;
             UiItem iconItem = mUnlockableItems[i].FindChildItem("IcoUnlockable");
             UiItem buyItem = mUnlockableItems[i].FindChildItem("TxtBuy");
 

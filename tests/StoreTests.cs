@@ -72,7 +72,7 @@ public class StoreTests
 		Assert.Equal(350, Call(t, "PairDataPlayerPrefs", "GetInt", "GEMCOUNT", 0));
 
 		t.Run("click BtnTabRides", "click BtnBuy");
-		Assert.Contains("Congratulation! You have unlocked Comet Cycle", t.Screen("PfUiGenericDB(Clone)"));
+		Assert.Contains("Are you sure you want to unlock Comet Cycle", t.Screen("PfUiGenericDB(Clone)"));
 		t.Run("click OKBtn");
 		string rides = t.Screen("PfUiIAP(Clone)");
 		Assert.Contains("TxtGemConter \"150\"", rides);
@@ -115,12 +115,62 @@ public class StoreTests
 		Assert.NotNull(t.Screen("UiHBSocial"));
 	}
 
+	// Picks rows of one of the inventory's lists within one frame, as quick taps do before a model is in.
+	static void Pick(object menu, params int[] rows)
+	{
+		foreach (int row in rows)
+			((dynamic)menu).ProcessSelected(((dynamic)Member(menu, "mItems"))[row].FindChildItem("BtnWeapon"), row);
+	}
+
+	[Fact]
+	public void QuickPicksKeepEachModelAndCloseWaitsForALoadingRider()
+	{
+		TestHost t = ToHub();
+		Call(t, "CommonInventoryDataOffline", "AddPurchasedItem", "cycle02");
+		Call(t, "CommonInventoryDataOffline", "AddPurchasedItem", "char02");
+		dynamic game = t.Get("CycleGameManager", "pInstance");
+		t.Run("click BtnInventory", "wait 1");
+		dynamic inv = Member(game, "mCycleInv");
+		Pick(Member(inv, "mRideScroll"), 1);
+		inv.CloseInventory();
+		t.Run("wait 1");
+		Assert.StartsWith("PfCycleComet", (string)game._CycleController.gameObject.name);
+		Assert.Null(t.Screen("PfUiCycleInventory(Clone)"));
+
+		t.Run("click BtnInventory", "wait 1");
+		inv = Member(game, "mCycleInv");
+		Pick(Member(inv, "mRideScroll"), 0, 1);
+		Pick(Member(inv, "mCharScroll"), 0, 1);
+		t.Run("wait 1", "click BtnWeapon#1", "wait 1", "click BtnWeapon#3", "wait 1");
+		Assert.StartsWith("PfCycleStarter", (string)game._CycleController.gameObject.name);
+		Assert.StartsWith("PfCharRookie", (string)game._CycleController._AvatarLo.name);
+	}
+
+	[Fact]
+	public void UnlockedPopupShowsTheWeaponAndShotTextsAndTakesTheStoreClosing()
+	{
+		TestHost t = ToHub();
+		dynamic game = t.Get("CycleGameManager", "pInstance");
+		object cycle = game._CycleController;
+		cycle.GetType().GetField("mWeaponShotID", All).SetValue(cycle, 1);
+		game._UiUnlocked.Show(1002, false, false);
+		t.Run("wait 1");
+		string popup = t.Screen("UiUnlocked");
+		Assert.Contains("TxtDescripUnlockedWeapon \"Won from the galaxy boss.\"", popup);
+		Assert.Contains("TxtUnlockedFireShots \"Double shot\"\n  Label TxtDescripUnlockedFireShots \"Two shots at a time.\"", popup);
+		// The third slot has no theme: it stays hidden when the store closes.
+		t.Run("click BtnUnlockable1", "wait 1");
+		Assert.NotNull(t.Screen("PfUiIAP(Clone)"));
+		t.Run("click PfUiIAP(Clone)/BtnClose", "wait 1");
+		Assert.Null(t.Screen("PfUiIAP(Clone)"));
+		Assert.DoesNotContain("disabled", t.Screen("UiUnlocked"));
+	}
+
 	static object ShowPrefab(TestHost t, string name, string menuType)
 	{
 		object prefab = Call(t, "RsResourceManager", "LoadAssetFromResources", name);
 		MethodInfo instantiate = t.Type("UnityEngine.Object").GetMethod("Instantiate", new[] { t.Type("UnityEngine.Object") });
 		object go = instantiate.Invoke(null, new[] { prefab });
-		t.Run("wait 1");
 		return go.GetType().GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(t.Type(menuType)).Invoke(go, null);
 	}
 
@@ -130,19 +180,28 @@ public class StoreTests
 		TestHost t = ToHub();
 		object cycle = Member(t.Get("CycleGameManager", "pInstance"), "_CycleController");
 		object weapons = ShowPrefab(t, "PfUiWeaponInventory", "UiWeaponInventoryMenu");
+		t.Run("wait 1");
 		weapons.GetType().GetField("_CycleControllerObj").SetValue(weapons, Member(cycle, "gameObject"));
 		t.Run("click IconWeapon1004");
 		Assert.Equal(1004, Member(cycle, "pActiveWeaponID"));
 		object inventory = t.Get("CommonInventoryDataOffline", "pInstance");
 		Assert.NotNull(inventory.GetType().GetMethod("FindItem", new[] { typeof(int) }).Invoke(inventory, new object[] { 1004 }));
 
-		ShowPrefab(t, "PfUiThemesInventory", "UiThemesInventoryMenu");
+		// A theme chosen before the saved one has loaded is kept once it is in.
+		dynamic themes = ShowPrefab(t, "PfUiThemesInventory", "UiThemesInventoryMenu");
+		themes.UnlockTheme(102);
+		t.Run("wait 1");
+		Assert.Equal("102", SavedTheme(t));
 		t.Run("click IconThemeIce", "wait 1");
-		dynamic server = t.Server;
+		Assert.Equal("101", SavedTheme(t));
+	}
+
+	static string SavedTheme(TestHost t)
+	{
 		string saved = null;
-		foreach (dynamic user in server.State.Accounts.Users)
+		foreach (dynamic user in t.Server.State.Accounts.Users)
 			if (user.Pairs.ContainsKey("12345"))
 				saved = user.Pairs["12345"]["LAST_THEME"];
-		Assert.Equal("101", saved);
+		return saved;
 	}
 }
