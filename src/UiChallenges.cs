@@ -188,7 +188,7 @@ public class UiChallenges : UiInterface
                 {
                     // Stepping i back after removal makes the next row, which shifted into this
                     // slot, be checked too.
-                    RemoveItem(FindItemAt(i));
+                    mMenu.RemoveItem(rowItem);
                     --i;
                     continue;
                 }

@@ -101,31 +101,31 @@ public class UiProfileChallengesData : UiItemUserData
     {
         DateTime CurrentTimeDateTime = ServerTime.pCurrentTime;
         TimeSpan remainingDateTime = _Challenge.ExpirationDate - CurrentTimeDateTime;
-        // Each field holds the whole-unit total, not a clock part: with 1 h 30 min left, days is
-        // 0, hours 1, minutes 90 and seconds 5400.
+        // Each field holds the whole-unit total, not a clock part, rounded up: with 1 h 30 min
+        // left, days is 1, hours 2, minutes 90 and seconds 5400.
         _DaysLeft = (int)remainingDateTime.TotalDays;
         _HoursLeft = (int)remainingDateTime.TotalHours;
         _MinutesLeft = (int)remainingDateTime.TotalMinutes;
         _SecondsLeft = (int)remainingDateTime.TotalSeconds;
 
-        if (_SecondsLeft > 60)
+        if (_SecondsLeft > _MinutesLeft * 60)
         {
             _MinutesLeft += 1;
         }
 
-        if (_MinutesLeft > 60)
+        if (_MinutesLeft > _HoursLeft * 60)
         {
             _HoursLeft += 1;
         }
 
-        if (_HoursLeft > 24)
+        if (_HoursLeft > _DaysLeft * 24)
         {
             _DaysLeft += 1;
         }
-        // Returns false once the frame time summed over calls reaches the seconds still left; a
-        // past expiry gives a negative span, so false at once.
+        // Returns false once no time is left; a past expiry gives a negative span, so false at
+        // once.
         mTimer += Time.deltaTime;
-        if (mTimer >= remainingDateTime.TotalSeconds)
+        if (remainingDateTime.TotalSeconds <= 0)
         {
             return false;
         }       

@@ -149,19 +149,34 @@ public class ChallengesTests
 		dynamic s = Players(t);
 		Challenge(s, "101", "50");
 		Challenge(s, "102", "70");
+		Challenge(s, "103", "90");
 		ToHub(t);
 		t.Run("click BtnBack", "wait 2", "click BtnProfile", "wait 3");
 		Assert.Contains("TxtChallenge \"Captain Cara challenged you!\"", t.Screen("UiProfileChallenges"));
 		Assert.Contains("TxtChallengeTime \"7 days left\"", t.Screen("UiProfileChallenges"));
 		Assert.Contains("TxtChallengeCount \"1\"", t.Screen("UiProfileChallenges"));
+		// The time left is rounded up to whole units: just over two hours shows two hours.
+		dynamic go = t.Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { "UiProfileChallenges" });
+		dynamic list = go.GetComponent(t.Type("UiProfileChallenges")).pChallenges, last = list[2];
+		System.Action<dynamic, double> expire = (c, seconds) => c.ExpirationDate = ((System.DateTime)t.Get("ServerTime", "pCurrentTime")).AddSeconds(seconds);
+		expire(list[0], 7200.9);
+		t.Run("wait 0.1");
+		Assert.Contains("TxtChallengeTime \"2 hours left\"", t.Screen("UiProfileChallenges"));
 
 		t.Run("click UiProfileChallenges/MenuTemplate", "wait 1");
-		Assert.Equal(2, t.Screen("PfUiChallengesMB(Clone)").Split("YesBtn").Length - 1);
+		Assert.Equal(3, t.Screen("PfUiChallengesMB(Clone)").Split("YesBtn").Length - 1);
 		Assert.Contains("beat 50 points in Math Race!", t.Screen("PfUiChallengesMB(Clone)"));
 		t.Run("click NoBtn", "wait 0.5");
 		Assert.Contains("beat 70 points in Math Race!", t.Screen("PfUiChallengesMB(Clone)"));
+		// A row stays while its challenge has time left and goes when the time is up.
+		expire(last, 60);
+		t.Run("wait 40");
+		Assert.Contains("beat 90 points in Math Race!", t.Screen("PfUiChallengesMB(Clone)"));
+		expire(last, -1);
+		t.Run("wait 0.1");
+		Assert.DoesNotContain("beat 90 points", t.Screen("PfUiChallengesMB(Clone)"));
 		t.Run("click YesBtn", "wait 6");
-		Assert.Equal(new[] { "REJECTED", "ACCEPTED" }, States(s));
+		Assert.Equal(new[] { "REJECTED", "ACCEPTED", "INVITED" }, States(s));
 		Assert.Contains("ChallengePoints \"70\"", t.Screen("UiCycleHUD"));
 	}
 }
