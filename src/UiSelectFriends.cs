@@ -250,10 +250,10 @@ public class UiSelectFriend : UiInterface
             // The object is destroyed before the callback, but Destroy takes effect at frame end,
             // so the list and delegate are still usable.
             Destroy(this.gameObject);
-            // Single-selection mode never calls OnSelectionDone.
-            if (OnSelectionDone != null && _AllowMultipleSelection)
+            // Single-selection mode reports its one pick as a list.
+            if (OnSelectionDone != null)
             {
-                OnSelectionDone(mSelectedFriendsList);
+                OnSelectionDone(_AllowMultipleSelection ? mSelectedFriendsList : new List<string> { mSelectedFriend });
             }
         }
         else if (item == mBtnClose)

@@ -91,6 +91,9 @@ public class ChallengesTests
 	{
 		TestHost t = new TestHost();
 		dynamic s = Players(t);
+		s.RegisterParent("app", "dan@example.com", "secret1", "Dan", "en-US", "", "false", "");
+		s.AddBuddy(Token(s, "Dan"), Id(s, "Bob"));
+		s.ApproveBuddy(Token(s, "Bob"), Id(s, "Dan"));
 		ToHub(t);
 		t.Run("click BtnPlay", "wait 2", "click PacketName0", "wait 1", "click LevelName0", "click DiffMenu/PacketTemplate#1", "wait 5");
 		string end = Play(t, 4);
@@ -111,6 +114,13 @@ public class ChallengesTests
 		Assert.Equal(Regex.Match(end, "TxtScore \"(\\d+)\"").Groups[1].Value, ((int)sent.Points).ToString());
 		Assert.Equal(101, (int)sent.GameLevelID);
 		Assert.NotNull(t.Screen("PfUiHighScores(Clone)"));
+
+		// A picker that takes one friend reports the pick too.
+		t.Run("click BtnChallenge", "wait 2");
+		dynamic go = t.Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { "PfUiSelectFriend(Clone)" });
+		go.GetComponent(t.Type("UiSelectFriend"))._AllowMultipleSelection = false;
+		t.Run("click AniCheckBox#2", "click BtnOK", "wait 1");
+		Assert.Equal(Id(s, "Dan"), (string)s.State.Challenges.List[1].ToUserID);
 	}
 
 	[Fact]
