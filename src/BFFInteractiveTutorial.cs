@@ -56,12 +56,11 @@ public class BFFInteractiveTutorial : MVInteractiveTutManager
 	}
 	
 	/// <summary>
-	/// If UiProfile is not ready this yields only one frame and then dereferences it anyway. The
-	/// step advances once the post UI becomes visible.
+	/// Waits for UiProfile to be ready. The step advances once the post UI becomes visible.
 	/// </summary>
 	public IEnumerator TutStep_FlashMessageButton()
 	{
-		if(UiProfile.pInstance == null)
+		while(UiProfile.pInstance == null)
 		{
 			yield return 0;
 		}

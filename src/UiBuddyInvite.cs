@@ -121,6 +121,7 @@ public class UiBuddyInvite : UiInterface
 		WsUserMessage.pPauseMessages = true;
 		
 		mIsReInitCommonInventory = true;
+		CommonInventoryData.Init();
 
 		UiInterface.SetExclusive( this, _MaskColor );
 

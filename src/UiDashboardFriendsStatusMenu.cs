@@ -40,7 +40,7 @@ public class UiDashboardFriendsStatusMenu : UiMenu
 		UiItem iconButton = item.FindChildItem("FriendsIcon");
 		iconButton.SetTexture((Texture2D)tex);
 		iconButton.SetInteractive(true);
-		iconButton.SetName("OpenBuddies");
+		iconButton.SetName("FriendsIcon");
 	}
 
 	public override void ProcessClicked(UiItem item)

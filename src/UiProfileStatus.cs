@@ -396,7 +396,6 @@ public class UiProfileStatus : UiDropDown
 
 	void OnEnable()
 	{
-		gameObject.SetActive(false);
 	}
 
 	static UiProfileStatus	mInstance = null;

@@ -261,6 +261,7 @@ public class UiUserStatusPost : UiDropDownEdit
         if (mTxtCount != null) mTxtCount.SetText( "0/" + _MaxCharacters );
         mPostBtn.Disable();
 
+        if (mUiGenericDB != null) Destroy(mUiGenericDB); // The timeout dialog, when the reply came after it.
         mUiGenericDB = UnityEngine.Object.Instantiate(RsResourceManager.LoadAssetFromResources("PfUiGenericDBSmSocial")) as UnityEngine.GameObject;
         UiGenericDB uiDB = mUiGenericDB.GetComponent<UiGenericDB>();
         uiDB._MessageObject = this.gameObject;
@@ -275,6 +276,7 @@ public class UiUserStatusPost : UiDropDownEdit
 
     public void OnPostFailed( MessageBoardPostResult result )
     {
+        if (mUiGenericDB != null) Destroy(mUiGenericDB); // The timeout dialog, when the reply came after it.
         mUiGenericDB = UnityEngine.Object.Instantiate(RsResourceManager.LoadAssetFromResources("PfUiGenericDBSmSocial")) as UnityEngine.GameObject;
         UiGenericDB uiDB = mUiGenericDB.GetComponent<UiGenericDB>();
         uiDB._MessageObject = this.gameObject;
@@ -463,6 +465,6 @@ public class UiUserStatusPost : UiDropDownEdit
         mPhrasesBtn.SetVisibility( t );
         mPostBtn.SetVisibility( t );
         mClearBtn.SetVisibility( t );
-        mTxtCount.SetVisibility( t );
+        if (mTxtCount != null) mTxtCount.SetVisibility( t );
     }
 }

@@ -20,6 +20,12 @@ public class SocialTests
 		return s;
 	}
 
+	static dynamic Component(TestHost t, string objectName, string type)
+	{
+		dynamic go = t.Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { objectName });
+		return go.GetComponent(t.Type(type));
+	}
+
 	static void ToHub(TestHost t)
 	{
 		t.Run("click BtnPlay");
@@ -71,6 +77,11 @@ public class SocialTests
 		ToHub(t);
 		t.Run("click BtnSocial", "wait 2", "click " + Id(s, "Di"), "wait 2");
 		Assert.Contains("TxtCurrentStatus \"Math is fun!\"", t.Screen("UiProfileStatus"));
+		// Scripts paused and resumed (as a connection error's retry does) leave the status shown.
+		foreach (bool pause in new[] { true, false })
+			t.Type("UtUtilities").GetMethod("DisableAllScripts").Invoke(null, new object[] { pause });
+		t.Run("wait 0.1");
+		Assert.Contains("TxtCurrentStatus \"Math is fun!\"", t.Screen("UiProfileStatus"));
 		t.Run("click BtnMessageBoard", "wait 2");
 		// A phrase shows as its text; without open chat the board offers the phrases, no free text.
 		Assert.Contains("\"Math is fun!\"", t.Screen("ThreadMenu"));
@@ -103,6 +114,11 @@ public class SocialTests
 		Assert.Contains("\"Cy wants to be your friend.\"", t.Screen("PfUiBuddyInvite(Clone)"));
 		Assert.Contains("\"A gift from Di\"", t.Screen("PfUiGiftMessage(Clone)"));
 		Assert.Contains("\"You earned a medal!\"", t.Screen("PfUiAchievementAlert(Clone)"));
+		// The invite's inventory reload holds the messages until the inventory has come again.
+		Component(t, "PfUiBuddyInvite(Clone)", "UiBuddyInvite").ReInitCommonInventory();
+		Assert.False((bool)t.Get("CommonInventoryData", "pIsReady"));
+		t.Run("wait 1");
+		Assert.False((bool)t.Get("WsUserMessage", "pPauseMessages"));
 		t.Run("click YesBtn", "click DeleteBtn", "click TxtAchievement", "wait 2");
 		Assert.Contains("\"Cy\"", t.Screen("OnlineMenu"));
 		Assert.Null(t.Screen("PfUiBuddyInvite(Clone)") ?? t.Screen("PfUiGiftMessage(Clone)") ?? t.Screen("PfUiAchievementAlert(Clone)"));
@@ -136,6 +152,10 @@ public class SocialTests
 		Assert.Contains("\"Space Cycle\"", t.Screen("QuickLaunch"));
 		t.Run("click btnExit", "wait 1");
 		Assert.Null(t.Screen("PfUiDashboard"));
+		// A friend's icon, once the photo is in, opens the friend's profile.
+		t.Type("UiDashboard").GetMethod("ShowDashboard", System.Type.EmptyTypes).Invoke(null, null);
+		t.Run("wait 3", "click FriendsStatus/FriendsIcon", "wait 2");
+		Assert.Contains("txtName \"Di\"", t.Screen("PfUiProfile"));
 	}
 
 	[Fact]
@@ -207,6 +227,10 @@ public class SocialTests
 		t.Run("click PfUiBuddyList/BtnClose", "wait 2");
 		buddy();
 		Assert.Null(t.Screen("PfUiMuttPodTutorialDB"));
+		// The message-board step waits for the profile (none is open) instead of failing.
+		dynamic bff = Component(t, "Tutorials", "BFFInteractiveTutorial");
+		bff.StartCoroutine(bff.TutStep_FlashMessageButton());
+		t.Run("wait 1");
 	}
 
 	[Fact]
@@ -247,7 +271,10 @@ public class SocialTests
 		((dynamic)t.Get("UserInfo", "pInstance")).OpenChatEnabled = true;
 		t.Run("click OKBtn");
 		own();
+		// A reply that comes after the timeout dialog replaces it: one OK leaves no dialog.
+		Component(t, "StatusPost", "UiUserStatusPost")._TimeoutDuration = -1f;
 		t.Run("type EditMessageOpen Racing at noon", "wait 1", "click StatusPost/PostBtn", "wait 2", "click OKBtn");
+		Assert.Null(t.Screen("PfUiGenericDBSmSocial(Clone)"));
 		Assert.Equal("Racing at noon", (string)s.State.Social.Posts[1].Content);
 		own();
 		Assert.Contains("EditMessageOpen \"Racing at noon\"", t.Screen("StatusPost"));
