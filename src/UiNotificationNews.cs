@@ -76,12 +76,12 @@ public class UiNotificationNews : UiInterface
 	{
 		if(inEvent == RsResourceLoadEvent.COMPLETE)
 		{
-			// Every loaded texture is applied to all rows, so with several messages each row ends
-			// up showing whichever image completed last.
+			// A loaded texture goes to each row whose message asked for that image.
 			for(int loopy = 0; loopy < mMarketingMessageData.MarketingMessages.Length; loopy++)
 			{
 				Texture tex = (Texture) inFile;
-				mNewsItems[loopy].FindChildItem("IconMessage").SetTexture(tex);
+				if(mMarketingMessageData.MarketingMessages[loopy].ImageUrl == inURL)
+					mNewsItems[loopy].FindChildItem("IconMessage").SetTexture(tex);
 			}
 		}
 		else if(inEvent == RsResourceLoadEvent.ERROR)

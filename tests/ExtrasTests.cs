@@ -147,6 +147,7 @@ public class ExtrasTests
 		http.Stop();
 		Assert.Equal(2, log.Split("Failed to load Marketing Message Image").Length);
 		Assert.Equal(site + "News.png", (string)rows[0].FindChildItem("IconMessage").GetTexture().name);
+		Assert.Equal("IconMessage", (string)rows[1].FindChildItem("IconMessage").GetTexture().name); // not the other message's image
 	}
 
 	[Fact]
