@@ -89,6 +89,7 @@ public class UiCycleChallenges : UiInterface
     void AddChallengeMessages()
     {
         List<ChallengeInfo> challengeInfoMessages = GetMessages<ChallengeInfo>();
+        SetNoMessageTextVisible(challengeInfoMessages.Count == 0);
 
         // With no challenges the menu stays empty after the clear in OnMessegeListReady.
         if (challengeInfoMessages.Count == 0)
@@ -217,6 +218,7 @@ public class UiCycleChallenges : UiInterface
                         // A declined challenge leaves both the menu and the backing list.
                         RemoveFromItem(parentItem);
                         RemoveFromList(CombinedMessageType.eChallenge, userData._Challenge);
+                        SetNoMessageTextVisible(mMenu.GetNumItems() == 0);
                     }
                 }
             }

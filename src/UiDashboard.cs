@@ -254,6 +254,7 @@ public class UiDashboard : UiInterface
 			Destroy(mUiGenericDB);
 			mUiGenericDB = null;
 		}
+		UiInterface.SetExclusive(null, null);
 		CloseUI();
 	}
 

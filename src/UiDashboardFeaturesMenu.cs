@@ -71,6 +71,7 @@ public class UiDashboardFeaturesMenu : UiMenu
 	{
 		// Enable is called here, even though the dialog opening never disabled this menu.
 		Destroy(mUiGenericDB);
+		UiInterface.SetExclusive(null, null);
 		Enable();
         //stop audio from playing in pup-up windows
         SnChannel.StopPool("VO_Pool");
