@@ -91,6 +91,9 @@ public class ChallengesTests
 	{
 		TestHost t = new TestHost();
 		dynamic s = Players(t);
+		s.RegisterParent("app", "dan@example.com", "secret1", "Dan", "en-US", "", "false", "");
+		s.AddBuddy(Token(s, "Dan"), Id(s, "Bob"));
+		s.ApproveBuddy(Token(s, "Bob"), Id(s, "Dan"));
 		ToHub(t);
 		t.Run("click BtnPlay", "wait 2", "click PacketName0", "wait 1", "click LevelName0", "click DiffMenu/PacketTemplate#1", "wait 5");
 		string end = Play(t, 4);
@@ -111,6 +114,13 @@ public class ChallengesTests
 		Assert.Equal(Regex.Match(end, "TxtScore \"(\\d+)\"").Groups[1].Value, ((int)sent.Points).ToString());
 		Assert.Equal(101, (int)sent.GameLevelID);
 		Assert.NotNull(t.Screen("PfUiHighScores(Clone)"));
+
+		// A picker that takes one friend reports the pick too.
+		t.Run("click BtnChallenge", "wait 2");
+		dynamic go = t.Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { "PfUiSelectFriend(Clone)" });
+		go.GetComponent(t.Type("UiSelectFriend"))._AllowMultipleSelection = false;
+		t.Run("click AniCheckBox#2", "click BtnOK", "wait 1");
+		Assert.Equal(Id(s, "Dan"), (string)s.State.Challenges.List[1].ToUserID);
 	}
 
 	[Fact]
@@ -149,19 +159,34 @@ public class ChallengesTests
 		dynamic s = Players(t);
 		Challenge(s, "101", "50");
 		Challenge(s, "102", "70");
+		Challenge(s, "103", "90");
 		ToHub(t);
 		t.Run("click BtnBack", "wait 2", "click BtnProfile", "wait 3");
 		Assert.Contains("TxtChallenge \"Captain Cara challenged you!\"", t.Screen("UiProfileChallenges"));
 		Assert.Contains("TxtChallengeTime \"7 days left\"", t.Screen("UiProfileChallenges"));
 		Assert.Contains("TxtChallengeCount \"1\"", t.Screen("UiProfileChallenges"));
+		// The time left is rounded up to whole units: just over two hours shows two hours.
+		dynamic go = t.Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { "UiProfileChallenges" });
+		dynamic list = go.GetComponent(t.Type("UiProfileChallenges")).pChallenges, last = list[2];
+		System.Action<dynamic, double> expire = (c, seconds) => c.ExpirationDate = ((System.DateTime)t.Get("ServerTime", "pCurrentTime")).AddSeconds(seconds);
+		expire(list[0], 7200.9);
+		t.Run("wait 0.1");
+		Assert.Contains("TxtChallengeTime \"2 hours left\"", t.Screen("UiProfileChallenges"));
 
 		t.Run("click UiProfileChallenges/MenuTemplate", "wait 1");
-		Assert.Equal(2, t.Screen("PfUiChallengesMB(Clone)").Split("YesBtn").Length - 1);
+		Assert.Equal(3, t.Screen("PfUiChallengesMB(Clone)").Split("YesBtn").Length - 1);
 		Assert.Contains("beat 50 points in Math Race!", t.Screen("PfUiChallengesMB(Clone)"));
 		t.Run("click NoBtn", "wait 0.5");
 		Assert.Contains("beat 70 points in Math Race!", t.Screen("PfUiChallengesMB(Clone)"));
+		// A row stays while its challenge has time left and goes when the time is up.
+		expire(last, 60);
+		t.Run("wait 40");
+		Assert.Contains("beat 90 points in Math Race!", t.Screen("PfUiChallengesMB(Clone)"));
+		expire(last, -1);
+		t.Run("wait 0.1");
+		Assert.DoesNotContain("beat 90 points", t.Screen("PfUiChallengesMB(Clone)"));
 		t.Run("click YesBtn", "wait 6");
-		Assert.Equal(new[] { "REJECTED", "ACCEPTED" }, States(s));
+		Assert.Equal(new[] { "REJECTED", "ACCEPTED", "INVITED" }, States(s));
 		Assert.Contains("ChallengePoints \"70\"", t.Screen("UiCycleHUD"));
 	}
 }
