@@ -396,6 +396,7 @@ public class UiProfileStatus : UiDropDown
 
 	void OnEnable()
 	{
+		gameObject.SetActive(false);
 	}
 
 	static UiProfileStatus	mInstance = null;

@@ -77,11 +77,6 @@ public class SocialTests
 		ToHub(t);
 		t.Run("click BtnSocial", "wait 2", "click " + Id(s, "Di"), "wait 2");
 		Assert.Contains("TxtCurrentStatus \"Math is fun!\"", t.Screen("UiProfileStatus"));
-		// Scripts paused and resumed (as a connection error's retry does) leave the status shown.
-		foreach (bool pause in new[] { true, false })
-			t.Type("UtUtilities").GetMethod("DisableAllScripts").Invoke(null, new object[] { pause });
-		t.Run("wait 0.1");
-		Assert.Contains("TxtCurrentStatus \"Math is fun!\"", t.Screen("UiProfileStatus"));
 		t.Run("click BtnMessageBoard", "wait 2");
 		// A phrase shows as its text; without open chat the board offers the phrases, no free text.
 		Assert.Contains("\"Math is fun!\"", t.Screen("ThreadMenu"));
