@@ -22,8 +22,8 @@ public class CycleBaseObstacle : MonoBehaviour
 		{
 			foreach( Transform obj in _Obstacles )
 			{
-				// A null entry stops placement of all remaining obstacles, not just that one.
-				if( obj == null ) return;
+				// A null entry is skipped; the remaining obstacles are still placed.
+				if( obj == null ) continue;
 				
 				CycleTrack SplinetoUse =  currentTrack;
 				

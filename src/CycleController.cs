@@ -115,13 +115,15 @@ public class CycleController : SplineControl
 
     public void Setup()
     {
-        // Replaces the shared avatar with _AvatarHi and destroys the old avatar object.
+        // Replaces the shared avatar with _AvatarHi and destroys the old avatar object, unless it is
+        // the _AvatarLo object, which stays for AttachAvatar.
         if(_AvatarHi != null && _AvatarHi != AvAvatar.pObject)
         {
             if(AvAvatar.pObject != null)
             {
                 AvAvatar.pObject.transform.parent = null;
-                Destroy(AvAvatar.pObject);
+                if(AvAvatar.pObject != _AvatarLo)
+                    Destroy(AvAvatar.pObject);
             }
             AvAvatar.pObject = _AvatarHi;
         }
@@ -176,10 +178,12 @@ public class CycleController : SplineControl
 
     public void AttachAvatar()
     {
-        // The low-detail avatar replaces any other one, and the one being replaced is destroyed.
+        // The low-detail avatar replaces any other one, and the one being replaced is destroyed
+        // unless it is the _AvatarHi object, which stays for Setup and the marker.
         if(_AvatarLo != null && AvAvatar.pObject != _AvatarLo)
         {
-            Destroy(AvAvatar.pObject);
+            if(AvAvatar.pObject != _AvatarHi)
+                Destroy(AvAvatar.pObject);
             AvAvatar.pObject =  _AvatarLo;;
         }
 

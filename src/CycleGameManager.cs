@@ -2690,6 +2690,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
                 titleString = StringTable.GetStringData(reward._TitleID, reward._Title);
                 blastsEarned = reward._BlastsEarned;
                 bonusPoints = reward._BonusPoints;
+                mCycleHUD.AddScore(bonusPoints);
                 break;
             }
         }
@@ -3199,7 +3200,8 @@ public class CycleGameManager : GmGameManager, ITouchCallback
 
     public void LoadMonsterDynamic(CycleMonsterType inBossType)
     {
-        if (_CacheMonsterInstances)
+        // Until its cached instance has loaded, the monster is loaded as without the cache.
+        if (_CacheMonsterInstances && (inBossType == CycleMonsterType.BIG_BOSS ? mCachedBigBoss : mCachedMonster) != null)
         {
             mCurrMonsterSettings = GetCurrMonsterSettings(inBossType);
 
@@ -3246,7 +3248,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
             case RsResourceLoadEvent.COMPLETE:
                 {
                     mDynamicLoadedMonster = (GameObject)Instantiate((GameObject)inObject);
-                    mDynamicLoadedMonster.SetActive(false);
+                    mDynamicLoadedMonster.SetActive(true);
                     break;
                 }
             case RsResourceLoadEvent.ERROR:
@@ -3453,6 +3455,10 @@ public class CycleGameManager : GmGameManager, ITouchCallback
 
                 case WsServiceEvent.ERROR:
                     UtDebug.LogError("WEB SERVICE CALL IsValidApiToken_V2 FAILED!!!");
+                    if (mCheckValidTokenMsgObject != null)
+                    {
+                        mCheckValidTokenMsgObject.SendMessage("ReLoginStatus", false, SendMessageOptions.DontRequireReceiver);
+                    }
                     break;
             }
         }
@@ -3470,6 +3476,10 @@ public class CycleGameManager : GmGameManager, ITouchCallback
                             {
                                 UtDebug.Log("*********   PARETNT LOGIN : successful");
                                 WsWebService.LoginChild(LoginManager.pInstance.pParentInfo.ApiToken, UiLogIn.pCurrentChildData._Info.UserID, UiLogIn.pLocale, InvalidTokenEventHandler, null);
+                            }
+                            else if (mCheckValidTokenMsgObject != null)
+                            {
+                                mCheckValidTokenMsgObject.SendMessage("ReLoginStatus", false, SendMessageOptions.DontRequireReceiver);// ReLogin Failed
                             }
                         }
                         else

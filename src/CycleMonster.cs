@@ -551,8 +551,8 @@ public class CycleMonster : SplineControl
 	
 	/// <summary>
 	/// The correct answer goes on a random arm that has not been clicked; the other arms get wrong
-	/// answers in order, and once the wrong answers run out the remaining arms reuse random ones.
-	/// If every arm is clicked, the do-while loop never ends.
+	/// answers in shuffled order, and once the wrong answers run out the remaining arms reuse random
+	/// ones. If every arm is clicked, the do-while loop never ends.
 	/// </summary>
 	public void DisplayAnswers(List<CmAnswerItem> answers, float time, AssetBundle bundle)
 	{
@@ -573,9 +573,10 @@ public class CycleMonster : SplineControl
 			}
 		}
 		
-		// The shuffle acts on a new array from ToArray, so the order of wrongAnswers itself does
-		// not change.
-		UtUtilities.Shuffle(wrongAnswers.ToArray());
+		// The wrong answers are shuffled through an array, which then becomes their new order.
+		CmAnswerItem[] shuffled = wrongAnswers.ToArray();
+		UtUtilities.Shuffle(shuffled);
+		wrongAnswers = new List<CmAnswerItem>(shuffled);
 		
 		
 		

@@ -103,8 +103,8 @@ public class CycleMonsterArm {
         _AnswerText.GetComponent<Renderer>().enabled = true;
 
 
-                // A missing texture clears the image, so MakeAnswerTextDisabled will leave its
-                // renderer alone.
+                // A missing texture clears and hides the image, so MakeAnswerTextDisabled will leave
+                // its renderer alone.
                 if (_AnswerImage != null && image != null) {
                     _AnswerImage.GetComponent<Renderer>().material.mainTexture = image;
                     _AnswerImage.GetComponent<Renderer>().material.shader = Shader.Find("Transparent/Diffuse");
@@ -112,6 +112,7 @@ public class CycleMonsterArm {
                 }
                 else {
                     _AnswerImage.GetComponent<Renderer>().material.mainTexture = null;
+                    _AnswerImage.GetComponent<Renderer>().enabled = false;
                 }
     }
 

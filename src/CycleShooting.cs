@@ -189,7 +189,7 @@ public class CycleShooting {
 
 					// The sign picks which side of the cycle the marker is on, so left and right
 					// markers aim in mirrored directions.
-					if( Vector3.Dot( inCycleObject.transform.TransformPoint(0, 0, 1).normalized, crossVector ) < 0 ) 
+					if( Vector3.Dot( Vector3.forward, crossVector ) < 0 ) 
 					{
 						weaponData._Rotation *= -1f;
 					}

@@ -62,8 +62,12 @@ public class CycleTrack : SplineControl
 			mTimer = mTimer - Time.deltaTime;
 			
 			// Timer counts down from _FadeTime, so the weight goes 1 to 0 and the colour moves
-			// from mColor to mNextColor. mColor is not updated when the fade ends.
+			// from mColor to mNextColor. mColor becomes mNextColor when the fade ends.
 			SetColor(Color.Lerp(mNextColor, mColor, mTimer / _FadeTime));
+			if (mTimer <= 0.0f)
+			{
+				mColor = mNextColor;
+			}
 		}
 	}
 	

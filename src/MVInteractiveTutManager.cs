@@ -197,8 +197,8 @@ public class MVInteractiveTutManager : MonoBehaviour
 	}
 	
     /// <summary>
-    /// Caches the downloaded clip on the current step, so replays use _VO directly. If the index
-    /// has moved since the request, the clip goes to the newer step.
+    /// Caches the downloaded clip on the step whose _VO_URL it was loaded from (the loader calls back
+    /// with that path), even if the index has moved since the request.
     /// </summary>
     public void SoundDownloadEventHandler(string inURL, RsResourceLoadEvent inEvent, float inProgress, object inObject)
 	{
@@ -206,7 +206,11 @@ public class MVInteractiveTutManager : MonoBehaviour
 		{
 			if(inObject != null)
 			{
-				_TutSteps[mCurrentTutIndex]._VO = (AudioClip)inObject;
+				foreach(MVInteractiveTutStep step in _TutSteps)
+				{
+					if(step._VO_URL == inURL)
+						step._VO = (AudioClip)inObject;
+				}
 				SnChannel.Play((AudioClip)inObject, "VO_Pool", 0, true, gameObject);
 			}
 			else

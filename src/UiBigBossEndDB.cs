@@ -156,9 +156,8 @@ public class UiBigBossEndDB : UiBaseAchievements
 
     void DisplayOfflineUserMessage()
     {
-        // Counts as online only with a connection and a user ID, so a guest counts as offline even
-        // when connected.
-        bool isOnline = UtUtilities.IsConnectedToWWW() && UserInfo.pInstance != null && UserInfo.pInstance.UserID != null;
+        // Counts as online with a connection, so a guest without a user ID can sign up when connected.
+        bool isOnline = UtUtilities.IsConnectedToWWW();
 
 		mRegisterMsg.SetDisabled(!isOnline);
 		

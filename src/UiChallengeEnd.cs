@@ -42,6 +42,9 @@ public class UiChallengeEnd : UiInterface
 
 		mTxtGameOver    = FindItem("TxtGameOver");
         mBtnChallenge   = FindItem("BtnChallenge");
+        mBtnReplay      = FindItem("BtnReplay");
+        mBtnHighScores  = FindItem("BtnHighScores");
+        mBtnOK          = FindItem("BtnOK");
 
         mGameOverText = new LocaleString(mTxtGameOver.mItemInfo._Text);
         mGameOverText._ID = mTxtGameOver.mItemInfo._TextID;

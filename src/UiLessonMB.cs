@@ -147,13 +147,14 @@ public class UiLessonMB : UiInterface
 	}
 
 	/// <summary>
-	/// InitPacketMenu runs on every show and hide and reads mSubjectTable and mLessonFile. Calling
-	/// this before the lesson XML has loaded would dereference null tables.
+	/// InitPacketMenu runs on every show and hide once the menu is ready; before that the lesson XML
+	/// is still loading and AssetBundleReady builds the packet menu itself.
 	/// </summary>
 	public override void SetVisibility(bool t)
 	{
 		base.SetVisibility(t);
-		InitPacketMenu();
+		if (mMenuReady)
+			InitPacketMenu();
 
 		_TheCube.gameObject.SetActive(t);
 

@@ -86,6 +86,21 @@ public class GameTests
 	}
 
 	[Fact]
+	public void LessonMenuShownBeforeItsLessonsHaveLoadedOpensOnceTheyHave()
+	{
+		TestHost t = new TestHost();
+		// The hub's scene loaded (as the title's Play loads it), its first frame run.
+		t.Run("net off");
+		t.Type("RsResourceManager").GetMethod("LoadLevel").Invoke(null, new object[] { "SpaceCycle" });
+		t.Run("wait 0.03");
+		object menu = Member(t.Get("CycleGameManager", "pInstance"), "_LessonMenu");
+		Assert.False((bool)t.Type("UiLessonMB").GetField("mMenuReady", All).GetValue(menu));
+		((dynamic)menu).Show();
+		t.Run("wait 3");
+		Assert.Contains("\"Addition\"", t.Screen("PacketMenu"));
+	}
+
+	[Fact]
 	public void RegistrationBonusCreditsTheRegisterMessageOnce()
 	{
 		TestHost t = TestHost.Guest();

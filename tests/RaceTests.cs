@@ -171,6 +171,13 @@ public class RaceTests
 		dynamic hud = ((dynamic)t.Get("CycleGameManager", "pInstance")).pCycleHUD;
 		hud.SetTimer(0.1f);
 		hud.StartTimer();
+		// The boss beaten: its reward's bonus points (10 right: 200) are added to the score.
+		for (int i = 0; i < 600 && Field(t, "mState").ToString() != "AFTER_BOSS_WAIT"; i++)
+			t.Run("wait 0.1");
+		int score = hud.GetScore();
+		for (int i = 0; i < 100 && Field(t, "mState").ToString() == "AFTER_BOSS_WAIT"; i++)
+			t.Run("wait 0.1");
+		Assert.Equal(score + 200, (int)hud.GetScore());
 		string unlocked = RideUntil(t, "UiUnlocked");
 		Assert.Contains("TxtUnlockedWeapon \"", unlocked);
 		object inventory = t.Get("CommonInventoryDataOffline", "pInstance");
@@ -192,5 +199,98 @@ public class RaceTests
 		Assert.Matches("TxtAccuracyPct \"\\d+%\"", end);
 		Assert.Contains("TxtLives \"0\"", t.Screen("UiCycleHUD"));
 		Assert.Equal("GAME_OVER", Field(t, "mState").ToString());
+	}
+
+	static dynamic New(TestHost t, string type, params object[] args)
+	{
+		return System.Activator.CreateInstance(t.Type(type), args);
+	}
+
+	[Fact]
+	public void ResetKeepsBothAvatarsOfTheRiderAndWeaponMarkersAimByTheirSideAnywhere()
+	{
+		TestHost t = TestHost.Offline(true);
+		dynamic game = t.Get("CycleGameManager", "pInstance");
+		dynamic hi = New(t, "UnityEngine.GameObject", "AvatarHi");
+		game._CycleController._AvatarHi = hi;
+		game.ResetGame();
+		t.Run("wait 0.1");
+		Assert.True((bool)hi);
+		Assert.True((bool)game._CycleController._AvatarLo);
+
+		// A weapon's fire markers right and left of a cycle that stands away from the origin.
+		dynamic cycle = New(t, "UnityEngine.GameObject", "Cycle");
+		cycle.transform.position = New(t, "UnityEngine.Vector3", 0f, 0f, -50f);
+		System.Array markers = System.Array.CreateInstance(t.Type("CycleWeaponData"), 2);
+		for (int i = 0; i < 2; i++)
+		{
+			dynamic marker = New(t, "UnityEngine.GameObject", "Marker" + i);
+			marker.transform.parent = cycle.transform;
+			marker.transform.localPosition = New(t, "UnityEngine.Vector3", i == 0 ? 1f : -1f, -1f, 0f);
+			dynamic data = New(t, "CycleWeaponData");
+			data._FireMarkers = marker.transform;
+			markers.SetValue(data, i);
+		}
+		dynamic gun = New(t, "UnityEngine.GameObject", "Gun");
+		gun.AddComponent(t.Type("CycleWeapon"))._WeaponData = (dynamic)markers;
+		New(t, "CycleShooting").InitializeWeapon(cycle, gun);
+		Assert.Equal(45f, (float)((dynamic)markers.GetValue(0))._Rotation, 1);
+		Assert.Equal(-45f, (float)((dynamic)markers.GetValue(1))._Rotation, 1);
+	}
+
+	[Fact]
+	public void AnAnswerWithoutAnImageHidesTheArmsImageAndATrackFadeStartsFromTheLastColour()
+	{
+		TestHost t = TestHost.Offline(true);
+		dynamic arm = New(t, "CycleMonsterArm");
+		dynamic text = New(t, "UnityEngine.GameObject", "AnswerText");
+		text.AddComponent(t.Type("UnityEngine.MeshRenderer"));
+		arm._AnswerText = text.AddComponent(t.Type("UnityEngine.TextMesh"));
+		arm._AnswerImage = New(t, "UnityEngine.GameObject", "AnswerImage");
+		dynamic image = arm._AnswerImage.AddComponent(t.Type("UnityEngine.MeshRenderer"));
+		arm.DisplayAnswer("3", New(t, "UnityEngine.Texture2D", 0, 0), null, true);
+		Assert.True((bool)image.enabled);
+		arm.DisplayAnswer("4", null, null, false);
+		Assert.False((bool)image.enabled);
+
+		// The hub's track (with a second material, the one that takes the colour) faded to green, then to blue.
+		dynamic track = ((dynamic)t.Get("CycleGameManager", "pInstance"))._TrackList[0];
+		dynamic materials = System.Array.CreateInstance(t.Type("UnityEngine.Material"), 2);
+		for (int i = 0; i < 2; i++)
+			materials.SetValue(New(t, "UnityEngine.Material", t.Type("UnityEngine.Shader").GetMethod("Find").Invoke(null, new object[] { "Diffuse" })), i);
+		track.gameObject.GetComponent(t.Type("UnityEngine.Renderer")).materials = materials;
+		track.SetColor(New(t, "UnityEngine.Color", 1f, 0f, 0f, 1f), false);
+		track.SetColor(New(t, "UnityEngine.Color", 0f, 1f, 0f, 1f), true);
+		t.Run("wait 3");
+		track.SetColor(New(t, "UnityEngine.Color", 0f, 0f, 1f, 1f), true);
+		t.Run("wait 0.1");
+		dynamic colour = track.gameObject.GetComponent(t.Type("UnityEngine.Renderer")).materials[1].color;
+		Assert.True((float)colour.r < 0.1f && (float)colour.g > 0.9f);
+	}
+
+	[Fact]
+	public void AConnectedPlayerWithoutAnAccountCanSignUpFromTheBigBossRewards()
+	{
+		TestHost t = TestHost.Offline(true);
+		t.Run("net on");
+		((dynamic)t.Get("CycleGameManager", "pInstance"))._UiBigBossEndDB.Show(1002, true, true);
+		t.Run("wait 0.1");
+		string rewards = t.Screen("PfUiBigBossEndDB(Clone)");
+		Assert.Contains("BtnRegister \"Register now and get 100 coins!\"\n", rewards + "\n");
+		t.Run("click BtnRegister", "wait 1");
+		Assert.Contains("BtnGuest \"Play as guest\" (disabled)", t.Screen("UiRegister"));
+	}
+
+	[Fact]
+	public void AMonsterDueBeforeItsCachedCopyHasLoadedStillComesAndAsks()
+	{
+		TestHost t = ToRace();
+		dynamic game = t.Get("CycleGameManager", "pInstance");
+		// A new cache load (as a restart or a theme change starts) and the monster due in the same frame.
+		game.CacheMonsterObjects();
+		game.GetType().GetMethod("LoadMonsterDynamic").Invoke(game, new[] { System.Enum.Parse(t.Type("CycleMonsterType"), "MINI_BOSS") });
+		for (int i = 0; i < 40 && !Hud(t, "TxtQuestion").Contains("="); i++)
+			t.Run("wait 1");
+		Assert.Matches("\\d+ \\+ \\d+ =", Hud(t, "TxtQuestion"));
 	}
 }

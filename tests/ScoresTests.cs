@@ -137,5 +137,9 @@ public class ScoresTests
 		Assert.Contains("TxtScore \"" + score + "\"", t.Screen("PfUiHighScores(Clone)"));
 		dynamic s = t.Server;
 		Assert.Equal(int.Parse(score), (int)s.State.Scores.Entries[0].Score);
+		// The game-over part's OK closes it; the scores stay.
+		t.Run("click BtnOK", "wait 1");
+		Assert.DoesNotContain("TxtGameOver", t.Run("show"));
+		Assert.Contains("TxtRank \"1\"", t.Screen("PfUiHighScores(Clone)"));
 	}
 }

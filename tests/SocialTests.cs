@@ -210,6 +210,35 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void AVoiceOverLoadedAfterTheStepMovedOnStaysWithItsOwnStep()
+	{
+		TestHost t = new TestHost();
+		Players(t);
+		ToHub(t);
+		t.Run("click BtnSocial", "wait 2");
+		dynamic h = t.Get("SocialSceneLoadHandler", "pInstance");
+		h.SetTutorialManager("Buddy");
+		t.Run("wait 1");
+		dynamic tut = h._TutManager;
+		int last = tut._TutSteps.Length - 1;
+		tut._TutSteps[0]._VO_URL = "RS_DATA/PfUiMuttPodTutorialDB.unity3d/VoTip0";
+		tut._TutSteps[last]._VO_URL = "RS_DATA/PfUiMuttPodTutorialDB.unity3d/VoTipLast";
+		// The help replays the step's voice; the player moves on before it has loaded.
+		tut.PlayHelpVO();
+		tut.StartNextTutorial();
+		t.Run("wait 0.5");
+		Assert.NotNull(tut._TutSteps[0]._VO);
+		Assert.Null(tut._TutSteps[1]._VO);
+		while (tut.pCurrentTutIndex < last)
+			tut.StartNextTutorial();
+		t.Run("wait 0.5");
+		tut.PlayHelpVO();
+		tut.StartNextTutorial();
+		t.Run("wait 0.5");
+		Assert.NotNull(tut._TutSteps[last]._VO);
+	}
+
+	[Fact]
 	public void OwnProfileListsGiftsAndKeepsAChangedAnswer()
 	{
 		TestHost t = new TestHost();

@@ -44,7 +44,8 @@ public static partial class Scenes
 		UiChallengeEnd end = scores.gameObject.AddComponent<UiChallengeEnd>();
 		end._Visible = false;
 		end._ChallengeFriendUiURL = SelectFriendURL;
-		end._ItemInfo = new UiItemInfo[] { Text("TxtGameOver", "Game over"), Button("BtnChallenge", "Challenge a friend") };
+		end._ItemInfo = new UiItemInfo[] { Text("TxtGameOver", "Game over"), Button("BtnChallenge", "Challenge a friend"),
+			Button("BtnReplay", "Play again"), Button("BtnHighScores", "High scores"), Button("BtnOK", "OK") };
 		return scores.gameObject;
 	}
 
