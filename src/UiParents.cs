@@ -265,8 +265,7 @@ public class UiParents : UiInterface
 		{
 			if (_UiCycleOptions != null)
 			{
-				UnityEngine.Behaviour component = _UiCycleOptions;
-				component.enabled = true;
+				_UiCycleOptions.enabled = true;
 			}
 		}
 		else if (item == mBtnDropBackground)
@@ -281,8 +280,7 @@ public class UiParents : UiInterface
 		{
 			SetVisibility(t: false);
 			base.enabled = false;
-			UnityEngine.Behaviour component2 = ObjRefManager.pInstance._UiAuthorize;
-			component2.enabled = true;
+			ObjRefManager.pInstance._UiAuthorize.enabled = true;
 			ObjRefManager.pInstance._UiAuthorize.SetVisibility(t: true);
 		}
 		else if (item == mBkgMathBlasterPage)
@@ -427,8 +425,7 @@ public class UiParents : UiInterface
 		mAniDropBackground.SetVisibility(isVisible: false);
 		SetVisibility(t: false);
 		base.enabled = false;
-		UnityEngine.Behaviour component = _UiTitle;
-		component.enabled = true;
+		_UiTitle.enabled = true;
 		_UiTitle.SetVisibility(t: true);
 	}
 
