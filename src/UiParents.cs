@@ -134,21 +134,21 @@ public class UiParents : UiInterface
 
 	public void UpdatedCreditsEarned()
 	{
-		int num = 0;
-		string text = "Coins";
+		int coins = 0;
+		string key = "Coins";
 		if (LoginManager.pInstance._IsPlayAsGuestChecked)
 		{
-			text = UserInfo.pInstance.UserID + text;
-			num = PlayerPrefs.GetInt(text);
-			UtDebug.Log("'KEY AND STARS::  " + text + " stars " + num);
+			key = UserInfo.pInstance.UserID + key;
+			coins = PlayerPrefs.GetInt(key);
+			UtDebug.Log("'KEY AND STARS::  " + key + " stars " + coins);
 		}
 		else if (UiLogIn.pCurrentChildData != null)
 		{
-			text = UiLogIn.pCurrentChildData._Info.UserID + text;
-			num += PairDataPlayerPrefs.GetInt(text, 0);
+			key = UiLogIn.pCurrentChildData._Info.UserID + key;
+			coins += PairDataPlayerPrefs.GetInt(key, 0);
 		}
-		mTxtCoins.SetText(string.Empty + num);
-		if (LoginManager.pInstance != null && LoginManager.pInstance.pIsParentLoggedIn && !LoginManager.pInstance._IsUnauthorizedUser && num != 0)
+		mTxtCoins.SetText(string.Empty + coins);
+		if (LoginManager.pInstance != null && LoginManager.pInstance.pIsParentLoggedIn && !LoginManager.pInstance._IsUnauthorizedUser && coins != 0)
 		{
 			mBtnSync.SetDisabled(isDisabled: false);
 		}
@@ -228,11 +228,11 @@ public class UiParents : UiInterface
 		}
 		else if (item.GetName() == "MathBlasterTitle" && _MathBlasterLink != string.Empty)
 		{
-			string text = RsResourceManager.ResolveURL(_MathBlasterLink);
-			string localeLanguageV = UtUtilities.GetLocaleLanguageV2();
-			if (localeLanguageV != "en-US" && localeLanguageV != string.Empty)
+			string url = RsResourceManager.ResolveURL(_MathBlasterLink);
+			string locale = UtUtilities.GetLocaleLanguageV2();
+			if (locale != "en-US" && locale != string.Empty)
 			{
-				text = text.Replace("en-US", localeLanguageV);
+				url = url.Replace("en-US", locale);
 			}
 			mBkgMathBlasterPage.SetVisibility(isVisible: true);
 		}
@@ -369,19 +369,19 @@ public class UiParents : UiInterface
 	private void PopulateChildList()
 	{
 		mTxtPlayerName.SetText(string.Empty);
-		bool flag = false;
+		bool selectOneItem = false;
 		if (LoginManager.pInstance.pParentInfo.ChildList != null)
 		{
 			UserLoginInfo[] childList = LoginManager.pInstance.pParentInfo.ChildList;
 			foreach (UserLoginInfo userLoginInfo in childList)
 			{
 				UiItem uiItem = DuplicateItem("TemplateName");
-				string text = userLoginInfo.UserName;
-				if (text.Length > 15)
+				string playerName = userLoginInfo.UserName;
+				if (playerName.Length > 15)
 				{
-					text = text.Substring(0, 15);
+					playerName = playerName.Substring(0, 15);
 				}
-				uiItem.SetText(text);
+				uiItem.SetText(playerName);
 				uiItem.SetName("ChildItem_" + userLoginInfo.UserName);
 				uiItem.SetVisibility(isVisible: true);
 				uiItem.SetInteractive(t: true);
@@ -389,11 +389,11 @@ public class UiParents : UiInterface
 				childData._Info = userLoginInfo;
 				uiItem.SetUserData(childData);
 				mChildSelectMenu.AddItem(uiItem);
-				if (!flag)
+				if (!selectOneItem)
 				{
 					UiLogIn.pCurrentChildData = childData;
-					mTxtPlayerName.SetText(text);
-					flag = true;
+					mTxtPlayerName.SetText(playerName);
+					selectOneItem = true;
 				}
 			}
 		}
@@ -446,9 +446,9 @@ public class UiParents : UiInterface
 			mTxtCoins.SetText(string.Empty + 0);
 			if (UiLogIn.pCurrentChildData != null)
 			{
-				string empty = "Coins";
-				empty = UiLogIn.pCurrentChildData._Info.UserID + empty;
-				PairDataPlayerPrefs.SetInt(empty, 0);
+				string key = "Coins";
+				key = UiLogIn.pCurrentChildData._Info.UserID + key;
+				PairDataPlayerPrefs.SetInt(key, 0);
 				PairDataPlayerPrefs.Save();
 			}
 			ShowLoadingGears(visible: false);
