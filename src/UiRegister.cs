@@ -440,7 +440,7 @@ public class UiRegister : UiInterface
         // check reg was successful
         RegistrationResult result = ((RegistrationResult)inObject);
 
-        if (((MembershipUserStatus)result.Status) == MembershipUserStatus.Success)
+        if (result.Status == MembershipUserStatus.Success)
         {
             UtDebug.LogError("@@@@@@@@@ Parent Registration Completer Successfully !!!");
             SetDisabled(false);
@@ -469,7 +469,7 @@ public class UiRegister : UiInterface
         }
         else
         {
-            switch ((MembershipUserStatus)result.Status)
+            switch (result.Status)
             {
                 case MembershipUserStatus.InvalidUserName:
                     {
@@ -544,15 +544,15 @@ public class UiRegister : UiInterface
             if (LoginManager.pInstance.pParentInfo.LoginStatus == MembershipUserStatus.Success)
             {
                 // check If As Guest Is unauthorised status or not
-                bool? unAuthorized = ((ParentLoginInfo)(LoginManager.pInstance.pParentInfo)).UnAuthorized;
+                bool? unAuthorized = LoginManager.pInstance.pParentInfo.UnAuthorized;
                 // A missing UnAuthorized value counts as authorized, and a missing
                 // SendActivationReminder counts as no reminder.
                 bool isUnAuthorized = (unAuthorized != null) ? (bool)unAuthorized : false;
                 LoginManager.pInstance._IsUnauthorizedUser = isUnAuthorized;
 
-                UtDebug.LogError("LoginManager.pInstance.pParentInfo  " + ((UserLoginInfo)LoginManager.pInstance.pParentInfo).UserName + "ID :: " + ((UserLoginInfo)LoginManager.pInstance.pParentInfo).UserID);
+                UtDebug.LogError("LoginManager.pInstance.pParentInfo  " + LoginManager.pInstance.pParentInfo.UserName + "ID :: " + LoginManager.pInstance.pParentInfo.UserID);
 
-                bool? isSendActivationReminder = ((ParentLoginInfo)(LoginManager.pInstance.pParentInfo)).SendActivationReminder;
+                bool? isSendActivationReminder = LoginManager.pInstance.pParentInfo.SendActivationReminder;
                 bool showActivatonReminder = (isSendActivationReminder != null) ? (bool)isSendActivationReminder : false;
 
                 // if account is inauthorized, send an activation reminder if SendActivationReminder is true
@@ -587,11 +587,11 @@ public class UiRegister : UiInterface
             if (LoginManager.pInstance.pParentInfo.LoginStatus == MembershipUserStatus.Success)
             {
                 // check If As Guest Is unauthorised status or not
-                bool? unAuthorized = ((ParentLoginInfo)(LoginManager.pInstance.pParentInfo)).UnAuthorized;
+                bool? unAuthorized = LoginManager.pInstance.pParentInfo.UnAuthorized;
                 bool isUnAuthorized = (unAuthorized != null) ? (bool)unAuthorized : false;
                 LoginManager.pInstance._IsUnauthorizedUser = isUnAuthorized;
 
-                bool? isSendActivationReminder = ((ParentLoginInfo)(LoginManager.pInstance.pParentInfo)).SendActivationReminder;
+                bool? isSendActivationReminder = LoginManager.pInstance.pParentInfo.SendActivationReminder;
                 bool showActivatonReminder = (isSendActivationReminder != null) ? (bool)isSendActivationReminder : false;
 
                 // if account is inauthorized, send an activation reminder if SendActivationReminder is true
@@ -611,7 +611,7 @@ public class UiRegister : UiInterface
             else
             {
                 // Statuses not listed show the general error, whose close re-enables the screen.
-                switch ((MembershipUserStatus)LoginManager.pInstance.pParentInfo.LoginStatus)
+                switch (LoginManager.pInstance.pParentInfo.LoginStatus)
                 {
                     case MembershipUserStatus.InvalidUserName:
                         {
