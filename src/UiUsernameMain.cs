@@ -482,7 +482,7 @@ public class UiUsernameMain : UiInterface
         else
             mUiGenericDB = (GameObject)GameObject.Instantiate((GameObject)RsResourceManager.LoadAssetFromResources("PfUiGenericDB"));
 
-        UiGenericDB ui = mUiGenericDB.GetComponent<UiGenericDB>() as UiGenericDB;
+        UiGenericDB ui = mUiGenericDB.GetComponent<UiGenericDB>();
 
         ui._MessageObject = this.gameObject;
         ui._NoMessage = "OnChangeNameConfirmDialogNo";
