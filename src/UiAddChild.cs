@@ -150,16 +150,16 @@ public class UiAddChild : UiInterface
         bool synched = LoginManager.pInstance.CheckGuestAccountSynchedStatus();
 
         bool visible = !synched;
-        UiItem item1 = FindItem("AniSync");
-        if (item1 != null)
+        UiItem syncItem = FindItem("AniSync");
+        if (syncItem != null)
         {
-            item1.SetVisibility(visible);
+            syncItem.SetVisibility(visible);
         }
 
-        item1 = FindItem("TxtSync");
-        if (item1 != null)
+        syncItem = FindItem("TxtSync");
+        if (syncItem != null)
         {
-            item1.SetVisibility(visible);
+            syncItem.SetVisibility(visible);
         }
 
         mBtnSync.SetStateUp(false);
