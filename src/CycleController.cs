@@ -274,8 +274,8 @@ public class CycleController : SplineControl
 
             if(_AllowInput && _AllowFiring)
             {
-                bool leftTouch = false;
-                bool rightTouch = false;
+                bool fireTouch = false;
+                bool blastTouch = false;
                 foreach (Touch touch in Input.touches) 
                 {
                     if(touch.phase != TouchPhase.Canceled && touch.phase != TouchPhase.Ended)				
@@ -286,12 +286,12 @@ public class CycleController : SplineControl
                         if(touch.position.x > (Screen.width * 0.75))
                         {
                             if((Screen.height - touch.position.y) > (Screen.height* 0.1))
-                                leftTouch = true;	
+                                fireTouch = true;	
                         }
                         else if(touch.position.x < (Screen.width * 0.25))
                         {
                             // The left quarter of the screen sets the blast flag.
-                            rightTouch = true;
+                            blastTouch = true;
                         }
                     }
                 }
@@ -299,10 +299,10 @@ public class CycleController : SplineControl
 
                 // These are sent every frame so the HUD buttons show whether they are pressed,
                 // even with no touch.
-                CycleGameManager.pInstance._HUDObject.SendMessage("Fire",leftTouch);
-                CycleGameManager.pInstance._HUDObject.SendMessage("Blast",rightTouch);
+                CycleGameManager.pInstance._HUDObject.SendMessage("Fire",fireTouch);
+                CycleGameManager.pInstance._HUDObject.SendMessage("Blast",blastTouch);
 
-                if(Input.GetButton("Jump") || leftTouch)
+                if(Input.GetButton("Jump") || fireTouch)
                 {
                     // Slot 0 is the main weapon and slot 1 the blast. UpdateWeapons must have
                     // filled both slots, or this lookup throws.
@@ -312,7 +312,7 @@ public class CycleController : SplineControl
                     }
                 }
 
-                if(Input.GetButton("Fire") || Input.GetKey(KeyCode.UpArrow) || rightTouch)
+                if(Input.GetButton("Fire") || Input.GetKey(KeyCode.UpArrow) || blastTouch)
                 {
                     // Blasts are used up one at a time and only when the previous blast is no
                     // longer firing.
