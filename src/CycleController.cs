@@ -413,7 +413,7 @@ public class CycleController : SplineControl
                     PairDataPlayerPrefs.SetInt(UserInfo.pInstance.UserID + "DodgeEnemies",0);
                 }
 
-                CycleObstacle obst1 = (CycleObstacle)obst;
+                CycleObstacle obstacle = (CycleObstacle)obst;
 
                 BoxCollider  cl = GetComponent<Collider>() as BoxCollider;
                 GameObject.Instantiate(_TakeHitParticle,_Cycle.transform.position + (_Cycle.transform.forward * cl.size.z * 0.5f), Quaternion.identity);
@@ -441,10 +441,10 @@ public class CycleController : SplineControl
 
                 if(full)
                 {
-                    CycleGameManager.pInstance._HUDObject.SendMessage("UpdateHealth", -obst1._FullDamage);
+                    CycleGameManager.pInstance._HUDObject.SendMessage("UpdateHealth", -obstacle._FullDamage);
                     // Hit points decide only which sound plays; the damage sent depends only on
                     // full or partial.
-                    if(obst1._HitPoints > 0)
+                    if(obstacle._HitPoints > 0)
                     {
                         if(_FullDamageObstacleSound != null)
                             SnChannel.Play(_FullDamageObstacleSound, true);
@@ -457,8 +457,8 @@ public class CycleController : SplineControl
                 }
                 else
                 {
-                    CycleGameManager.pInstance._HUDObject.SendMessage("UpdateHealth", -obst1._PartialDamage);
-                    if(obst1._HitPoints > 0)
+                    CycleGameManager.pInstance._HUDObject.SendMessage("UpdateHealth", -obstacle._PartialDamage);
+                    if(obstacle._HitPoints > 0)
                     {
                         if(_PartialDamageObstacleSound != null)
                             SnChannel.Play(_PartialDamageObstacleSound, true);
@@ -472,7 +472,7 @@ public class CycleController : SplineControl
 
                 // Only obstacles worth points are removed on contact; the rest stay in place after
                 // dealing damage.
-                if(obst1._Points > 0)
+                if(obstacle._Points > 0)
                 {
                     Destroy(c.gameObject);
                 }
@@ -545,22 +545,22 @@ public class CycleController : SplineControl
         mReadyStatus.pIsReady = true;
     }
 
-    void AddBossDefeateCounts( int theameID, int count)
+    void AddBossDefeateCounts( int themeID, int count)
     {
         for (int i = 0; i < mBossDefeateCounts.Count; i++) 
         {   
-            if(mBossDefeateCounts[i].mThemeID == theameID)
+            if(mBossDefeateCounts[i].mThemeID == themeID)
             {
                 mBossDefeateCounts[i].mCount = count;
             }
         }
     }
 
-    BossDefeateCount GetBossDefeateCounts(int theameID)
+    BossDefeateCount GetBossDefeateCounts(int themeID)
     {
         for (int i = 0; i < mBossDefeateCounts.Count; i++) 
         {   
-            if(mBossDefeateCounts[i].mThemeID == theameID)
+            if(mBossDefeateCounts[i].mThemeID == themeID)
             {
                return  mBossDefeateCounts[i];
             }
