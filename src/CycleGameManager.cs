@@ -514,8 +514,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
     {
         if (inEvent == RsResourceLoadEvent.COMPLETE)
         {
-            GameObject temp = (GameObject)inObject;
-            GameObject go = (GameObject)Instantiate(temp);
+            GameObject go = (GameObject)Instantiate((GameObject)inObject);
             mCycleInv = go.GetComponent<UiCycleInventory>();
             mCycleInvMenu = go.GetComponent<UiCycleInventoryMenu>();
             mCycleInvMenu.pCycleController = _CycleController;
@@ -2892,8 +2891,7 @@ public class CycleGameManager : GmGameManager, ITouchCallback
     {
         if (mState == CycleGameState.CONTENT_NORMAL && mIsAnswerInputEnabled && !_Paused)
         {
-            Vector2 tempVec = new Vector2(vecPosition.x, Screen.height - vecPosition.y);
-            CheckForAnswer(tempVec);
+            CheckForAnswer(new Vector2(vecPosition.x, Screen.height - vecPosition.y));
         }
     }
 
