@@ -274,8 +274,8 @@ public class CycleController : SplineControl
 
             if(_AllowInput && _AllowFiring)
             {
-                bool leftTouch = false;
-                bool rightTouch = false;
+                bool fireTouch = false;
+                bool blastTouch = false;
                 foreach (Touch touch in Input.touches) 
                 {
                     if(touch.phase != TouchPhase.Canceled && touch.phase != TouchPhase.Ended)				
@@ -286,12 +286,12 @@ public class CycleController : SplineControl
                         if(touch.position.x > (Screen.width * 0.75))
                         {
                             if((Screen.height - touch.position.y) > (Screen.height* 0.1))
-                                leftTouch = true;	
+                                fireTouch = true;	
                         }
                         else if(touch.position.x < (Screen.width * 0.25))
                         {
                             // The left quarter of the screen sets the blast flag.
-                            rightTouch = true;
+                            blastTouch = true;
                         }
                     }
                 }
@@ -299,10 +299,10 @@ public class CycleController : SplineControl
 
                 // These are sent every frame so the HUD buttons show whether they are pressed,
                 // even with no touch.
-                CycleGameManager.pInstance._HUDObject.SendMessage("Fire",leftTouch);
-                CycleGameManager.pInstance._HUDObject.SendMessage("Blast",rightTouch);
+                CycleGameManager.pInstance._HUDObject.SendMessage("Fire",fireTouch);
+                CycleGameManager.pInstance._HUDObject.SendMessage("Blast",blastTouch);
 
-                if(Input.GetButton("Jump") || leftTouch)
+                if(Input.GetButton("Jump") || fireTouch)
                 {
                     // Slot 0 is the main weapon and slot 1 the blast. UpdateWeapons must have
                     // filled both slots, or this lookup throws.
@@ -312,7 +312,7 @@ public class CycleController : SplineControl
                     }
                 }
 
-                if(Input.GetButton("Fire") || Input.GetKey(KeyCode.UpArrow) || rightTouch)
+                if(Input.GetButton("Fire") || Input.GetKey(KeyCode.UpArrow) || blastTouch)
                 {
                     // Blasts are used up one at a time and only when the previous blast is no
                     // longer firing.
@@ -413,7 +413,7 @@ public class CycleController : SplineControl
                     PairDataPlayerPrefs.SetInt(UserInfo.pInstance.UserID + "DodgeEnemies",0);
                 }
 
-                CycleObstacle obst1 = (CycleObstacle)obst;
+                CycleObstacle obstacle = (CycleObstacle)obst;
 
                 BoxCollider  cl = GetComponent<Collider>() as BoxCollider;
                 GameObject.Instantiate(_TakeHitParticle,_Cycle.transform.position + (_Cycle.transform.forward * cl.size.z * 0.5f), Quaternion.identity);
@@ -441,10 +441,10 @@ public class CycleController : SplineControl
 
                 if(full)
                 {
-                    CycleGameManager.pInstance._HUDObject.SendMessage("UpdateHealth", -obst1._FullDamage);
+                    CycleGameManager.pInstance._HUDObject.SendMessage("UpdateHealth", -obstacle._FullDamage);
                     // Hit points decide only which sound plays; the damage sent depends only on
                     // full or partial.
-                    if(obst1._HitPoints > 0)
+                    if(obstacle._HitPoints > 0)
                     {
                         if(_FullDamageObstacleSound != null)
                             SnChannel.Play(_FullDamageObstacleSound, true);
@@ -457,8 +457,8 @@ public class CycleController : SplineControl
                 }
                 else
                 {
-                    CycleGameManager.pInstance._HUDObject.SendMessage("UpdateHealth", -obst1._PartialDamage);
-                    if(obst1._HitPoints > 0)
+                    CycleGameManager.pInstance._HUDObject.SendMessage("UpdateHealth", -obstacle._PartialDamage);
+                    if(obstacle._HitPoints > 0)
                     {
                         if(_PartialDamageObstacleSound != null)
                             SnChannel.Play(_PartialDamageObstacleSound, true);
@@ -472,7 +472,7 @@ public class CycleController : SplineControl
 
                 // Only obstacles worth points are removed on contact; the rest stay in place after
                 // dealing damage.
-                if(obst1._Points > 0)
+                if(obstacle._Points > 0)
                 {
                     Destroy(c.gameObject);
                 }
@@ -545,22 +545,22 @@ public class CycleController : SplineControl
         mReadyStatus.pIsReady = true;
     }
 
-    void AddBossDefeateCounts( int theameID, int count)
+    void AddBossDefeateCounts( int themeID, int count)
     {
         for (int i = 0; i < mBossDefeateCounts.Count; i++) 
         {   
-            if(mBossDefeateCounts[i].mThemeID == theameID)
+            if(mBossDefeateCounts[i].mThemeID == themeID)
             {
                 mBossDefeateCounts[i].mCount = count;
             }
         }
     }
 
-    BossDefeateCount GetBossDefeateCounts(int theameID)
+    BossDefeateCount GetBossDefeateCounts(int themeID)
     {
         for (int i = 0; i < mBossDefeateCounts.Count; i++) 
         {   
-            if(mBossDefeateCounts[i].mThemeID == theameID)
+            if(mBossDefeateCounts[i].mThemeID == themeID)
             {
                return  mBossDefeateCounts[i];
             }
