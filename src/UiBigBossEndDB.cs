@@ -69,7 +69,7 @@ public class UiBigBossEndDB : UiBaseAchievements
 			{
 				// The weapon icon arrives through the bundle loader. OnItemLoaded later puts its
 				// texture into mImgUnlockedWeapon, so this added loading item only stays hidden.
-				UiItem uiItem = AddItem(CoBundleLoader.GetLoadingItemStatic((CoBundleItemData)(new UiLevelUpItemData(this, item))));		
+				UiItem uiItem = AddItem(CoBundleLoader.GetLoadingItemStatic(new UiLevelUpItemData(this, item)));		
 				if(uiItem != null)
 				{
 					uiItem.SetInteractive(false);

@@ -99,7 +99,7 @@ public class UiCycleHUD : UiGameHUD
 		mHelpScreen = FindItem("AniScHelpScreen");
 		mGoal = FindItem("AniScGoalAreaBkg");
 		mRapidFireInfo = FindItem("AniScRapidFireInfo");
-		mQuestionImage = (UiItem)mQuestionGroup.FindChildItem("ImageQuestion");
+		mQuestionImage = mQuestionGroup.FindChildItem("ImageQuestion");
 		mAnswerHighlight = mQuestionGroup.FindChildItem("AnswerHighlight");
 		mNumQuestsAnswered = FindItem("BtnNumQuestsAnswered");
 		mBtnSkip = FindItem("BtnSkip");
