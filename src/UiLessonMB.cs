@@ -970,8 +970,7 @@ public class UiLessonMB : UiInterface
 	public UtTable GetPacketTable()
 	{
 		string tableName = mSubjectTable.GetValue<string>(mSubjectTable.GetFieldIndex("tfSkillTable"), mCurSubject);
-		UtTable pTable = mLessonFile[tableName];
-		return pTable;
+		return mLessonFile[tableName];
 	}
 
 	//--------------------------------------------------------------------------------------------
