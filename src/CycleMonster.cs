@@ -132,13 +132,13 @@ public class CycleMonster : SplineControl
 		{
 			if (GetComponent<Animation>()[_DefeatAnimName].normalizedTime > 0f)
 			{
-				float a = GetComponent<Animation>()[_DefeatAnimName].normalizedTime;
-				a = (a > 1f) ? 1f : a;
-				Vector3 newScale = Vector3.Lerp(mMonsterOrgScale, mMonsterOrgScale * _DeathAnimScalePercentage, a);
+				float normalizedTime = GetComponent<Animation>()[_DefeatAnimName].normalizedTime;
+				normalizedTime = (normalizedTime > 1f) ? 1f : normalizedTime;
+				Vector3 newScale = Vector3.Lerp(mMonsterOrgScale, mMonsterOrgScale * _DeathAnimScalePercentage, normalizedTime);
 				transform.localScale = newScale;
 				
 				//move away effect
-				Speed = (1f + a) * CycleGameManager.pInstance._CycleController.Speed * _DeathAnimTranslateSpeed;
+				Speed = (1f + normalizedTime) * CycleGameManager.pInstance._CycleController.Speed * _DeathAnimTranslateSpeed;
 			}	
 		}
 		
@@ -526,18 +526,18 @@ public class CycleMonster : SplineControl
 	{
 		{
 
-			GameObject o = PrProjectileManager.FireAProjectile(gameObject, Vector3.zero, _ShootingData._Projectile);
-			mListOfMonsterFiredObjs.Add(o);
+			GameObject obj = PrProjectileManager.FireAProjectile(gameObject, Vector3.zero, _ShootingData._Projectile);
+			mListOfMonsterFiredObjs.Add(obj);
 
-			CycleMonsterProjectile p = o.GetComponent<CycleMonsterProjectile>();
+			CycleMonsterProjectile proj = obj.GetComponent<CycleMonsterProjectile>();
 			
-			p.pRotation = mRotation;
-			p.SetSpeed(-20.0f);	//Note: Negated since fired from a moving track in a fixed space.
-			p.FlipDirOnBackward = false;
-			p.SetSpline(mSpline);
-			p.SetPosOnSpline(CurrentPos - _ShootingData._ProjectileStartOffset.z);
+			proj.pRotation = mRotation;
+			proj.SetSpeed(-20.0f);	//Note: Negated since fired from a moving track in a fixed space.
+			proj.FlipDirOnBackward = false;
+			proj.SetSpline(mSpline);
+			proj.SetPosOnSpline(CurrentPos - _ShootingData._ProjectileStartOffset.z);
 			
-			p.SetRotationTarget(targetRotation);
+			proj.SetRotationTarget(targetRotation);
 
 			CycleTrack track = CycleGameManager.pInstance._TrackList[0];
 			if (track._BossThrowProjectilesSnd != null)
@@ -698,16 +698,16 @@ public class CycleMonster : SplineControl
 		return null;
 	}
 	
-	public void AwardCorrectAnswerPoints(CycleMonsterArm arm, int mPointMultiplier)
+	public void AwardCorrectAnswerPoints(CycleMonsterArm arm, int pointMultiplier)
 	{
 		int iPoints = CmLessonData.pLessonTable.GetValue<int>(
 				CmLessonData.pLessonTable.GetFieldIndex("tfPointsAwarded"), CmLessonData.pContentLevel);
-		CycleGameManager.pInstance._HUDObject.SendMessage("AddScore", iPoints*mPointMultiplier);
+		CycleGameManager.pInstance._HUDObject.SendMessage("AddScore", iPoints*pointMultiplier);
 		if (_PointText != null)
 		{
 			GameObject textGO = Instantiate(_PointText, arm._AnswerText.transform.position, Quaternion.identity) as GameObject;
 			TextMesh textMesh = textGO.GetComponent<TextMesh>();
-			textMesh.text = string.Format("+{0}", iPoints*mPointMultiplier);
+			textMesh.text = string.Format("+{0}", iPoints*pointMultiplier);
 			textGO.transform.parent = this.transform;
 		}
 	}
