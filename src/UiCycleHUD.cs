@@ -723,12 +723,12 @@ public class UiCycleHUD : UiGameHUD
 		UpdateBrainFlashing(answerNumber);
 	}
 	
-	public void UpdateBarColor(int AnswerNumber)
+	public void UpdateBarColor(int answerNumber)
 	{
 		// The color is chosen by the ratio of answers to one section: up to 0.5 of a section uses
 		// color 0, below a full section uses color 1, and one section or more uses color 2.
 		// _MultiplierColorRange needs at least three entries.
-		float percentOfOnePoint = (float)AnswerNumber/(float)mNumOfAnsForSection;
+		float percentOfOnePoint = (float)answerNumber/(float)mNumOfAnsForSection;
 		
 		if(percentOfOnePoint <= 0.5f)
 		{
