@@ -234,13 +234,13 @@ public class UiChallengeEnd : UiInterface
                 Buddy buddy         = BuddyList.pInstance.GetBuddy(info.UserID.ToString());
                 if(buddy != null)
                 {
-                    string newKey   = buddy.DisplayName;
-                    if(!string.IsNullOrEmpty(newKey))
+                    string displayName   = buddy.DisplayName;
+                    if(!string.IsNullOrEmpty(displayName))
                     {
                         foundValidName  = true;
                         
                         string winText  = _ChallengeCompleteText.GetLocalizedString();
-                        winText         = winText.Replace("[Name]", newKey);
+                        winText         = winText.Replace("[Name]", displayName);
                         mTxtGameOver.SetText(winText);
                     }
                 }
