@@ -59,7 +59,7 @@ public class UiSelectFriend : UiInterface
 
         if (_UseMask)
         {
-            SetExclusive((UiInterface)this, _MaskColor);
+            SetExclusive(this, _MaskColor);
         }
 
         // In single-selection mode there is no select-all, so the button is hidden.

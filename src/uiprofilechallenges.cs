@@ -59,7 +59,7 @@ public class UiProfileChallenges : UiInterface
 	public override void Initialize()
 	{	
 		base.Initialize();
-		mMenu = (UiProfileChallengesMenu)gameObject.GetComponent<UiProfileChallengesMenu>();
+		mMenu = gameObject.GetComponent<UiProfileChallengesMenu>();
 		mTxtChallengeCount = FindItem("TxtChallengeCount");
 		mTxtChallengeCount.SetText("0");
 		mDaysLeftText = _DaysLeftText.GetLocalizedString();
