@@ -91,8 +91,8 @@ public class UiDashboardMyFriendsRequestsMenu : UiMenu
 			int numInvites = 0;
 			foreach (MessageInfo message in BuddyList.pMessageList)
 			{
-				// Only messages with MessageTypeID 5 are listed as friend requests.
-				if (message.MessageTypeID == 5)
+				// Only buddy request messages are listed as friend requests.
+				if (message.MessageTypeID == (int)MessageOnlineType.eBuddiesRequestedMe)
 				{
 					numInvites++;
 					UiItem item = DuplicateItem(baseItem);
