@@ -208,38 +208,32 @@ public class SocialSceneLoadHandler : MonoBehaviour
 				{
 					// Every case looks on the same GameObject. If that component is missing,
 					// _TutManager becomes null and the check below skips playing.
-					MuttPodInteractiveTutManager _mpTutorial = _TutManager.gameObject.GetComponent<MuttPodInteractiveTutManager>();
-					_TutManager = _mpTutorial;
+					_TutManager = _TutManager.gameObject.GetComponent<MuttPodInteractiveTutManager>();
 				}
 				return;
             case "Store":
                 {
-                    PodStoreInteractiveTutorial _storeTut = _TutManager.gameObject.GetComponent<PodStoreInteractiveTutorial>();
-                    _TutManager = _storeTut;
+                    _TutManager = _TutManager.gameObject.GetComponent<PodStoreInteractiveTutorial>();
                 }
                 break;
             case "Buddy":
                 {
-                    BuddyInteractiveTutorial _buddyTut = _TutManager.gameObject.GetComponent<BuddyInteractiveTutorial>();
-                    _TutManager = _buddyTut;
+                    _TutManager = _TutManager.gameObject.GetComponent<BuddyInteractiveTutorial>();
                 }
                 break;
             case "Message":
                 {
-                    MessageBoardInteractiveTutorial _messageTut = _TutManager.gameObject.GetComponent<MessageBoardInteractiveTutorial>();
-                    _TutManager = _messageTut;
+                    _TutManager = _TutManager.gameObject.GetComponent<MessageBoardInteractiveTutorial>();
                 }
                 break;
             case "Profile":
                 {
-                    ProfileInteractiveTutorial _profileTut = _TutManager.gameObject.GetComponent<ProfileInteractiveTutorial>();
-                    _TutManager = _profileTut;
+                    _TutManager = _TutManager.gameObject.GetComponent<ProfileInteractiveTutorial>();
                 }
                 break;
             case "BFF":
                 {
-                    BFFInteractiveTutorial _bffTut = _TutManager.gameObject.GetComponent<BFFInteractiveTutorial>();
-                    _TutManager = _bffTut;
+                    _TutManager = _TutManager.gameObject.GetComponent<BFFInteractiveTutorial>();
                 }
                 break;
             default:

@@ -38,7 +38,7 @@ public class UiProfileStatusMenu : UiMenu
 	public void AddMessages(Message sd)
 	{
 		UiItem template = mParentInterface.FindItem(_MsgTemplateName);
-		template = AddItem(mStatusUI.CreateStatusMessageItem(template, sd));
+		AddItem(mStatusUI.CreateStatusMessageItem(template, sd));
 		// Scrolls so the newest _NumItems stay in view. For example, 4 items put the top index at
 		// 2.
 		if (GetNumItems() > _NumItems)

@@ -369,8 +369,7 @@ public class UiUserStatusPost : UiDropDownEdit
     {
         string sel = item.GetText();
         mEditBox.SetText( sel );
-        int selID = item.GetUserDataInt();
-        mPhraseID = selID;
+        mPhraseID = item.GetUserDataInt();
 
         // The counter is capped at the limit. With an 80 limit, a 95-character phrase shows 80/80
         // and leaves 0 characters to type.
