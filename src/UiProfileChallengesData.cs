@@ -71,9 +71,9 @@ public class UiProfileChallengesData : UiItemUserData
         if (inEvent == WsServiceEvent.COMPLETE)
         {
             mIsLoading = false;
-            string one = (string)inUserData;
+            string challengerUserID = (string)inUserData;
 
-            Buddy challengerBuddy = BuddyList.pInstance.GetBuddy(one);
+            Buddy challengerBuddy = BuddyList.pInstance.GetBuddy(challengerUserID);
             if (challengerBuddy != null)
             {
                 // Stored on the friend entry so later rows find the name without another request.
