@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class UiCycleChallenges : UiInterface
 {
-    MessageListInstance pMessageBoard = null;
+    MessageListInstance mMessageBoard = null;
     UiCycleChallengesMenu mMenu = null;
     UiItem mNoMessageTxtItem = null;
     public ChallengeInviteMessageData[] _ChallengeMessage;
@@ -36,7 +36,7 @@ public class UiCycleChallenges : UiInterface
         mMenu = gameObject.GetComponent<UiCycleChallengesMenu>();
 
         // The load is asynchronous. The list and menu are filled only in OnMessegeListReady.
-        pMessageBoard = MessageListInstance.Load(LoginManager.pInstance.pChildID, "MBOnlineProfile", OnMessegeListReady);
+        mMessageBoard = MessageListInstance.Load(LoginManager.pInstance.pChildID, "MBOnlineProfile", OnMessegeListReady);
     }
 
     void OnMessegeListReady()
@@ -45,13 +45,13 @@ public class UiCycleChallenges : UiInterface
         // list stays empty but the menu keeps its old items.
         mCombinedListMessages.Clear();
 
-        if (pMessageBoard.mCombinedMessages == null)
+        if (mMessageBoard.mCombinedMessages == null)
         {
             UtDebug.Log("Combined Message list is null");
             return;
         }
         bool showNewChallengeNotification = false;
-        foreach (CombinedListMessage mb in pMessageBoard.mCombinedMessages)
+        foreach (CombinedListMessage mb in mMessageBoard.mCombinedMessages)
         {
             // Only challenge messages are handled; other message types are ignored.
             switch ((CombinedMessageType)mb.MessageType)

@@ -28,7 +28,7 @@ public class UserStatus
 	//POST a new message to the server
     private PostEventHandler mPostEventHandler = null;
 
-    private Conversation pStatusData = null;
+    private Conversation mStatusData = null;
 
     #region Properties
 
@@ -67,14 +67,14 @@ public class UserStatus
     }
 
     /// <summary>
-    /// Unlike Status, this reads pStatusData directly, so pIsReady must be true before using it.
+    /// Unlike Status, this reads mStatusData directly, so pIsReady must be true before using it.
     /// </summary>
     public Message[] Messages
     {
-        get { return pStatusData.Messages; }
+        get { return mStatusData.Messages; }
     }
 
-    public bool pIsReady { get { return pStatusData != null; } }
+    public bool pIsReady { get { return mStatusData != null; } }
 
     #endregion
 
@@ -92,10 +92,10 @@ public class UserStatus
     /// </summary>
     public Message GetStatusMessage(int i)
     {
-        if( pStatusData != null)
-            if( pStatusData.Messages != null)
-                if( pStatusData.Messages.Length > i)
-                    return pStatusData.Messages[i];
+        if( mStatusData != null)
+            if( mStatusData.Messages != null)
+                if( mStatusData.Messages.Length > i)
+                    return mStatusData.Messages[i];
         return null;
     }
 
@@ -110,11 +110,11 @@ public class UserStatus
             if (inEvent == WsServiceEvent.COMPLETE)
             {
                 // A completed fetch with no data clears the UI list but keeps any earlier
-                // pStatusData.
+                // mStatusData.
                 if (inObject != null)
                 {
-                    pStatusData = (Conversation) inObject;
-                    UiProfileStatus.pInstance.SetMessages(pStatusData.Messages);
+                    mStatusData = (Conversation) inObject;
+                    UiProfileStatus.pInstance.SetMessages(mStatusData.Messages);
                 }
                 else
                 {
@@ -187,7 +187,7 @@ public class UserStatus
 	{
 		mUserID = uid;
         // The fetch is asynchronous. pIsReady stays false until the GET_STATUS_CONVERSATION
-        // completion sets pStatusData.
+        // completion sets mStatusData.
         WsWebService.GetStatusConversation(uid, WsEventHandler, null);
         AddHandlers();
     }
