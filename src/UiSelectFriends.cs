@@ -227,11 +227,11 @@ public class UiSelectFriend : UiInterface
                     // unpick it.
                     if (mSelectedFriend != null && !string.Equals(mSelectedFriend, buddyItem.GetName()))
                     {
-                        SetDisabledRecursively(buddyItem, true);
+                        SetChildrenDisabled(buddyItem, true);
                     }
                     else
                     {
-                        SetDisabledRecursively(buddyItem, false);
+                        SetChildrenDisabled(buddyItem, false);
                     }
                 }
 
@@ -313,7 +313,7 @@ public class UiSelectFriend : UiInterface
     /// <summary>
     /// Only direct children are changed, not deeper descendants.
     /// </summary>
-    private void SetDisabledRecursively(UiItem inItem, bool isDisable)
+    private void SetChildrenDisabled(UiItem inItem, bool isDisable)
     {
         if (inItem != null)
         {
