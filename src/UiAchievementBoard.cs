@@ -16,8 +16,8 @@ public class UiAchievementBoard : UiInterface
 		{
 			UiItem newUiItem = DuplicateItem("TemplateName");
 			newUiItem.SetVisibility(true);
-			UiPopUpAchieveMents Achmentment = GameSettings.pInstance.pAchSlideBoard[i].GetComponent<UiPopUpAchieveMents>();
-			newUiItem.FindChildItem("TxtAchieveMent").SetText(StringTable.GetStringData(Achmentment.mAchTexId,Achmentment.mAchTex));
+			UiPopUpAchieveMents achievementPopUp = GameSettings.pInstance.pAchSlideBoard[i].GetComponent<UiPopUpAchieveMents>();
+			newUiItem.FindChildItem("TxtAchieveMent").SetText(StringTable.GetStringData(achievementPopUp.mAchTexId,achievementPopUp.mAchTex));
 			mMenu.AddItem(newUiItem);
 		}
 		UiInterface.SetExclusive(this);
@@ -34,8 +34,8 @@ public class UiAchievementBoard : UiInterface
 	{
 		base.ProcessClicked(inItem);
 		
-		string claimed = inItem.GetName();
-		if (claimed == "OkBtn")
+		string itemName = inItem.GetName();
+		if (itemName == "OkBtn")
 		{
 			CloseAchieveMentSlideBoard();
 		}
