@@ -100,7 +100,7 @@ public class UiAchievementAlert : UiInterface
         }
         else if (item == mTxtAchievement)
         {
-            bool argument = true;
+            bool closeAlert = true;
             TaggedMessageHelper helper = new TaggedMessageHelper(_MessageInfo);
            
             // The alert closes on a text click only for the message subtypes handled here.
@@ -117,7 +117,7 @@ public class UiAchievementAlert : UiInterface
                     }
                     else
                     {
-                        argument = false;
+                        closeAlert = false;
                     }
                     break;
                 case (int)WsUserMessage.Type.CHALLENGE:
@@ -127,7 +127,7 @@ public class UiAchievementAlert : UiInterface
                     }
                     else
                     {
-                        argument = false;
+                        closeAlert = false;
                     }
                     break;
                 // This message type closes the alert on click whether or not the tags are present.
@@ -143,11 +143,11 @@ public class UiAchievementAlert : UiInterface
                     }
                     break;
                 default:
-                    argument = false;
+                    closeAlert = false;
                     break;
             }
            
-            if (argument)
+            if (closeAlert)
             {
                 Input.ResetInputAxes();
                 CancelInvoke();
