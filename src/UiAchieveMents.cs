@@ -90,12 +90,12 @@ public class UiAchieveMents : UiInterface
 		if (achievementClicked == "BtnAchieveMent")
 		{
 			// The button sits inside a row, and the indexes are stored on the row.
-			AchieveMentIndex tempMainSubIndex =  inItem.GetParentItem().GetUserData() as AchieveMentIndex;
-			string achmentDesc = StringTable.GetStringData(_AchGroup[tempMainSubIndex._MainIndex]._Info[tempMainSubIndex._SubIndex]._AchievementDescTextID,
-				_AchGroup[tempMainSubIndex._MainIndex]._Info[tempMainSubIndex._SubIndex]._AchievementDesc);
-			string achmentTitle = StringTable.GetStringData(_AchGroup[tempMainSubIndex._MainIndex]._Info[tempMainSubIndex._SubIndex]._AchievementTextID,
-				_AchGroup[tempMainSubIndex._MainIndex]._Info[tempMainSubIndex._SubIndex]._AchievementTitleName);
-			bool isCompleted = _AchGroup[tempMainSubIndex._MainIndex]._Info[tempMainSubIndex._SubIndex]._IsAchievementCompleted;
+			AchieveMentIndex achIndex =  inItem.GetParentItem().GetUserData() as AchieveMentIndex;
+			string achmentDesc = StringTable.GetStringData(_AchGroup[achIndex._MainIndex]._Info[achIndex._SubIndex]._AchievementDescTextID,
+				_AchGroup[achIndex._MainIndex]._Info[achIndex._SubIndex]._AchievementDesc);
+			string achmentTitle = StringTable.GetStringData(_AchGroup[achIndex._MainIndex]._Info[achIndex._SubIndex]._AchievementTextID,
+				_AchGroup[achIndex._MainIndex]._Info[achIndex._SubIndex]._AchievementTitleName);
+			bool isCompleted = _AchGroup[achIndex._MainIndex]._Info[achIndex._SubIndex]._IsAchievementCompleted;
 			GameSettings.pInstance.ShowAchievementDB(achmentDesc,achmentTitle,isCompleted,
 				"OnOkClick",gameObject);
 		}
