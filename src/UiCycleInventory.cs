@@ -84,8 +84,8 @@ public class UiCycleInventory : UiInterface
 	public override void Update()
 	{
 		base.Update ();
-		AudioListener noAudioListener = mCycleCam.GetComponent<AudioListener>();
-		if(noAudioListener!=null)
+		AudioListener audioListener = mCycleCam.GetComponent<AudioListener>();
+		if(audioListener!=null)
 		{
 			Debug.LogError("Got some audio listner");
 		}
@@ -304,9 +304,9 @@ public class UiCycleInventory : UiInterface
 			mRiderUnLocked[mRideScroll.GetSelectedItemIndex()] = true;
 			UiItem item = mRideScroll.GetSelectedItem();
 			item.SetDisabled(false);
-			UiItem bb = item.FindChildItem("BtnBuy");
-			if( bb != null)
-				bb.SetVisibility(false);
+			UiItem buyBtn = item.FindChildItem("BtnBuy");
+			if( buyBtn != null)
+				buyBtn.SetVisibility(false);
 
 			SetDisabled(false);
 		}
@@ -315,9 +315,9 @@ public class UiCycleInventory : UiInterface
 			mCharUnLocked[mCharScroll.GetSelectedItemIndex()] = true;
 			UiItem item = mCharScroll.GetSelectedItem();
 			item.SetDisabled(false);
-			UiItem bb = item.FindChildItem("BtnBuy");
-			if( bb != null)
-				bb.SetVisibility(false);
+			UiItem buyBtn = item.FindChildItem("BtnBuy");
+			if( buyBtn != null)
+				buyBtn.SetVisibility(false);
 			SetDisabled(false);
 		}
 	}
@@ -450,12 +450,12 @@ public class UiCycleInventory : UiInterface
 		mCharItems = new UiItem[_CharacterDataList.Length];
 		for(int i=0; i< count; i++)
 		{
-			UiItem weapon = DuplicateItem(mCharTemplate);
-			mCharItems[i] = weapon;
-			weapon.SetVisibility( true );
-			weapon.SetName("Character_"+i);
-			weapon.FindChildItem("AniWeapon").SetTexture(mCharIcons[i]);
-			mCharScroll.AddItem(weapon);
+			UiItem charItem = DuplicateItem(mCharTemplate);
+			mCharItems[i] = charItem;
+			charItem.SetVisibility( true );
+			charItem.SetName("Character_"+i);
+			charItem.FindChildItem("AniWeapon").SetTexture(mCharIcons[i]);
+			mCharScroll.AddItem(charItem);
 
 		}
 	}
@@ -467,14 +467,14 @@ public class UiCycleInventory : UiInterface
 		mRiderItems = new UiItem[_RiderDataList.Length];
 		for(int i=0; i< count; i++)
 		{
-			UiItem weapon = DuplicateItem(mRideTemplate);
-			mRiderItems[i] = weapon;
-			weapon.SetVisibility( true );
-			weapon.SetName("Rider_"+i);
+			UiItem riderItem = DuplicateItem(mRideTemplate);
+			mRiderItems[i] = riderItem;
+			riderItem.SetVisibility( true );
+			riderItem.SetName("Rider_"+i);
 
-			weapon.FindChildItem("AniWeapon").SetTexture(mRiderIcons[i]);
+			riderItem.FindChildItem("AniWeapon").SetTexture(mRiderIcons[i]);
 
-			mRideScroll.AddItem(weapon);
+			mRideScroll.AddItem(riderItem);
 		}
 	}
 	
