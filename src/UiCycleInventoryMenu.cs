@@ -18,10 +18,10 @@ public class UiInventoryItemData : CoBundleItemData {
 	public UiInventoryItemData(UiCycleInventoryMenu menu, ItemData item,int wh, int quantity)
 	{		
 		mItem=item;
-		string rve = string.Empty;
+		string dialogRes = string.Empty;
 		if (item.Rollover != null)
 		{
-			rve = item.Rollover.Bundle+"/"+ item.Rollover.DialogName;
+			dialogRes = item.Rollover.Bundle+"/"+ item.Rollover.DialogName;
 		}
 		string texName = string.Empty;
 		if (item.Texture != null && item.Texture.Length > 0)
@@ -31,7 +31,7 @@ public class UiInventoryItemData : CoBundleItemData {
 				
 		_Menu=menu;
 		_ItemTextureData.Init(item.IconName);
-		_ItemRVOData.Init(rve);
+		_ItemRVOData.Init(dialogRes);
 		_PrefResName=item.AssetName;
 		_TextResName=texName;
 		_ItemID = item.ItemID;
@@ -166,13 +166,13 @@ public class UiCycleInventoryMenu : UiScrollMenu {
 	{
 		if(itemType == StoreItemType.Cycle)
 		{
-			UiItem bb = GetSelectedItem().FindChildItem("BtnBuy");
-			if( bb != null)
-				bb.SetVisibility(false);
-			UiItem lb = GetSelectedItem().FindChildItem("AniLock");
-			if( lb != null)
+			UiItem buyBtn = GetSelectedItem().FindChildItem("BtnBuy");
+			if( buyBtn != null)
+				buyBtn.SetVisibility(false);
+			UiItem lockIcon = GetSelectedItem().FindChildItem("AniLock");
+			if( lockIcon != null)
 			{
-				lb.SetVisibility(true);
+				lockIcon.SetVisibility(true);
 			}
 			else
 			{
@@ -220,12 +220,12 @@ public class UiCycleInventoryMenu : UiScrollMenu {
 	/// </summary>
 	public void AddLock(UiItem item)
 	{
-		UiItem lock01 = new UiItem(_LockedIcon, _LockIconOffX, _LockIconOffY, 0);
-		lock01.SetInteractive(false);
-		lock01.SetCenterReg(true);
-		lock01.SetScaleInPixels(60, 60);
-		lock01.SetName("AniLock");
-		item.AddChildItem(lock01);
+		UiItem lockIcon = new UiItem(_LockedIcon, _LockIconOffX, _LockIconOffY, 0);
+		lockIcon.SetInteractive(false);
+		lockIcon.SetCenterReg(true);
+		lockIcon.SetScaleInPixels(60, 60);
+		lockIcon.SetName("AniLock");
+		item.AddChildItem(lockIcon);
 	}
 	public void AddBuy(UiItem item)
 	{
@@ -289,14 +289,14 @@ public class UiCycleInventoryMenu : UiScrollMenu {
 			// OnItemLoaded.
 			for (int i=0; i<mInventoryIDs.Count; i++)
 			{
-				UiItem lb = mItems[i].FindChildItem("AniLock");
+				UiItem lockIcon = mItems[i].FindChildItem("AniLock");
 				if (CommonInventoryDataOffline.pInstance.FindItemIndex(mInventoryIDs[i],mCategoryID) != -1)
 				{
-					if (lb != null)
-						lb.SetVisibility(false);
-					UiItem bb = mItems[i].FindChildItem("BtnBuy");
-					if( bb != null)
-						bb.SetVisibility(false);
+					if (lockIcon != null)
+						lockIcon.SetVisibility(false);
+					UiItem buyBtn = mItems[i].FindChildItem("BtnBuy");
+					if( buyBtn != null)
+						buyBtn.SetVisibility(false);
 				}
 				else
 				{
@@ -305,13 +305,13 @@ public class UiCycleInventoryMenu : UiScrollMenu {
 					if(CommonInventoryDataOffline.pInstance.FindItem(themeId)!=null || CommonInventoryDataOffline.pInstance.IsItemPurchased("" + themeId))
 					{
 						// remove BUY tag
-						UiItem bb = mItems[i].FindChildItem("BtnBuy");
-						if( bb != null)
-							bb.SetVisibility(false);
+						UiItem buyBtn = mItems[i].FindChildItem("BtnBuy");
+						if( buyBtn != null)
+							buyBtn.SetVisibility(false);
 
-						if (lb != null)
+						if (lockIcon != null)
 						{
-							lb.SetVisibility(true);
+							lockIcon.SetVisibility(true);
 						}
 						else
 						{
