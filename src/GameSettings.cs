@@ -73,8 +73,7 @@ public class GameSettings : MonoBehaviour
 		{
 			if (mLoadingGear != null)
 			{
-				UiLoadingGear  comp = mLoadingGear.GetComponent< UiLoadingGear >();
-				return comp;
+				return mLoadingGear.GetComponent< UiLoadingGear >();
 			}
 			return null;
 		}
@@ -514,8 +513,7 @@ public class GameSettings : MonoBehaviour
 				int tempLevelID = lessonTable.GetValue<int>(lessonTable.GetFieldIndex("tfLevelID"), lessonRecIter);
 				if (tempLevelID == inLevelID)
 				{
-					String lessonName = lessonTable.GetValue<string>(lessonTable.GetFieldIndex("tfLessonLabel"), lessonRecIter);
-					return lessonName;
+					return lessonTable.GetValue<string>(lessonTable.GetFieldIndex("tfLessonLabel"), lessonRecIter);
 				}
 			}
 		}
