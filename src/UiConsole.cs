@@ -346,23 +346,23 @@ public class UiConsole : MonoBehaviour
                     {
                         if(GameSettings.pInstance.pUserAchievement)
                         {
-                            int intDestroyEnemies = int.Parse(DodgeEnemiesStr[i]);
+                            int intDodgeEnemies = int.Parse(DodgeEnemiesStr[i]);
 
                             // The stored PlayerPrefs progress is capped at the group's
                             // MaxQuantity. ProcessAchieveMents still gets the uncapped value; with
                             // MaxQuantity 100, "500" stores 100 but passes 500. Group index 0 is
                             // used for this achievement.
-                            if(intDestroyEnemies >= GameSettings.pInstance.pUserAchievement._AchGrp[0]._QuantityInfo.MaxQuantity)
+                            if(intDodgeEnemies >= GameSettings.pInstance.pUserAchievement._AchGrp[0]._QuantityInfo.MaxQuantity)
                             {
                                 PlayerPrefs.SetInt(UserInfo.pInstance.UserID + "DodgeEnemies",
                                     GameSettings.pInstance.pUserAchievement._AchGrp[0]._QuantityInfo.MaxQuantity);
                             }
                             else
                             {
-                                PlayerPrefs.SetInt(UserInfo.pInstance.UserID + "DodgeEnemies", intDestroyEnemies);
+                                PlayerPrefs.SetInt(UserInfo.pInstance.UserID + "DodgeEnemies", intDodgeEnemies);
                             }
 
-                            GameSettings.pInstance.pUserAchievement.ProcessAchieveMents(AchieveMentType.DodgeEnemies, intDestroyEnemies);
+                            GameSettings.pInstance.pUserAchievement.ProcessAchieveMents(AchieveMentType.DodgeEnemies, intDodgeEnemies);
                         }
                         break;
                     }
