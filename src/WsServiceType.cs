@@ -1,6 +1,5 @@
 /// <summary>
-/// The web service calls, as reported back to the handlers. The members after the first block are
-/// calls the first-commit files don't name.
+/// The web service calls, as reported back to the handlers.
 /// </summary>
 public enum WsServiceType
 {
