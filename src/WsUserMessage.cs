@@ -34,7 +34,7 @@ public class WsUserMessage : MonoBehaviour
 	}
 
 	/// <summary>Queue type of a buddy request (the server's).</summary>
-	public const int BUDDY_REQUEST = 5;
+	public const int BUDDY_REQUEST = (int)MessageOnlineType.eBuddiesRequestedMe;
 
 	public LocaleString _BuddyInviteText = new LocaleString(" wants to be your friend.");
 
