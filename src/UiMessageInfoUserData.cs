@@ -4,7 +4,6 @@
 public class UiMessageInfoUserData : UiItemUserData
 {
 	public MessageInfo _MessageInfo;
-	public UiItem _Item;
 
 	public void Load()
 	{
