@@ -1,4 +1,4 @@
-// Stand-in for the scene and prefab data of the challenges (issue 7; Unity's editor data): the
+// Stand-in for the scene and prefab data of the challenges (Unity's editor data): the
 // challenge inbox UiCycleChallenges (+ its menu) with a BtnChallenges item in the title and the hub,
 // the friend picker UiSelectFriend that UiChallengeEnd loads (RS_DATA/PfUiSelectFriend.unity3d), the
 // profile's challenge list UiProfileChallenges (built into the profile by the social scenes) and the

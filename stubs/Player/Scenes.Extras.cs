@@ -1,4 +1,4 @@
-// Stand-in for the scene and prefab data of the title-screen extras (issue 9): the options panel and
+// Stand-in for the scene and prefab data of the title-screen extras: the options panel and
 // the news screen (the title's BtnNews) in the Title scene, the news description dialog (Resources), and the more-games
 // bundle's screens (RS_DATA/MoreGames.unity3d; its icons and banners are blank images). No art.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Stand-in for the scene and prefab data of the social screens (issue 8): the "CycleSocial" scene
+// Stand-in for the scene and prefab data of the social screens: the "CycleSocial" scene
 // (SocialSceneLoadHandler with its tutorial managers and user-message checker) and the bundles and
 // Resources prefabs it opens: the buddy list with its pages, the profile with its panels and status
 // boxes (with their phrase list), the message board, the social dialogs, the message pop-ups (buddy
