@@ -68,7 +68,10 @@ public class RaceTests
 		// Riding on without firing: the next rock in the lane hits.
 		string health = "";
 		for (int i = 0; i < 20 && !Regex.IsMatch(health, "^\\d\\d?/100"); i++)
-			health = Hud(t, "TxtHealth") + t.Run("wait 1").Substring(0, 0);
+		{
+			health = Hud(t, "TxtHealth");
+			t.Run("wait 1");
+		}
 		Assert.Matches("^\\d\\d?/100", health);
 	}
 
